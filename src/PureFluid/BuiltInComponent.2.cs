@@ -1,0 +1,171 @@
+using System.Collections.Generic;
+using ThermoFAST.Dll;
+using ThermoFAST.Message;
+using ThermoFAST.Physical;
+
+namespace ThermoFAST.PureFluid
+{
+    /// <summary>
+    /// Class defining a single built-in component available in the component library.
+    /// </summary>
+    public class BuiltInComponent : Component
+    {
+        /// <summary>
+        /// Stays 0 when the native lookup reports an error, because the constructor returns before
+        /// this property is assigned.
+        /// </summary>
+        public int Id { get; }
+        /// <summary>
+        /// Only these four exact names count as hydrogen, so any other spelling or case is treated
+        /// as not hydrogen.
+        /// </summary>
+        public override bool IsHydrogen => Name == "Normal Hydrogen" || Name == "Orthohydrogen" || Name == "Parahydrogen" || Name == "Equilibrium Hydrogen";
+        public override bool IsWater => Name == "Water";
+        /// <summary>
+        /// The hydrate-former flag is true only when the name appears in
+        /// ComponentSet.HydrateFormers.
+        /// </summary>
+        public BuiltInComponent(TFCalculator calculator, IComponentSet<BuiltInComponent> componentSet, string name) : base(componentSet, ComponentType.BuiltInComponent, name, ComponentSet.HydrateFormers.Contains(name))
+        {
+            int id = 0, error = 0;
+            // The name goes to the native engine as a 64-byte ASCII buffer, and the engine writes
+            // the id and error code back through the refs.
+            Subroutine.tf_get_builtin_comp_id_c(Utility.StringToAsciiByteArray(name, 64), ref id, ref error);
+            // A lookup error is queued on the calculator's messages instead of being thrown, so
+            // the caller still receives a component, but with Id 0.
+            if (error != 0) 
+            { 
+                calculator.Messages.Enqueue(new DllError(error)); 
+                return; 
+            }
+            Id = id;
+        }
+
+        /// <summary>
+        /// Reads each property separately from the native engine for the given index. compIdx is a
+        /// separate value from Id and is passed to the wrapper unchanged.
+        /// </summary>
+        public void SetProperties(int compIdx)
+        {
+            CriticalTemperature = Wrapper.GetComponentProperty((int)ComponentProperty.CriticalTemperature, compIdx);
+            CriticalPressure = Wrapper.GetComponentProperty((int)ComponentProperty.CriticalPressure, compIdx);
+            CriticalDensity = Wrapper.GetComponentProperty((int)ComponentProperty.CriticalMolarDensity, compIdx);
+            AcentricFactor = Wrapper.GetComponentProperty((int)ComponentProperty.AcentricFactor, compIdx);
+            MolarMass = Wrapper.GetComponentProperty((int)ComponentProperty.MolarMass, compIdx);
+            TriplePointTemperature = Wrapper.GetComponentProperty((int)ComponentProperty.TriplePointTemperature, compIdx);
+            TriplePointPressure = Wrapper.GetComponentProperty((int)ComponentProperty.TriplePointPressure, compIdx);
+            BoilingPoint = Wrapper.GetComponentProperty((int)ComponentProperty.BoilingPoint, compIdx);
+            MeltingPoint = Wrapper.GetComponentProperty((int)ComponentProperty.MeltingPoint, compIdx);
+            EnthalpyOfFusion = Wrapper.GetComponentProperty((int)ComponentProperty.EnthalpyOfFusion, compIdx);
+            DeltaCpOfFusion = Wrapper.GetComponentProperty((int)ComponentProperty.CpOfFusion, compIdx);
+            DeltaVOfFusion = Wrapper.GetComponentProperty((int)ComponentProperty.VolumeOfFusion, compIdx);
+            TemperatureSS1 = Wrapper.GetComponentProperty((int)ComponentProperty.SubcriticalTransitionTemperature1, compIdx);
+            EnthalpySS1 = Wrapper.GetComponentProperty((int)ComponentProperty.SubcriticalTransitionEnthalpy1, compIdx);
+            TemperatureSS2 = Wrapper.GetComponentProperty((int)ComponentProperty.SubcriticalTransitionTemperature2, compIdx);
+            EnthalpySS2 = Wrapper.GetComponentProperty((int)ComponentProperty.SubcriticalTransitionEnthalpy2, compIdx);
+            TemperatureSS3 = Wrapper.GetComponentProperty((int)ComponentProperty.SubcriticalTransitionTemperature3, compIdx);
+            EnthalpySS3 = Wrapper.GetComponentProperty((int)ComponentProperty.SubcriticalTransitionEnthalpy3, compIdx);
+            TemperatureSS4 = Wrapper.GetComponentProperty((int)ComponentProperty.SubcriticalTransitionTemperature4, compIdx);
+            EnthalpySS4 = Wrapper.GetComponentProperty((int)ComponentProperty.SubcriticalTransitionEnthalpy4, compIdx);
+            LennardJonesEpsilonOnKb = Wrapper.GetComponentProperty((int)ComponentProperty.LennardJonesEpsilonOverKb, compIdx);
+            LennardJonesSigma = Wrapper.GetComponentProperty((int)ComponentProperty.LennardJonesSigma, compIdx);
+        }
+    }
+    public class BuiltInComponentSet : ComponentSet<BuiltInComponent>
+    {
+        /// <summary>
+        /// Builds a tab-separated table with one header row, then one row per component, with rows
+        /// joined by "\n". With no components, only the header row is returned.
+        /// </summary>
+        public string ComponentPropertiesText
+        {
+            get
+            {
+                string text = "Component";
+                // Column order here must match the value order in the loop below. The units only
+                // label the columns, because values are written as stored without conversion.
+                text += $"\tMolar Mass / {Unit.KilogramsPerMole}";
+                text += $"\tCritical Temperature / {Unit.Kelvin}";
+                text += $"\tCritical Pressure / {Unit.Megapascals}";
+                text += $"\tCritical Density / {Unit.MolesPerCubicMetre}";
+                text += $"\tAcentric Factor";
+                text += $"\tBoiling Point / {Unit.Kelvin}";
+                text += $"\tTriple Point Temperature / {Unit.Kelvin}";
+                text += $"\tTriple Point Pressure / {Unit.Megapascals}";
+                text += $"\tMelting Point / {Unit.Kelvin}";
+                text += $"\tEnthalpy of Fusion / {Unit.JoulesPerMole}";
+                text += $"\tCp of Fusion / {Unit.JoulesPerMolePerKelvin}";
+                text += $"\tVolume of Fusion / {Unit.CubicMetresPerMole}";
+                text += $"\tLennard Jones Epsilon/Boltzmann Constant / {Unit.Kelvin}";
+                text += $"\tLennard Jones Sigma / {Unit.Nanometres}";
+                
+                foreach (var component in Items)
+                {
+                    text += "\n" + component.Name;
+                    // Numbers use default string formatting, so the decimal separator follows the
+                    // current culture.
+                    text += $"\t{component.MolarMass}";
+                    text += $"\t{component.CriticalTemperature}";
+                    text += $"\t{component.CriticalPressure}";
+                    text += $"\t{component.CriticalDensity}";
+                    text += $"\t{component.AcentricFactor}";
+                    text += $"\t{component.BoilingPoint}";
+                    text += $"\t{component.TriplePointTemperature}";
+                    text += $"\t{component.TriplePointPressure}";
+                    text += $"\t{component.MeltingPoint}";
+                    text += $"\t{component.EnthalpyOfFusion}";
+                    text += $"\t{component.DeltaCpOfFusion}";
+                    text += $"\t{component.DeltaVOfFusion}";
+                    text += $"\t{component.LennardJonesEpsilonOnKb}";
+                    text += $"\t{component.LennardJonesSigma}";
+                }
+
+                return text;
+            }
+        }
+
+        /// <summary>
+        /// Keyed by Id. Components that share an Id (for example, several whose lookup failed and
+        /// left Id 0) keep only the last one added.
+        /// </summary>
+        private readonly Dictionary<int, BuiltInComponent> idLookup = new Dictionary<int, BuiltInComponent>();
+
+        public BuiltInComponentSet(string name)
+        {
+            Name = name;
+        }
+
+        /// <summary>
+        /// Returns null for an id that was never added or was removed by Clear.
+        /// </summary>
+        public BuiltInComponent FromId(int id)
+        {
+            if(idLookup.ContainsKey(id))
+            {
+                return idLookup[id];
+            }
+
+            return null;
+        }
+
+        /// <summary>
+        /// Keeps idLookup in step with the base collection. A later component with the same Id
+        /// replaces the earlier one in the lookup.
+        /// </summary>
+        public override void Add(BuiltInComponent component)
+        {
+            base.Add(component);
+            idLookup[component.Id] = component;
+        }
+
+        /// <summary>
+        /// Both collections are cleared together so FromId never returns a component that is no
+        /// longer in the set.
+        /// </summary>
+        public override void Clear()
+        {
+            base.Clear();
+            idLookup.Clear();
+        }
+    }
+}
