@@ -1,6 +1,6 @@
 using System;
 using System.Threading;
-using ThermoFAST.Dll.Subroutine;
+using static ThermoFAST.Dll.Subroutine;
 namespace ThermoFAST
 {
     /// <summary>Progress reported while a potentially long calculation is running.</summary>

@@ -4,7 +4,6 @@ using System.Threading;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.ComponentModel;
-using ThermoFAST.Dll.Subroutine;
 
 namespace ThermoFAST
 {
@@ -12,14 +11,10 @@ namespace ThermoFAST
     public static class DllOperation
     {
         /// <summary>
-        /// The process id in the name keeps separate processes from blocking one another.
-        /// </summary>
-        private static readonly string GateName = @"Local\ThermoFAST.DllOperation." + Process.GetCurrentProcess().Id;
-        /// <summary>
         /// A mutex belongs to the thread that acquired it, so each scope must be disposed on the
         /// thread that entered it; that thread may enter again.
         /// </summary>
-        private static readonly Mutex Gate = new Mutex(false, GateName);
+        private static readonly Mutex Gate = new Mutex(false);
         [ThreadStatic] static EventWaitHandle callbackActive;
         [ThreadStatic] static int depth;
 
@@ -28,7 +23,7 @@ namespace ThermoFAST
         /// creation.
         /// </summary>
         static EventWaitHandle CallbackActive => callbackActive ?? (callbackActive = new EventWaitHandle(false,
-            EventResetMode.ManualReset, GateName + ".Callback." + Thread.CurrentThread.ManagedThreadId));
+            EventResetMode.ManualReset));
 
         /// <summary>Waits until no operation in this process is using the native library, then enters the operation.</summary>
         public static IDisposable Enter(CancellationToken cancellationToken = default)

@@ -6,7 +6,6 @@ using System.IO;
 using System.Linq;
 using System.Text.Json;
 using System.Text.Json.Nodes;
-using ThermoFAST.Dll.Subroutine;
 using ThermoFAST.PureFluid;
 using ThermoFAST.Serialization;
 
@@ -131,7 +130,7 @@ public sealed class CustomComponentSetChanges
             var perWindow = new Dictionary<Component, Component>(replacements);
             var windowSet = target.ComponentSets.FromName(originalName);
             if (ReferenceEquals(windowSet, componentSet)) target.ComponentSets.Rename(componentSet, componentSet.Name);
-            else if (owner.Host == CalculatorHost.Net && target.Host == CalculatorHost.Net && windowSet is CustomComponentSet customSet && !ReferenceEquals(customSet, componentSet))
+            else if (owner.Host == TFCalculator.HostApplication.Desktop && target.Host == TFCalculator.HostApplication.Desktop && windowSet is CustomComponentSet customSet && !ReferenceEquals(customSet, componentSet))
             {
                 foreach (var component in customSet.Items)
                     if (names.TryGetValue(component.Name, out string renamed)) perWindow[component] = renamed == null ? null : componentSet.FromName(renamed);
@@ -141,7 +140,7 @@ public sealed class CustomComponentSetChanges
             if (target.TuningCalculator.Component1 != null && perWindow.TryGetValue(target.TuningCalculator.Component1, out var updated1)) target.TuningCalculator.Component1 = updated1;
             if (target.TuningCalculator.Component2 != null && perWindow.TryGetValue(target.TuningCalculator.Component2, out var updated2)) target.TuningCalculator.Component2 = updated2;
             // The selected set changes only when the window was showing the old set.
-            if (windowSet != null && ReferenceEquals(target.ComponentSet, windowSet) && (ReferenceEquals(windowSet, componentSet) || (owner.Host == CalculatorHost.Net && target.Host == CalculatorHost.Net))) target.ComponentSet = componentSet;
+            if (windowSet != null && ReferenceEquals(target.ComponentSet, windowSet) && (ReferenceEquals(windowSet, componentSet) || (owner.Host == TFCalculator.HostApplication.Desktop && target.Host == TFCalculator.HostApplication.Desktop))) target.ComponentSet = componentSet;
             if (!changed) continue;
             target.UpdateSelectedComponentsFromUserMixture(); target.RefreshUserMixtureState();
             // A mixture emptied by removals gets its component tables repopulated.

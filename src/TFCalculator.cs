@@ -12,7 +12,7 @@ using ThermoFAST.Models;
 using ThermoFAST.Physical;
 using ThermoFAST.PureFluid;
 using ThermoFAST.Serialization;
-using static ThermoFAST.Enum;
+using FluidModelType = ThermoFAST.Enum.FluidModelType;
 using static ThermoFAST_Library_VB.CalculationData;
 
 namespace ThermoFAST

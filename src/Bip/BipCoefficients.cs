@@ -1,6 +1,7 @@
 using System;
 using ThermoFAST.Dll;
 using ThermoFAST.Enum;
+using BipType = ThermoFAST.Enum.BipType;
 
 namespace ThermoFAST.Bip
 {

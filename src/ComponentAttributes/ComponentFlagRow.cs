@@ -1,11 +1,8 @@
 using ThermoFAST.Dll;
-using ThermoFAST.Output;
 using System.ComponentModel;
-using Csv = ThermoFAST.Data.Csv;
 using Enums = ThermoFAST.Enum;
 using Message = ThermoFAST.Message;
 using Mixture = ThermoFAST.Mixture;
-using Output = ThermoFAST.Output;
 using PureFluid = ThermoFAST.PureFluid;
 using Serialization = ThermoFAST.Serialization;
 using Unit = ThermoFAST.Physical.Unit;
@@ -24,7 +21,7 @@ namespace ThermoFAST.ComponentAttributes
 
         public ComponentFlagRow(TFCalculator calculator, int flagIndex)
         {
-            FlagName = Wrapper.GetComponentAttributeName(Enum.ComponentAttributeType.Flag, flagIndex);
+            FlagName = Wrapper.GetComponentAttributeName((int)Enum.AttributeType.Flag, flagIndex);
             FlagIndex = flagIndex;
 
             int nComps = calculator.UserMixture.Count;

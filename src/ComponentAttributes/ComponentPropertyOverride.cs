@@ -1,10 +1,7 @@
-using ThermoFAST.Output;
 using System.ComponentModel;
-using Csv = ThermoFAST.Data.Csv;
 using Enums = ThermoFAST.Enum;
 using Message = ThermoFAST.Message;
 using Mixture = ThermoFAST.Mixture;
-using Output = ThermoFAST.Output;
 using PureFluid = ThermoFAST.PureFluid;
 using Serialization = ThermoFAST.Serialization;
 using Unit = ThermoFAST.Physical.Unit;

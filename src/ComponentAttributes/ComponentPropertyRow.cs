@@ -1,11 +1,8 @@
 using ThermoFAST.Dll;
-using ThermoFAST.Output;
 using ThermoFAST.Physical;
 using System.ComponentModel;
-using Csv = ThermoFAST.Data.Csv;
 using Enums = ThermoFAST.Enum;
 using Mixture = ThermoFAST.Mixture;
-using Output = ThermoFAST.Output;
 using PureFluid = ThermoFAST.PureFluid;
 using Serialization = ThermoFAST.Serialization;
 using Unit = ThermoFAST.Physical.Unit;
@@ -33,7 +30,7 @@ namespace ThermoFAST.ComponentAttributes
 
         public ComponentPropertyRow(TFCalculator calculator, int propertyIndex, Unit unit)
         {
-            PropertyName = Wrapper.GetComponentAttributeName(Enum.ComponentAttributeType.Property, propertyIndex);
+            PropertyName = Wrapper.GetComponentAttributeName((int)Enum.AttributeType.Property, propertyIndex);
             SymbolText = PropertyName;
             PropertyIndex = propertyIndex;
             Unit = unit;

@@ -1,13 +1,10 @@
-using ThermoFAST.Output;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
 using System.Linq;
-using Csv = ThermoFAST.Data.Csv;
 using Enums = ThermoFAST.Enum;
 using Message = ThermoFAST.Message;
 using Mixture = ThermoFAST.Mixture;
-using Output = ThermoFAST.Output;
 using PureFluid = ThermoFAST.PureFluid;
 using Serialization = ThermoFAST.Serialization;
 using Unit = ThermoFAST.Physical.Unit;

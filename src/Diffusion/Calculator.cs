@@ -184,7 +184,7 @@ namespace ThermoFAST.Diffusion
             // The native flash always takes MPa and kelvin, whatever units the user has chosen.
             double pressureMpa = Unit.Convert(Pressure, calculator.UserUnits.PressureUnit, Unit.Megapascals);
             double temperatureKelvin = Unit.Convert(Temperature, calculator.UserUnits.TemperatureUnit, Unit.Kelvin);
-            if (!ThermoFAST.Dll.Wrapper.Flash((int)PhaseEquilibriumCalculationType.PtFlash,
+            if (!ThermoFAST.Dll.Wrapper.Flash((int)Enum.FlashType.Pt,
                                                pressureMpa, temperatureKelvin, out int numOfPhases, calculator.Messages))
             {
                 OutputValid = false;

@@ -156,28 +156,28 @@ namespace ThermoFAST.Dll
         }
 
         // Map BipType to its enumerated property vector index (1..9).
-        public static int GetPropertyVectorIndex(BipType bipType)
+        public static int GetPropertyVectorIndex(ThermoFAST.Enum.BipType bipType)
         {
             // Any BipType not listed throws instead of returning a default index.
             switch (bipType)
             {
-                case BipType.CubicVle:
+                case ThermoFAST.Enum.BipType.CubicVle:
                     return 1;
-                case BipType.CubicSfe:
+                case ThermoFAST.Enum.BipType.CubicSfe:
                     return 2;
-                case BipType.Cpa:
+                case ThermoFAST.Enum.BipType.Cpa:
                     return 3;
-                case BipType.QccK:
+                case ThermoFAST.Enum.BipType.QccK:
                     return 4;
-                case BipType.QccL:
+                case ThermoFAST.Enum.BipType.QccL:
                     return 5;
-                case BipType.EcsViscH:
+                case ThermoFAST.Enum.BipType.EcsViscH:
                     return 6;
-                case BipType.EcsViscF:
+                case ThermoFAST.Enum.BipType.EcsViscF:
                     return 7;
-                case BipType.EcsTcndH:
+                case ThermoFAST.Enum.BipType.EcsTcndH:
                     return 8;
-                case BipType.EcsTcndF:
+                case ThermoFAST.Enum.BipType.EcsTcndF:
                     return 9;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(bipType), bipType, "Unsupported BipType.");

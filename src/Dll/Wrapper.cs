@@ -6,12 +6,9 @@ using System.Threading;
 
 using System.Text.Json;
 
-using ThermoFAST.FeedData;
-using ThermoFAST.HydrateData;
 using ThermoFAST.Physical;
 using ThermoFAST.Message;
 using ThermoFAST.PhaseEnvelope;
-using ThermoFAST.SolidData;
 
 namespace ThermoFAST.Dll
 {

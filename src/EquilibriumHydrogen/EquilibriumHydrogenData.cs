@@ -1,16 +1,12 @@
-using ThermoFAST.Output;
 using ThermoFAST.Physical;
 using System.Collections.Specialized;
 using System.ComponentModel;
-using Csv = ThermoFAST.Data.Csv;
 using Enums = ThermoFAST.Enum;
 using Message = ThermoFAST.Message;
 using Mixture = ThermoFAST.Mixture;
-using Output = ThermoFAST.Output;
 using PureFluid = ThermoFAST.PureFluid;
 using Serialization = ThermoFAST.Serialization;
 using Unit = ThermoFAST.Physical.Unit;
-using CubicBinaryLookup = ThermoFAST.Cubic.CubicBinaryLookup;
 using Subroutine = ThermoFAST.Dll.Subroutine;
 using System;
 using System.Collections.ObjectModel;

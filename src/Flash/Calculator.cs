@@ -3,6 +3,7 @@ using ThermoFAST.Dll;
 using ThermoFAST.Message;
 using System.Collections.Generic;
 using ThermoFAST.Enum;
+using FlashType = ThermoFAST.Enum.FlashType;
 using System.ComponentModel;
 
 namespace ThermoFAST.Flash

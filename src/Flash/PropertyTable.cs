@@ -3,8 +3,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 
 using ThermoFAST.Dll;
-using ThermoFAST.PostProcessing;
-using ThermoFAST.Units;
 using ThermoFAST.Physical;
 
 namespace ThermoFAST.Flash

@@ -2,8 +2,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 
 using ThermoFAST.Dll;
-using ThermoFAST.PostProcessing;
-using ThermoFAST.Units;
 
 namespace ThermoFAST.Flash
 {
@@ -87,7 +85,7 @@ namespace ThermoFAST.Flash
 
                     // The matrix is nComps × nComps; row j belongs to component j. For example,
                     // two passing phases and three components give six rows.
-                    var matrix = Wrapper.GetPhaseMatrix(1, nComps, phaseIndex, calculator.UserUnits);
+                    var matrix = Wrapper.GetPhaseMatrix(1, nComps, nComps, phaseIndex, calculator.UserUnits);
 
                     for (int j = 0; j < nComps; j++)
                     {

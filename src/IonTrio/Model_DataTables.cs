@@ -1,4 +1,3 @@
-using ThermoFAST.CDRConfiguration;
 using ThermoFAST.Physical;
 
 using System;
@@ -7,8 +6,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 
-using static ThermoFAST.MathCommonAlg;
-using static ThermoFAST.PhysicalConstants;
 
 namespace ThermoFAST.IonTrio
 {

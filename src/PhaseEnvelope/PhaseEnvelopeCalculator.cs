@@ -672,7 +672,7 @@ public class Calculator : INotifyPropertyChanged
                         SamplingPoints, SamplingPoints, 1.0e-5, IsTComposition ? 0.01 : 1.0e-4,
                         MaximumPoints, 64, out boundaryCoordinates, out boundaryTypes,
                         out boundaryCounts, out nBoundaries, out status, calculator.Messages,
-                        cancellationToken, reportProgress, out wasCancelled, calculator.Host == DllHost.Isolated);
+                        cancellationToken, reportProgress, out wasCancelled, calculator.Host == TFCalculator.HostApplication.Web);
                 }
                 else
                 {
@@ -680,7 +680,7 @@ public class Calculator : INotifyPropertyChanged
                         SamplingPoints, SamplingPoints, 0.01, 1.0e-4, MaximumPoints, 64,
                         out boundaryCoordinates, out boundaryTypes, out boundaryCounts,
                         out nBoundaries, out status, calculator.Messages, cancellationToken,
-                        reportProgress, out wasCancelled, calculator.Host == DllHost.Isolated);
+                        reportProgress, out wasCancelled, calculator.Host == TFCalculator.HostApplication.Web);
                 }
                 WasCancelled = wasCancelled;
             }

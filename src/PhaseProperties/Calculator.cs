@@ -211,7 +211,7 @@ namespace ThermoFAST.PhaseProperties
                             snapshot.Pressure, snapshot.Temperature);
                         // A failed flash or one with no phases ends the run with states still
                         // null. Only runs where every point succeeds produce output.
-                        if (!Wrapper.Flash(CalculationType.FlashPT.Id, snapshot.Pressure,
+                        if (!Wrapper.Flash(Flash.CalculationType.FlashPT.Id, snapshot.Pressure,
                                 snapshot.Temperature, out int formed, controller.Messages)
                             || formed == 0)
                             return;

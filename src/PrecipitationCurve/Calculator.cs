@@ -3,7 +3,6 @@ using System.Text;
 using System.ComponentModel;
 using ThermoFAST.PureFluid;
 using ThermoFAST.Mixture;
-using ThermoFAST.Mixture.Mixtures;
 using ThermoFAST.Dll;
 using ThermoFAST.Message;
 using ThermoFAST.Physical;

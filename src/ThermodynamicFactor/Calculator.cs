@@ -156,7 +156,7 @@ namespace ThermoFAST.ThermodynamicFactor
             ClearOutputs();
 
             // set mole numbers
-            calculator.SetDllUserFeed();
+            calculator.TrySetDllUserFeed();
 
             // convert inputs to standard units
             double p = Unit.Convert(Pressure, calculator.UserUnits.PressureUnit, Unit.Megapascals);

@@ -3,7 +3,6 @@ namespace ThermoFAST.Tuning
     using System.Collections.ObjectModel;
     using System.Collections.Generic;
     using System.ComponentModel;
-    using Utility;
 
     /// <summary>
     /// One point of the parameter-versus-error list; each change raises PropertyChanged through

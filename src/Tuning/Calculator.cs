@@ -7,10 +7,10 @@ using static ThermoFAST_Library.Properties.Resources;
 using ThermoFAST.PureFluid;
 using ThermoFAST.Physical;
 using ThermoFAST.Enum;
+using BipType = ThermoFAST.Enum.BipType;
 using ThermoFAST.Dll;
 using ThermoFAST.Message;
 using ThermoFAST.Mixture;
-using ThermoFAST.Crit;
 using ThermoFAST.ModelSources;
 using ThermoFAST.ComponentAttributes;
 

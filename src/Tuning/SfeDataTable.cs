@@ -4,7 +4,6 @@ namespace ThermoFAST.Tuning
     using System.Collections.Generic;
     using System.ComponentModel;
     using System.Linq;
-    using Utility;
 
     /// <summary>
     /// Table of solid formation points: weight, temperature, pressure and two composition

@@ -10,7 +10,6 @@ namespace ThermoFAST.Tuning
     using System.ComponentModel;
     using Message;
     using Physical;
-    using Utility;
 
     /// <summary>
     /// Base for the tables of measured equilibrium points; keeps every row's values in the current

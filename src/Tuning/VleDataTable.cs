@@ -1,8 +1,6 @@
 namespace ThermoFAST.Tuning
 {
     using System;
-    using Molecule;
-    using Utility;
 
     /// <summary>
     /// Table of vapour–liquid points with liquid, vapour and overall fractions of both components.

@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
-using GartaLia.Electrolyte;
-using GartaLia.Ion;
 
-namespace GartaLia.IonTrio
+namespace ThermoFAST.IonTrio
 {
     /// <summary>
     /// Keeps the calculator's selection (salts or ions), calculation type, fractions and molalities

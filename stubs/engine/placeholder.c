@@ -1,0 +1,1 @@
+void tf_placeholder_c(void) {}
