@@ -126,7 +126,7 @@ namespace ThermoFAST
             return d;
         }
 
-        public static string FormatDouble(double value, string nanString = "-")
+        public static string FormatDouble(this double value, string nanString = "-")
         {
             if (double.IsNaN(value))
             {

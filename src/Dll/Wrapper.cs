@@ -18,6 +18,24 @@ namespace ThermoFAST.Dll
 	static public class Wrapper
 	{
 		/// <summary>
+		/// Phase flag indices for <see cref="GetPhaseFlag"/> (engine contract §3.4).
+		/// </summary>
+		public enum Flags
+		{
+			IsHydrate = 4
+		}
+
+		/// <summary>
+		/// Hydrate phase vector indices for <see cref="GetPhaseVector"/> (engine contract §3.5).
+		/// </summary>
+		public enum Parameters
+		{
+			HydrationNumber = 5,
+			SmallCageOccupancy = 6,
+			LargeCageOccupancy = 7
+		}
+
+		/// <summary>
 		/// Reads exactly 16 slots, matching the int[16] buffers passed to every native call. A
 		/// shorter array throws. Zero entries mean no alert.
 		/// </summary>

@@ -419,7 +419,7 @@ namespace ThermoFAST.Flash
             }
             for (int i = 0; i < 4; i++)
             {
-                var ph = new PhaseAmountRow(names[i], molarDensities[i], massDensities[i], Unit.Convert(molarFractions[i], Unit.KilomolesPerCubicMetre, vlu), Unit.Convert(massFractions[i], Unit.GramsPerCubicMetre, vku), mlu, mku, vlu, vku, CompositionUnit, DensityUnit);
+                var ph = new PhaseAmountRow(names[i], molarFractions[i], massFractions[i], Unit.Convert(molarDensities[i], Unit.KilomolesPerCubicMetre, vlu), Unit.Convert(massDensities[i], Unit.GramsPerCubicMetre, vku), mlu, mku, vlu, vku, CompositionUnit, DensityUnit);
                 // Only phases with positive density are added, so the table can have fewer than
                 // four rows.
                 if (molarDensities[i] > 0)

@@ -131,6 +131,30 @@ namespace ThermoFAST.Flash
         }
 
         /// <summary>
+        /// Populates the table from the current flash, then adds one "Hydrate" column from the
+        /// hydrate-phase fractions given, which are in DLL order (index DllIndex - 1).
+        /// </summary>
+        public void Populate(double[] hydrateMoleFractions, double[] hydrateMassFractions)
+        {
+            Populate();
+            nPhases += 1;
+            phaseNames = phaseNames.Concat(new[] { "Hydrate" }).ToArray();
+            for (int j = 0; j < Items.Count; j++)
+            {
+                // Rows were sized for the flash phases; each is copied into a row one column wider.
+                var old = Items[j];
+                var row = new PhaseCompositionRow(old.ComponentName, nPhases);
+                Array.Copy(old.MolarFractions, row.MolarFractions, old.MolarFractions.Length);
+                Array.Copy(old.MassFractions, row.MassFractions, old.MassFractions.Length);
+                var compIndex = calculator.UserMixture.Items[j].DllIndex - 1;
+                row.MolarFractions[nPhases] = hydrateMoleFractions[compIndex];
+                row.MassFractions[nPhases] = hydrateMassFractions[compIndex];
+                row.Fractions = unit.Type == UnitType.MolarComposition ? row.MolarFractions : row.MassFractions;
+                Items[j] = row;
+            }
+        }
+
+        /// <summary>
         /// Populates the state of the calculator for the Vapour-Liquid-Liquid-Solid envelope case. This is required
         /// because that case calculates the state from Visual Basic.
         /// </summary>

@@ -163,6 +163,17 @@ namespace ThermoFAST.Pseudocomponents
             PinaEqual = 21
         }      
 
+        /// <summary>
+        /// The solid models DesignateEstimationType picks by pseudocomponent type. The values are
+        /// SolidFormationType ids, so SolidFormationType.FromId resolves each of them.
+        /// </summary>
+        public enum SolidFormationTypeIndex
+        {
+            PureComponentParaffin = 11,
+            PureComponentNPA = 13,
+            PureComponentAlkanes = 14
+        }
+
         public int[] FluidPropertyEstimationType
         {
             get => _fluidPropertyEstimationType;

@@ -8,29 +8,19 @@ namespace ThermoFAST.PureFluid
     /// <summary>
     /// Class defining a single built-in component available in the component library.
     /// </summary>
-    public class BuiltInComponent : Component
+    public partial class BuiltinComponent : Component
     {
         /// <summary>
-        /// Stays 0 when the native lookup reports an error, because the constructor returns before
-        /// this property is assigned.
+        /// Looks the Id up by name; on failure a DllError is queued and Id stays 0. The hydrate-former flag is true only
+        /// when the name appears in ComponentSet.HydrateFormers.
         /// </summary>
-        public int Id { get; }
-        /// <summary>
-        /// Only these four exact names count as hydrogen, so any other spelling or case is treated
-        /// as not hydrogen.
-        /// </summary>
-        public override bool IsHydrogen => Name == "Normal Hydrogen" || Name == "Orthohydrogen" || Name == "Parahydrogen" || Name == "Equilibrium Hydrogen";
-        public override bool IsWater => Name == "Water";
-        /// <summary>
-        /// The hydrate-former flag is true only when the name appears in
-        /// ComponentSet.HydrateFormers.
-        /// </summary>
-        public BuiltInComponent(TFCalculator calculator, IComponentSet<BuiltInComponent> componentSet, string name) : base(componentSet, ComponentType.BuiltInComponent, name, ComponentSet.HydrateFormers.Contains(name))
+        public BuiltinComponent(TFCalculator calculator, IComponentSet<BuiltinComponent> componentSet, string name) : base(componentSet, name, Dll.ComponentSet.HydrateFormers.Contains(name))
         {
-            int id = 0, error = 0;
+            int id = 0, error = 0, compType = (int)Enum.ComponentType.PureFluid;
             // The name goes to the native engine as a 64-byte ASCII buffer, and the engine writes
             // the id and error code back through the refs.
-            Subroutine.tf_get_builtin_comp_id_c(Utility.StringToAsciiByteArray(name, 64), ref id, ref error);
+            using (DllOperation.Enter())
+                Subroutine.tf_get_builtin_comp_id_c(ref compType, Utility.StringToAsciiByteArray(name, 64), ref id, ref error);
             // A lookup error is queued on the calculator's messages instead of being thrown, so
             // the caller still receives a component, but with Id 0.
             if (error != 0) 
@@ -71,7 +61,7 @@ namespace ThermoFAST.PureFluid
             LennardJonesSigma = Wrapper.GetComponentProperty((int)ComponentProperty.LennardJonesSigma, compIdx);
         }
     }
-    public class BuiltInComponentSet : ComponentSet<BuiltInComponent>
+    public class BuiltinComponentSet : ComponentSet<BuiltinComponent>
     {
         /// <summary>
         /// Builds a tab-separated table with one header row, then one row per component, with rows
@@ -128,9 +118,9 @@ namespace ThermoFAST.PureFluid
         /// Keyed by Id. Components that share an Id (for example, several whose lookup failed and
         /// left Id 0) keep only the last one added.
         /// </summary>
-        private readonly Dictionary<int, BuiltInComponent> idLookup = new Dictionary<int, BuiltInComponent>();
+        private readonly Dictionary<int, BuiltinComponent> idLookup = new Dictionary<int, BuiltinComponent>();
 
-        public BuiltInComponentSet(string name)
+        public BuiltinComponentSet(string name)
         {
             Name = name;
         }
@@ -138,7 +128,7 @@ namespace ThermoFAST.PureFluid
         /// <summary>
         /// Returns null for an id that was never added or was removed by Clear.
         /// </summary>
-        public BuiltInComponent FromId(int id)
+        public BuiltinComponent FromId(int id)
         {
             if(idLookup.ContainsKey(id))
             {
@@ -152,7 +142,7 @@ namespace ThermoFAST.PureFluid
         /// Keeps idLookup in step with the base collection. A later component with the same Id
         /// replaces the earlier one in the lookup.
         /// </summary>
-        public override void Add(BuiltInComponent component)
+        public override void Add(BuiltinComponent component)
         {
             base.Add(component);
             idLookup[component.Id] = component;

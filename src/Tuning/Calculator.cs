@@ -1061,6 +1061,8 @@ namespace ThermoFAST.Tuning
                 return (double.NaN, double.NaN, double.NaN, double.NaN);
             }
 
+            p = ThermoFAST.Physical.Unit.Convert(p, calculator.UserUnits.PressureUnit, ThermoFAST.Physical.Unit.Megapascals);
+            T = ThermoFAST.Physical.Unit.Convert(T, calculator.UserUnits.TemperatureUnit, ThermoFAST.Physical.Unit.Kelvin);
             if (!Wrapper.Flash(1, p, T, out int num_phases, calculator.Messages))
             {
                 return (double.NaN, double.NaN, double.NaN, double.NaN);

@@ -37,8 +37,8 @@ namespace ThermoFAST.Tuning
                         (double.TryParse(parts[5], out calculatedTemperature) &&
                          double.TryParse(parts[6], out calculatedSolubility)))
                     {
-                        Items.Add(new TuningData(weight, temperature, pressure, composition1, composition2,
-                                                 calculatedTemperature, calculatedSolubility, null));
+                        Items.Add(new TuningData(weight, temperature, pressure, composition1, composition2)
+                                  { CalculatedTemperature = calculatedTemperature, CalculatedSolubility = calculatedSolubility });
                     }
                 }
             }

@@ -1,0 +1,321 @@
+/*
+ * engine.h - plain C stand-in for the unavailable native thermodynamic engine
+ * (libThermoFAST64.dll.so). NOT the real engine: simple textbook models
+ * (Wilson K-values, Rachford-Rice, ideal gas + Watson/Rackett liquid) so
+ * that the C# library can run. Shared state and helpers of part 1
+ * (core.c, catalogue.c, flash.c, envelope.c) and part 2 (hydrate.c,
+ * solid.c, pseudo.c, ions.c).
+ *
+ * Conventions (engine-contract.md §1): strings are space padded, no NUL;
+ * stat 0 ok, 1 only for "cancelled", errors >= 2; alerts int[16];
+ * pressures MPa, temperatures K; feed slots 1-based in the API, 0-based
+ * inside the arrays below; phase 0 = overall mixture.
+ */
+#ifndef TF_ENGINE_H
+#define TF_ENGINE_H
+
+#include <math.h>
+#include <string.h>
+#include <stdio.h>
+#include <stdlib.h>
+
+/* ---------------------------------------------------------------- sizes */
+#define TF_MAXC      50   /* feed slots (TF_N_COMPS_MAX) */
+#define TF_MAXPH      6   /* phases of one flash state (1..TF_MAXPH) */
+#define TF_NCPROP    32   /* component properties 1..32 */
+#define TF_NCPARAM    5   /* component parameters 1..5 */
+#define TF_NCFLAG     4   /* component flags 1..4 */
+#define TF_NPPROP    41   /* phase properties 1..41 */
+#define TF_NPFLAG     7   /* phase flags 1..7 */
+#define TF_NBIP       9   /* binary vectors 1..9 */
+#define TF_NALERTS   16
+
+/* ---------------------------------------------------------- status codes */
+#define TF_OK              0
+#define TF_CANCELLED       1   /* only after a callback set *cancel */
+#define TF_ERR_ARG         2   /* invalid argument or index */
+#define TF_ERR_NOFEED      3   /* no feed components / weights */
+#define TF_ERR_NOTFOUND    4   /* unknown name, id or key */
+#define TF_ERR_CONVERGE    5   /* iteration did not converge */
+#define TF_ERR_RANGE       6   /* value out of range / no solution in range */
+#define TF_ERR_MODEL       7   /* model not valid for this feed */
+#define TF_ERR_IO          8   /* file could not be written */
+#define TF_ERR_NOSTATE     9   /* no flash state / phase index out of range */
+#define TF_ERR_SIZE       10   /* too many components or buffer too small */
+/* codes 20..49 are reserved for part 2 (give their text through
+   tf_part2_status_message below) */
+
+/* alerts (warnings) of part 1; part 2 uses 71300..71399 */
+#define TF_ALERT_SINGLE_PHASE_GUESS 71201 /* flash: trivial K-values */
+#define TF_ALERT_CLAMPED            71202 /* solved value clamped to range */
+#define TF_ALERT_NO_CRITICAL        71203 /* envelope without critical point */
+#define TF_ALERT_CURVE_TRUNCATED    71204 /* curve truncated at nmax */
+#define TF_ALERT_NO_SOLID_FORMER    71205 /* SFE: no solid-forming component */
+#define TF_ALERT_BOUNDARY_CLASS     71207 /* boundary classification */
+
+/* ------------------------------------------------------------- ids */
+#define TF_COMP_BUILTIN 1
+#define TF_COMP_PSEUDO  2
+#define TF_COMP_CUSTOM  3
+
+#define TF_ID_WATER   18
+#define TF_ID_NH2     15
+#define TF_ID_EQH2    44   /* takes two slots: ortho then para */
+#define TF_ID_OH2     45
+#define TF_ID_PH2     46
+
+/* phase types (parameter 1) */
+#define TF_PHZ_LIQUID 1
+#define TF_PHZ_VAPOUR 2
+#define TF_PHZ_SOLID  3
+#define TF_PHZ_HYDRATE 4
+#define TF_PHZ_SUPERCRITICAL 5
+
+/* phase flags (1-based) */
+#define TF_PFLAG_FLUID   1
+#define TF_PFLAG_VAPOUR  2
+#define TF_PFLAG_SOLID   3
+#define TF_PFLAG_HYDRATE 4
+#define TF_PFLAG_PORTION 5   /* has thermodynamic-factor matrix / Dll.Id.portion */
+#define TF_PFLAG_TERNARY 6
+#define TF_PFLAG_LIQUID  7   /* Dll.Id.gas (read as isLiquid) */
+
+/* component properties (1-based, §3.2) */
+#define TF_CP_TC     1
+#define TF_CP_PC     2
+#define TF_CP_DC     3
+#define TF_CP_OMEGA  4
+#define TF_CP_MW     5
+#define TF_CP_MW2    6
+#define TF_CP_TTP    7
+#define TF_CP_PTP    8
+#define TF_CP_TB     9
+#define TF_CP_TM    10
+#define TF_CP_LHV   11
+#define TF_CP_HFUS  12
+#define TF_CP_CPFUS 13
+#define TF_CP_VFUS  14
+#define TF_CP_LJEPS 15
+#define TF_CP_LJSIG 16
+#define TF_CP_ZRA   17   /* Rackett compressibility */
+#define TF_CP_TSS1  18   /* 18..25: (T, dH) x 4 solid-solid transitions */
+#define TF_CP_VC    26   /* critical volume m3/mol */
+#define TF_CP_ZC    27
+#define TF_CP_DIPOLE 28  /* debye */
+#define TF_CP_SG    29   /* specific gravity 60F/60F */
+#define TF_CP_CN    30   /* carbon number */
+#define TF_CP_HF    31   /* ideal gas enthalpy of formation J/mol */
+#define TF_CP_VLIQ  32   /* liquid molar volume at 298 K, m3/mol */
+
+/* phase properties (1-based, §3.3) */
+#define TF_PP_MOLE   1
+#define TF_PP_MASS   2
+#define TF_PP_MW     3
+#define TF_PP_RHO    4
+#define TF_PP_RHOM   5
+#define TF_PP_P      6
+#define TF_PP_T      7
+#define TF_PP_S      9
+#define TF_PP_H     10
+#define TF_PP_U     11
+#define TF_PP_G     12
+#define TF_PP_A     13
+#define TF_PP_Z     14
+#define TF_PP_CP    15
+#define TF_PP_CV    16
+#define TF_PP_W     17
+#define TF_PP_JT    18
+#define TF_PP_V     19
+
+/* models (§3.7) */
+#define TF_MDL_AUTO 0
+#define TF_FLUID_REFERENCE 1
+#define TF_FLUID_GERG 10
+#define TF_FLUID_PR78 20
+#define TF_FLUID_SRK 21
+#define TF_FLUID_QCPR 22
+#define TF_FLUID_PR76 29
+#define TF_FLUID_CPAPR 30
+#define TF_FLUID_CPASRK 31
+
+#define TF_RGAS 8.314462618
+
+/* --------------------------------------------------------- catalogue */
+typedef struct {
+    int id;
+    const char *name;       /* exact catalogue name */
+    const char *formula;
+    const char *cas;
+    const char *synonyms;   /* '|' separated */
+    const char *iupac;
+    const char *smiles;
+    double mw;              /* g/mol */
+    double tc, pc, omega;   /* K, MPa, - */
+    double tb, tm;          /* K */
+    double ttp, ptp;        /* K, MPa */
+    double hfus;            /* J/mol */
+    double zra;             /* Rackett Z */
+    double dipole;          /* debye */
+    double cp[4];           /* ideal-gas Cp = a + bT + cT^2 + dT^3, J/(mol K) */
+    int solid_former;       /* 1 if it may form a (wax/ice) solid in mixtures */
+    int hydrate_former;     /* 1 = member of set 5 */
+} tf_builtin;
+
+int tf_builtin_count(void);
+const tf_builtin *tf_builtin_by_id(int id);      /* NULL if unknown */
+int tf_builtin_id_by_name(const char *name);     /* name or synonym, case-insensitive; 0 if unknown */
+/* property idx (numbering of §3.2) of a built-in entry; NaN if unknown */
+double tf_builtin_property(const tf_builtin *b, int idx);
+
+/* electrolytes of src/Electrolyte/Electrolyte.cs, ids 1..210 */
+typedef struct {
+    int id;
+    const char *name;          /* e.g. "Sodium Chloride" */
+    const char *cas;
+    const char *formula;       /* ASCII, e.g. "CaCl2" */
+    double mw;                 /* g/mol */
+    const char *cation;        /* symbol, e.g. "Ca+2" */
+    int cation_id, cation_count;
+    const char *anion;         /* symbol, e.g. "Cl-1" */
+    int anion_id, anion_count;
+} tf_electrolyte;
+const tf_electrolyte *tf_electrolyte_by_id(int id);   /* NULL if unknown */
+const char *tf_electrolyte_name(int id);              /* NULL if unknown */
+int tf_electrolyte_count(void);                       /* 210 */
+/* ids of built-in set 8 (hydrate inhibitors) and electrolyte set 2 (inhibitor salts) */
+int tf_set_members(int comp_type, int set_id, const int **ids); /* returns count, -1 if unknown */
+
+/* ------------------------------------------------------------- feed */
+typedef struct {
+    char name[65];          /* NUL-terminated copy, trimmed */
+    int builtin_id;         /* 0 unless built-in (44 for both eq-H2 slots) */
+    int kind;               /* TF_COMP_* */
+    int can_form_solid;
+    double prop[TF_NCPROP + 1];   /* 1-based, §3.2; NaN if unknown */
+    int param[TF_NCPARAM + 1];    /* 1-based; 4 = Cp terms, 5 = Cp model */
+    int flag[TF_NCFLAG + 1];      /* 1-based */
+    double cp[7];                 /* vector 1: Cp = sum cp[k] T^k, J/(mol K) */
+    double vec2[47];              /* vector 2 */
+    double vec3[17];              /* vector 3 */
+    double pseudo[21];            /* pseudo rows (§3.11) if kind pseudo */
+    char solid_type[65];          /* pseudo solid-model name */
+} tf_comp;
+
+typedef struct {
+    int n;                        /* slots in use */
+    tf_comp c[TF_MAXC];
+    double z[TF_MAXC];            /* normalised mole fractions */
+    int have_weights;
+    int req_fluid, req_solid, req_transport, req_hyd_model, req_hyd_type; /* as sent (0 = auto) */
+    int fluid, solid, transport, hyd_model, hyd_type;  /* concrete models */
+    double water_activity;        /* default 1 */
+    double bip[TF_NBIP][TF_MAXC][TF_MAXC][6];  /* [C0,CT,CT2,CInvT,Tmin,Tmax], symmetric */
+    int version;                  /* incremented on every feed change */
+} tf_feed;
+
+extern tf_feed tf_g_feed;
+
+/* slot (0-based) of the first component with this builtin id, -1 if none */
+int tf_slot_of_builtin(int id);
+/* 0-based slot of water, -1 if none */
+int tf_water_slot(void);
+/* molar mass of a 0-based slot, g/mol (>0) */
+double tf_comp_mw(int i);
+/* feed mole fractions at temperature T (equilibrium hydrogen, id 44, split
+   into its ortho/para slots at T); z has tf_g_feed.n entries */
+void tf_feed_z(double T, double *z);
+/* ortho:para equilibrium ratio of hydrogen at T */
+double tf_eqh2_ratio(double T);
+/* re-derive concrete models after a feed change */
+void tf_feed_choose_models(void);
+
+/* ---------------------------------------------------- pure properties */
+double tf_psat(int i, double T);                      /* MPa, Lee-Kesler; extrapolated above Tc */
+double tf_kvalue(int i, double p, double T);          /* Wilson K (with water activity for water) */
+double tf_cp_ig(int i, double T);                     /* J/(mol K) */
+double tf_h_ig(int i, double T);                      /* J/mol, ref 298.15 K */
+double tf_s_ig(int i, double T);                      /* J/(mol K) at 0.1 MPa, ref 298.15 K */
+double tf_hvap(int i, double T);                      /* J/mol, Watson; 0 above Tc */
+double tf_vliq(int i, double T);                      /* m3/mol, Rackett */
+
+/* ------------------------------------------------------- flash state */
+typedef struct {
+    char name[65];                 /* NUL-terminated, e.g. "Vapour", "Liquid" */
+    int type;                      /* TF_PHZ_* */
+    int flags[TF_NPFLAG + 1];      /* 1-based */
+    double beta;                   /* mole amount fraction of the total */
+    double x[TF_MAXC];             /* mole fractions (vector 1) */
+    double w[TF_MAXC];             /* mass fractions (vector 2) */
+    double fug[TF_MAXC];           /* fugacity MPa (vector 3) */
+    double phi[TF_MAXC];           /* fugacity coefficient (vector 4) */
+    double hyd[3][TF_MAXC];        /* vectors 5,6,7: hydration number, small/large cage occupancy */
+    double prop[TF_NPPROP + 1];    /* 1-based, basis 1 (per mol) */
+} tf_phase;
+
+typedef struct {
+    int valid;
+    double p, T;
+    int nph;                       /* phases 1..nph */
+    tf_phase ph[TF_MAXPH + 1];     /* ph[0] = overall */
+} tf_state;
+
+extern tf_state tf_g_state;
+
+/* PT flash of the current feed into tf_g_state (calls tf_hook_after_flash
+   after the VLE split and then recomputes the overall phase).
+   alerts may be NULL. Returns stat. */
+int tf_pt_flash(double p, double T, int *alerts);
+/* VLE split only: vapour fraction and phase compositions (no state change).
+   Returns beta (0..1); x,y may be NULL. */
+double tf_vle_split(double p, double T, const double *z, double *x, double *y);
+/* fill the derived properties of a fluid phase (type liquid/vapour) from
+   ph->x at (p,T): mass fr., MW, density, H, S, Cp, fugacities, ... */
+void tf_fluid_phase_props(tf_phase *ph, double p, double T);
+/* fill the properties of a solid or hydrate phase (type 3/4) from ph->x at
+   (p,T): liquid-like volume, enthalpy/entropy lowered by the enthalpy of
+   fusion (water: ice), no transport; sets flags Solid/Hydrate by type */
+void tf_solid_phase_props(tf_phase *ph, double p, double T);
+/* append an empty phase (returns NULL when full); caller sets name, type,
+   flags, beta, x[], prop[] and then calls tf_state_finish() */
+tf_phase *tf_state_add_phase(void);
+/* normalise phase amounts, compute mass fractions / mass amounts / MW of
+   every phase and rebuild the overall phase 0 */
+void tf_state_finish(void);
+/* mass fractions from mole fractions of the feed slots */
+void tf_mole_to_mass(const double *x, double *w);
+
+/* hook: called by tf_pt_flash after the VLE split (tf_g_state holds the
+   fluid phases, not yet finished); part 2 may add hydrate/solid phases and
+   rescale the fluid phase amounts. Weak default does nothing. */
+void tf_hook_after_flash(double p_MPa, double T_K);
+/* hook: called by tf_reset_user_feed_c and on every feed change */
+void tf_hook_feed_reset(void);
+/* status / alert texts of part 2 (codes 20..49, alerts 71300..71399);
+   NULL if unknown. Weak default returns NULL. */
+const char *tf_part2_status_message(int code);
+
+/* ------------------------------------------------------------ strings */
+/* space-pad src into a len-byte field (no NUL, ASCII only) */
+void tf_put_str(char *dst, int len, const char *src);
+/* copy a len-byte input field into out[len+1], trim trailing blanks/NULs */
+void tf_get_str(const char *src, int len, char *out);
+int tf_strieq(const char *a, const char *b);
+
+/* ------------------------------------------------------------- alerts */
+void tf_clear_alerts(int *alerts);            /* zero all 16 (NULL ok) */
+void tf_add_alert(int *alerts, int code);     /* first free entry, no duplicates */
+
+/* ---------------------------------------------------------- callbacks */
+typedef void (*tf_progress_curve)(int *event, int *current, int *total,
+                                  double *p_MPa, double *T_K, int *cancel);
+typedef void (*tf_progress_env)(int *event, int *current, int *total,
+                                int *boundary, int *boundaries, char *label,
+                                int *evaluations, int *cancel);
+/* call a curve callback (NULL ok); returns 1 if cancel was set */
+int tf_curve_cb(tf_progress_curve cb, int event, int current, int total,
+                double p, double T);
+
+#define TF_NAN (nan(""))
+
+/* ENGINE_H_READY */
+#endif
