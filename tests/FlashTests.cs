@@ -210,6 +210,14 @@ namespace ThermoFAST.Tests
             flash.CalculationType = CalculationType.BubbleT;
             flash.Run();
             Assert.InRange(flash.Temperature, 150, T0);
+
+            // Flash types the legacy library lacks are refused with a message and no output.
+            tf.Messages.Clear();
+            flash.CalculationType = CalculationType.FlashPH;
+            flash.Run();
+            Assert.IsType<InvalidFeatureVB>(Assert.Single(tf.Messages));
+            Assert.False(flash.OutputValid);
+            Assert.Empty(flash.PhaseAmountsOutput.Items);
         }
     }
 }

@@ -54,6 +54,29 @@ namespace ThermoFAST.Tests
         }
 
         [Fact]
+        public void MassBasisConvertsWeightsAndSavesMolarAmounts()
+        {
+            var tf = SessionTests.NewCalculatorWith("Methane", "Ethane");
+            Assert.True(tf.TrySetDllUserFeed());
+            double m1 = tf.UserMixture.Items[0].MolarMass, m2 = tf.UserMixture.Items[1].MolarMass;
+
+            tf.UserUnits.CompositionUnit = Physical.Unit.KilogramsPerKilogram;
+            Assert.Equal(m1 / (m1 + m2), tf.UserMixture.Items[0].Weight, 9);
+            Assert.Equal(0.5, tf.UserMixture.MolarFractions[0], 9);
+            Assert.True(tf.TrySetDllUserFeed());
+
+            string name = "Mass " + System.Guid.NewGuid().ToString("N");
+            tf.SaveMixture(name);
+            string path = Path.Combine(TFCalculator.CustomFluidsDirectory, name + ".json");
+            var saved = System.Text.Json.JsonDocument.Parse(File.ReadAllText(path)).RootElement.GetProperty("components");
+            Assert.Equal(0.5, saved[0].GetProperty("weight").GetDouble(), 9);
+            File.Delete(path);
+
+            tf.UserUnits.CompositionUnit = Physical.Unit.MolesPerMole;
+            Assert.Equal(0.5, tf.UserMixture.Items[1].Weight, 9);
+        }
+
+        [Fact]
         public void InvalidMixtureGivesItsMessageAndNoFeed()
         {
             var empty = new TFCalculator();

@@ -79,8 +79,12 @@ namespace ThermoFAST.Tests
             Assert.Equal(tf.SolidCalculator.SolidFormationMaxPressure, rows[4].Pressure, 9);
             Assert.All(rows, r => Assert.False(double.IsNaN(r.Solubility)));
 
+            // Cancelled from the engine's flash report of point 3, so the native call stops it.
             using var source = new CancellationTokenSource();
-            curve.Run(source.Token, _ => source.Cancel());
+            curve.Run(source.Token, p =>
+            {
+                if (p.Message.Contains("solubility search, flash") && p.Message.Contains("[3 of 5]")) source.Cancel();
+            });
             curve.UpdateOutputData();
             Assert.True(curve.WasCancelled);
             Assert.False(curve.OutputValid);
@@ -95,7 +99,7 @@ namespace ThermoFAST.Tests
 
             var inhibitor = tf.HydrateInhibitorCalculator;
             inhibitor.Inhibitor = inhibitor.Inhibitors.First();
-            inhibitor.Concentration = 20;
+            inhibitor.Concentration = 0.2;
             inhibitor.ConcentrationBasis = HydrateInhibitor.ConcentrationBasis.Mass;
             inhibitor.Run();
             Assert.True(inhibitor.OutputValid);
@@ -169,6 +173,19 @@ namespace ThermoFAST.Tests
             precipitation.UpdateOutputData();
             Assert.True(precipitation.OutputValid);
             Assert.NotEmpty(precipitation.PrecipitationCurveDataTable.Items);
+        }
+
+        [Fact]
+        public void SolidFormationLimitsFollowUserUnits()
+        {
+            // The curve jobs read the limits as user-unit values, so a unit change must convert them.
+            var tf = new TFCalculator();
+            var solid = tf.SolidCalculator;
+            double tMin = solid.SolidFormationMinTemperature, pMax = solid.SolidFormationMaxPressure;
+            tf.UserUnits.TemperatureUnit = Unit.DegreesCelsius;
+            tf.UserUnits.PressureUnit = Unit.Bars;
+            Assert.Equal(tMin - 273.15, solid.SolidFormationMinTemperature, 9);
+            Assert.Equal(pMax * 10, solid.SolidFormationMaxPressure, 9);
         }
 
         [Fact]

@@ -33,8 +33,8 @@ namespace ThermoFAST.HydrateInhibitor
 
         private double _concentration = double.NaN;
         /// <summary>
-        /// The inhibitor concentration in the aqueous solution: mass percent (kg inhibitor per
-        /// 100 kg solution) on the mass basis, molality (mol per kg water) on the molar basis.
+        /// The inhibitor concentration in the aqueous solution: mass fraction (kg inhibitor per kg
+        /// solution) on the mass basis, molality (mol per kg water) on the molar basis.
         /// </summary>
         public double Concentration
         {

@@ -487,8 +487,8 @@ double tf_builtin_property(const tf_builtin *b, int idx)
             else other = 1;
         }
         if (other || (nc == 0 && nh == 0)) return 0.0;
-        /* products CO2(g), H2O(g): LHV ~ 393.5 nc + 120.9 nh kJ - corr. via Hf (rough) */
-        return (393.5e3 * nc + 120.9e3 * nh) - 35.0e3 * no - (nc > 0 ? 20.0e3 * nc : 0.0);
+        /* products CO2(g), H2O(g); rough group estimate of the heat of formation */
+        return 393.5e3 * nc + 120.9e3 * nh - 45.0e3 * nc - 190.0e3 * no;
     }
     case 12: return b->hfus;
     case 13: return isnan(b->hfus) ? NAN : 0.0;   /* neglected */

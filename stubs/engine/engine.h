@@ -268,6 +268,16 @@ int tf_pt_flash(double p, double T, int *alerts);
 /* VLE split only: vapour fraction and phase compositions (no state change).
    Returns beta (0..1); x,y may be NULL. */
 double tf_vle_split(double p, double T, const double *z, double *x, double *y);
+/* saturation lines of composition z (NULL = feed at T), same K-values as
+   the flash: bubble (bubble=1) or dew temperature at p within [tlo,thi],
+   lowest bubble/dew pressure at T within [pmin,pmax]; NaN if none */
+double tf_sat_temperature(const double *z, double p, int bubble, double tlo, double thi);
+double tf_sat_pressure(const double *z, double T, int bubble, double pmin, double pmax);
+/* convergence pressure (MPa) and critical-point estimate of composition z */
+double tf_conv_pressure(const double *z);
+void tf_crit_point(const double *z, double *T, double *p);
+/* cubic-EOS molar density (mol/m3) of a fluid of composition x (liquid root if liq) */
+double tf_fluid_density(const double *x, double p, double T, int liq);
 /* fill the derived properties of a fluid phase (type liquid/vapour) from
    ph->x at (p,T): mass fr., MW, density, H, S, Cp, fugacities, ... */
 void tf_fluid_phase_props(tf_phase *ph, double p, double T);

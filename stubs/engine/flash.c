@@ -85,20 +85,42 @@ static double conv_pressure(const double *z)
     m /= s;
     for (i = 0; i < n; i++) v += z[i] * pow(log(tcv(i)) - m, 2.0);
     v /= s;
-    return fmin(ppc * exp(4.0 * sqrt(v)), 100.0);
+    return fmin(ppc * exp(2.5 * sqrt(v)), 100.0);
 }
 
-/* temperature where the geometric mean of the vapour pressures equals pk */
+static double kij(int i, int j, double T);
+#define KIJ_SCALE 4.0
+
+/* sum_i z_i ln(nonideality factor of K_i) = KIJ_SCALE sum_ij z_i z_j kij(T) */
+static double kij_mean(const double *z, double T)
+{
+    int i, j;
+    double e = 0.0;
+    for (i = 0; i < tf_g_feed.n; i++)
+        for (j = 0; j < tf_g_feed.n; j++)
+            if (i != j) e += z[i] * z[j] * kij(i, j, T);
+    return KIJ_SCALE * e;
+}
+
+/* temperature where sum z ln K (undamped) vanishes at pk: the geometric
+   mean of the vapour pressures (with the kij factor) equals pk */
 static double crit_temperature(const double *z, double pk)
 {
-    int i;
-    double num = 0.0, den = 0.0;
+    int i, it;
+    double num = 0.0, den = 0.0, T = INFINITY;
     for (i = 0; i < tf_g_feed.n; i++) {
         double a = 5.373 * (1.0 + omv(i));
         num += z[i] * a * tcv(i);
         den += z[i] * (log(pcv(i) / pk) + a);
     }
-    return den > 1e-12 ? num / den : INFINITY;
+    for (it = 0; it < 30; it++) {
+        double d = den + kij_mean(z, isfinite(T) ? T : 298.15);
+        double Tn = d > 1e-12 ? num / d : INFINITY;
+        if (!isfinite(Tn)) return INFINITY;
+        if (fabs(Tn - T) < 1e-10 * Tn) { T = Tn; break; }
+        T = Tn;
+    }
+    return T;
 }
 
 static double aw_factor(int i)
@@ -110,19 +132,25 @@ static double aw_factor(int i)
     return 1.0;
 }
 
-static double kval(int i, double p, double T, double pk)
+/* K-value of component i in a feed of composition z: Wilson vapour-pressure
+   ratio times a kij (BIP vector 1) non-ideality factor exp(c sum_j z_j kij),
+   damped towards 1 as p approaches the convergence pressure pk */
+static double kval(int i, double p, double T, double pk, const double *z)
 {
-    double f = p < pk ? 1.0 - p / pk : 0.0;
+    double f = p < pk ? 1.0 - p / pk : 0.0, e = 0.0;
     double r = aw_factor(i) * tf_psat(i, T) / p;
+    int j;
     if (!(r > 0)) r = 1e-300;
-    return exp(f * log(r));
+    for (j = 0; j < tf_g_feed.n; j++)
+        if (j != i) e += z[j] * kij(i, j, T);
+    return exp(f * (log(r) + KIJ_SCALE * e));
 }
 
 double tf_kvalue(int i, double p, double T)
 {
     double z[TF_MAXC];
     tf_feed_z(T, z);
-    return kval(i, p, T, conv_pressure(z));
+    return kval(i, p, T, conv_pressure(z), z);
 }
 
 /* split of composition z; returns beta (vapour mole fraction 0..1) and
@@ -139,7 +167,7 @@ static double split(double p, double T, const double *z, double *x, double *y, i
         return beta;
     }
     for (i = 0; i < n; i++) {
-        K[i] = kval(i, p, T, pk);
+        K[i] = kval(i, p, T, pk, z);
         s1 += z[i] * K[i];
         s2 += z[i] / K[i];
     }
@@ -258,8 +286,28 @@ static void cubic_eval(tf_cubic *c, double p, double T, const double *x, int liq
     c->L = log((c->Z + c->d1 * c->B) / (c->Z + c->d2 * c->B)) / (c->d1 - c->d2);
 }
 
-/* residual H (J/mol), S (J/(mol K)), molar volume (m3/mol) */
-static void cubic_hsv(double p, double T, const double *x, int liq, double *hr, double *sr, double *v, double *z)
+/* Peneloux-type volume shift per component: cubic liquid volume minus the
+   Rackett volume at Tr = 0.7 (cached per feed version and model) */
+static double vshift[TF_MAXC];
+static int vshift_version = -1, vshift_model = -1;
+
+static void cubic_hsv_raw(double p, double T, const double *x, int liq, double *hr, double *sr, double *v, double *z);
+
+static void update_vshift(void)
+{
+    int i, k, n = tf_g_feed.n;
+    if (vshift_version == tf_g_feed.version && vshift_model == tf_g_feed.fluid) return;
+    vshift_version = tf_g_feed.version;
+    vshift_model = tf_g_feed.fluid;
+    for (i = 0; i < n; i++) {
+        double xi[TF_MAXC], T = 0.7 * tcv(i), v;
+        for (k = 0; k < n; k++) xi[k] = k == i ? 1.0 : 0.0;
+        cubic_hsv_raw(tf_psat(i, T) * 1.01, T, xi, 1, NULL, NULL, &v, NULL);
+        vshift[i] = isfinite(v) ? v - tf_vliq(i, T) : 0.0;
+    }
+}
+
+static void cubic_hsv_raw(double p, double T, const double *x, int liq, double *hr, double *sr, double *v, double *z)
 {
     tf_cubic c;
     cubic_eval(&c, p, T, x, liq);
@@ -267,6 +315,19 @@ static void cubic_hsv(double p, double T, const double *x, int liq, double *hr, 
     if (sr) *sr = TF_RGAS * log(c.Z - c.B) + c.dadt / c.b * c.L;
     if (v) *v = c.Z * TF_RGAS * T / (p * 1e6);
     if (z) *z = c.Z;
+}
+
+/* residual H (J/mol), S (J/(mol K)), molar volume (m3/mol), Z */
+static void cubic_hsv(double p, double T, const double *x, int liq, double *hr, double *sr, double *v, double *z)
+{
+    double vv, sh = 0.0;
+    int i;
+    cubic_hsv_raw(p, T, x, liq, hr, sr, &vv, NULL);
+    update_vshift();
+    for (i = 0; i < tf_g_feed.n; i++) sh += x[i] * vshift[i];
+    vv = fmax(vv - sh, 0.3 * vv);
+    if (v) *v = vv;
+    if (z) *z = p * 1e6 * vv / (TF_RGAS * T);
 }
 
 static void cubic_lnphi(double p, double T, const double *x, int liq, double *lnphi)
@@ -431,8 +492,9 @@ static void reg_lngamma(const double *x, double T, double *lng)
     int i, n = tf_g_feed.n;
     double v[TF_MAXC], d[TF_MAXC], sv = 0.0, db = 0.0;
     for (i = 0; i < n; i++) {
+        double Te = fmin(T, 0.7 * tcv(i));
         v[i] = tf_vliq(i, T);
-        d[i] = sqrt(fmax(tf_hvap(i, T) - TF_RGAS * T, 0.0) / v[i]);
+        d[i] = sqrt(fmax(tf_hvap(i, Te) - TF_RGAS * Te, 0.0) / tf_vliq(i, Te));
         sv += x[i] * v[i];
     }
     for (i = 0; i < n; i++) db += (sv > 0 ? x[i] * v[i] / sv : 0.0) * d[i];
@@ -456,6 +518,15 @@ static void gamma_matrix(const tf_phase *ph, double T, double *G /* n*n row-majo
         reg_lngamma(xp, T, gp);
         reg_lngamma(xm, T, gm);
         for (i = 0; i < n - 1; i++) G[i * n + j] += ph->x[i] * (gp[i] - gm[i]) / (2.0 * h);
+    }
+    {
+        /* keep the phase stable: scale the correction so every diagonal stays >= 0.2 */
+        double sc = 1.0;
+        for (i = 0; i < n - 1; i++)
+            if (G[i * n + i] < 0.2) sc = fmin(sc, 0.8 / (1.0 - G[i * n + i]));
+        if (sc < 1.0)
+            for (i = 0; i < n - 1; i++)
+                for (j = 0; j < n - 1; j++) G[i * n + j] = (i == j ? 1.0 : 0.0) + sc * (G[i * n + j] - (i == j ? 1.0 : 0.0));
     }
 }
 
@@ -532,7 +603,7 @@ void tf_fluid_phase_props(tf_phase *ph, double p, double T)
         pk = conv_pressure(z);
         if (liq) cubic_lnphi(p, T, ph->x, 0, lv);
         for (i = 0; i < n; i++) {
-            double phi = liq ? kval(i, p, T, pk) * exp(fmax(-700.0, fmin(700.0, lv[i]))) : exp(fmax(-700.0, fmin(700.0, lnphi[i])));
+            double phi = liq ? kval(i, p, T, pk, z) * exp(fmax(-700.0, fmin(700.0, lv[i]))) : exp(fmax(-700.0, fmin(700.0, lnphi[i])));
             ph->phi[i] = phi;
             ph->fug[i] = ph->x[i] * phi * p;
         }
@@ -593,13 +664,13 @@ void tf_fluid_phase_props(tf_phase *ph, double p, double T)
         pk = conv_pressure(z);
         for (i = 0; i < n; i++) {
             ps += ph->x[i] * aw_factor(i) * tf_psat(i, T);
-            ks += ph->x[i] * kval(i, p, T, pk);
+            ks += ph->x[i] * kval(i, p, T, pk, z);
         }
         P[34] = ps;
         P[35] = ks;
         P[33] = 0.0;
         if (n == 2) {
-            double r = kval(0, p, T, pk) / kval(1, p, T, pk);
+            double r = kval(0, p, T, pk, z) / kval(1, p, T, pk, z);
             P[33] = fabs(log(r)) < 1e-3 ? 1.0 : 0.0;
         }
     }
@@ -663,7 +734,7 @@ void tf_solid_phase_props(tf_phase *ph, double p, double T)
         tf_feed_z(T, z);
         pk = conv_pressure(z);
         for (i = 0; i < n; i++) {
-            ph->phi[i] = kval(i, p, T, pk);
+            ph->phi[i] = kval(i, p, T, pk, z);
             ph->fug[i] = ph->x[i] * ph->phi[i] * p;
         }
     }
@@ -873,7 +944,7 @@ static int incipient_state(double p, double T, int bubble)
     l = tf_state_add_phase();
     name_phase(v, TF_PHZ_VAPOUR);
     name_phase(l, TF_PHZ_LIQUID);
-    for (i = 0; i < n; i++) K[i] = kval(i, p, T, pk);
+    for (i = 0; i < n; i++) K[i] = kval(i, p, T, pk, z);
     for (i = 0; i < n; i++) {
         if (bubble) { l->x[i] = z[i]; v->x[i] = K[i] * z[i]; s += v->x[i]; }
         else { v->x[i] = z[i]; l->x[i] = z[i] / K[i]; s += l->x[i]; }
@@ -909,7 +980,7 @@ static double sat_fun(const double *zfix, double p, double T, int bubble)
     if (zfix) memcpy(z, zfix, sizeof(double) * tf_g_feed.n); else tf_feed_z(T, z);
     pk = conv_pressure(z);
     for (i = 0; i < tf_g_feed.n; i++) {
-        double K = kval(i, p, T, pk);
+        double K = kval(i, p, T, pk, z);
         s += bubble ? z[i] * K : z[i] / K;
     }
     return s - 1.0;
@@ -920,6 +991,7 @@ double tf_sat_temperature(const double *z, double p, int bubble, double tlo, dou
 {
     double a = tlo, b = thi, fa, fb;
     int it;
+    if (p >= conv_pressure(z ? z : tf_g_feed.z)) return NAN;
     fa = sat_fun(z, p, a, bubble);
     fb = sat_fun(z, p, b, bubble);
     if (!isfinite(fa) || !isfinite(fb)) return NAN;
@@ -984,32 +1056,26 @@ double tf_fluid_density(const double *x, double p, double T, int liq)
 /* ------------------------------------------------- state functions */
 typedef struct { double h, s, u, v, beta, qmass; } tf_bulk;
 
+int tf_pt_flash(double p, double T, int *alerts);
+
+/* overall H, S, U, V and vapour fractions of the full PT flash (hook included) */
 static int bulk_eval(double p, double T, tf_bulk *b)
 {
-    double z[TF_MAXC], x[TF_MAXC], y[TF_MAXC], beta;
-    int dense, n = tf_g_feed.n;
-    double hv, sv, vv, hl, sl, vl;
-    if (n <= 0) return TF_ERR_NOFEED;
-    tf_feed_z(T, z);
-    beta = split(p, T, z, x, y, &dense);
-    if (beta <= 0.0 || beta >= 1.0) {
-        phase_hsv(z, p, T, beta <= 0.0, &hv, &sv, &vv);
-        b->h = hv; b->s = sv; b->v = vv;
-        b->beta = beta <= 0.0 ? 0.0 : 1.0;
-        b->qmass = b->beta;
-    } else {
-        double mv, ml;
-        phase_hsv(y, p, T, 0, &hv, &sv, &vv);
-        phase_hsv(x, p, T, 1, &hl, &sl, &vl);
-        b->h = beta * hv + (1 - beta) * hl;
-        b->s = beta * sv + (1 - beta) * sl;
-        b->v = beta * vv + (1 - beta) * vl;
-        b->beta = beta;
-        mv = beta * mix_mw(y);
-        ml = (1 - beta) * mix_mw(x);
-        b->qmass = mv / (mv + ml);
-    }
+    tf_state *st = &tf_g_state;
+    int k, r = tf_pt_flash(p, T, NULL);
+    double mv = 0.0, mt = 0.0;
+    if (r) { b->h = b->s = b->u = b->v = b->beta = b->qmass = NAN; return r; }
+    b->h = st->ph[0].prop[TF_PP_H];
+    b->s = st->ph[0].prop[TF_PP_S];
+    b->v = st->ph[0].prop[TF_PP_V];
     b->u = b->h - p * 1e6 * b->v;
+    b->beta = 0.0;
+    for (k = 1; k <= st->nph; k++) {
+        double m = st->ph[k].beta * st->ph[k].prop[TF_PP_MW];
+        mt += m;
+        if (st->ph[k].flags[TF_PFLAG_VAPOUR]) { b->beta += st->ph[k].beta; mv += m; }
+    }
+    b->qmass = mt > 0 ? mv / mt : b->beta;
     return TF_OK;
 }
 
@@ -1023,7 +1089,7 @@ static int solve_T(double p, double target, int which, double *Tout)
     FVAL(a, fa);
     FVAL(c, fc);
     if (!(target >= fa && target <= fc)) return TF_ERR_RANGE;
-    for (it = 0; it < 200 && c - a > 1e-10 * c; it++) {
+    for (it = 0; it < 100 && c - a > 1e-9 * c; it++) {
         double m = 0.5 * (a + c), fm;
         FVAL(m, fm);
         if (fm < target) a = m; else c = m;
@@ -1042,7 +1108,7 @@ static int solve_p_for_v(double T, double v, double *pout)
     bulk_eval(exp(a), T, &b); fa = b.v;
     bulk_eval(exp(c), T, &b); fc = b.v;
     if (!(v <= fa && v >= fc)) return TF_ERR_RANGE;
-    for (it = 0; it < 200 && c - a > 1e-12; it++) {
+    for (it = 0; it < 100 && c - a > 1e-10; it++) {
         double m = 0.5 * (a + c);
         bulk_eval(exp(m), T, &b);
         if (b.v > v) a = m; else c = m;
@@ -1141,17 +1207,22 @@ void tf_flash_c(int *type, double *v1, double *v2, int *n_phases, int *alerts, i
         if (!st) st = tf_pt_flash(p, *v1, alerts);
         break;
     case 9: {
-        double v = 1.0 / *v2, a = t_low(), c = T_HIGH, ua = NAN, uc = NAN, pm;
+        /* U at fixed density rises with T: scan T for a bracket, then bisect */
+        double v = 1.0 / *v2, Ts[41], Us[41], pm, a = NAN, c = NAN;
         tf_bulk b;
-        int it;
+        int it, k;
         if (!(*v2 > 0) || !isfinite(*v1)) { st = TF_ERR_ARG; break; }
-        if (!solve_p_for_v(a, v, &pm)) { bulk_eval(pm, a, &b); ua = b.u; }
-        if (!solve_p_for_v(c, v, &pm)) { bulk_eval(pm, c, &b); uc = b.u; }
-        if (!(*v1 >= ua && *v1 <= uc)) { st = TF_ERR_RANGE; break; }
+        for (k = 0; k <= 40; k++) {
+            Ts[k] = exp(log(t_low()) + (log(T_HIGH) - log(t_low())) * k / 40.0);
+            Us[k] = NAN;
+            if (!solve_p_for_v(Ts[k], v, &pm) && !bulk_eval(pm, Ts[k], &b)) Us[k] = b.u;
+        }
+        for (k = 0; k < 40; k++)
+            if (isfinite(Us[k]) && isfinite(Us[k + 1]) && Us[k] <= *v1 && *v1 <= Us[k + 1]) { a = Ts[k]; c = Ts[k + 1]; break; }
+        if (isnan(a)) { st = TF_ERR_RANGE; break; }
         for (it = 0; it < 100 && c - a > 1e-9 * c; it++) {
             double m = 0.5 * (a + c);
-            if (solve_p_for_v(m, v, &pm)) { a = m; continue; }
-            bulk_eval(pm, m, &b);
+            if (solve_p_for_v(m, v, &pm) || bulk_eval(pm, m, &b)) { a = m; continue; }
             if (b.u < *v1) a = m; else c = m;
         }
         T = 0.5 * (a + c);

@@ -1,6 +1,6 @@
 /*
- * Plain stand-in for the unavailable native engine (part 2: hydrates, inhibitor water activity,
- * ortho/para hydrogen), not the real thing.
+ * Plain stand-in for the unavailable native engine (part 2: hydrates and inhibitor water activity),
+ * not the real thing.
  *
  * Hydrate line: per hydrate former ln p[MPa] = a + b/T (two-point fits to pure-gas hydrate data),
  * mixed over the water-free feed as 1/p = sum(y_i / p_i(T)); the water activity aw shifts it as
@@ -21,6 +21,7 @@
 #define ENGB_BAD_TRANSITION  26
 #define ENGB_BAD_SOLUTE      27
 #define ENGB_BAD_RANGE       28
+#define ENGB_HYDRATE_OFF     34
 
 /* shared with the other part-2 files */
 int engb_salt_water_activity(const char *name, double molality, double *aw);
@@ -48,6 +49,7 @@ const char *tf_part2_status_message(int code)
     case 31: return "The ions have inconsistent charges (same sign or not balanced).";
     case 32: return "The two electrolytes share no ion.";
     case 33: return "Ionic strength, fraction or point count out of range.";
+    case ENGB_HYDRATE_OFF: return "Hydrate formation is switched off by the hydrate type model.";
     case 71301: return "No solid-forming component in the feed: no solid transitions.";
     case 71302: return "Hydrate former fugacities estimated from the feed composition.";
     default: return NULL;
@@ -85,6 +87,12 @@ static int engb_former_of(int i, engb_former *f)
     return 1;
 }
 
+/* As engb_former_of, less the sII-only formers when the hydrate type model forces sI. */
+static int engb_active_former(int i, engb_former *f)
+{
+    return engb_former_of(i, f) && !(f->sII_former && tf_g_feed.hyd_type == 1);
+}
+
 /* Pure-former hydrate pressure at T, MPa. */
 static double engb_former_p(const engb_former *f, double T)
 {
@@ -102,7 +110,7 @@ static int engb_hydrate_feed(const double *z, double *y, int *have_water, int *h
         engb_former f;
         y[i] = i == w ? 0.0 : z[i];
         s += y[i];
-        if (y[i] > 0.0 && engb_former_of(i, &f)) *have_former = 1;
+        if (y[i] > 0.0 && engb_active_former(i, &f)) *have_former = 1;
     }
     if (s > 0.0) for (int i = 0; i < n; i++) y[i] /= s;
     return *have_water && *have_former;
@@ -137,7 +145,7 @@ static double engb_mix_p0(const double *y, double T0)
     double s = 0.0;
     for (int i = 0; i < tf_g_feed.n; i++) {
         engb_former f;
-        if (y[i] > 0.0 && engb_former_of(i, &f)) s += y[i] / engb_former_p(&f, T0);
+        if (y[i] > 0.0 && engb_active_former(i, &f)) s += y[i] / engb_former_p(&f, T0);
     }
     return s > 0.0 ? 1.0 / s : TF_NAN;
 }
@@ -186,7 +194,7 @@ int engb_hydrate_split(double p, double T, const double *z, double *xh, double *
     double y[TF_MAXC];
     int hw, hf;
     *beta = 0.0;
-    if (!engb_hydrate_feed(z, y, &hw, &hf)) return 0;
+    if (tf_g_feed.hyd_type == -1 || !engb_hydrate_feed(z, y, &hw, &hf)) return 0;
     double Th = engb_hydrate_temperature_z(z, p);
     if (!(T < Th)) return 0;
 
@@ -197,7 +205,7 @@ int engb_hydrate_split(double p, double T, const double *z, double *xh, double *
         engb_former f;
         cs[i] = cl[i] = 0.0;
         occ_s[i] = occ_l[i] = 0.0;
-        if (y[i] > 0.0 && engb_former_of(i, &f)) {
+        if (y[i] > 0.0 && engb_active_former(i, &f)) {
             double fug = y[i] * p, pi = engb_former_p(&f, T);
             cl[i] = 9.0 / pi * fug;
             cs[i] = f.large_only ? 0.0 : 3.0 / pi * fug;
@@ -294,44 +302,19 @@ void tf_hook_after_flash(double p, double T)
             tf_phase *h = tf_state_add_phase();
             if (h) {
                 int s2 = engb_hydrate_structure() == 2;
-                double nw = s2 ? 136.0 : 46.0, guests = 0.0, mw = 0.0, hsum = 0.0, ssum = 0.0, cp = 0.0;
+                double nw = s2 ? 136.0 : 46.0, guests = 0.0;
                 int w = tf_water_slot();
                 for (int k = 0; k < n; k++) if (k != w) guests += (s2 ? 16.0 : 2.0) * os[k] + (s2 ? 8.0 : 6.0) * ol[k];
                 snprintf(h->name, sizeof(h->name), "%s", s2 ? "Hydrate sII" : "Hydrate sI");
                 h->type = TF_PHZ_HYDRATE;
-                for (int f = 0; f <= TF_NPFLAG; f++) h->flags[f] = 0;
-                h->flags[TF_PFLAG_HYDRATE] = 1;
                 h->beta = beta;
                 for (int k = 0; k < n; k++) {
                     h->x[k] = xh[k];
                     h->hyd[0][k] = (os[k] > 0.0 || ol[k] > 0.0) ? nw / guests : 0.0;
                     h->hyd[1][k] = os[k];
                     h->hyd[2][k] = ol[k];
-                    h->fug[k] = TF_NAN;
-                    h->phi[k] = TF_NAN;
-                    mw += xh[k] * tf_comp_mw(k);
-                    /* enthalpy: ideal gas less condensation of water (to ice-like) and enclathration of guests */
-                    double dh = k == w ? tf_hvap(k, T) + 6010.0 : 20000.0;
-                    hsum += xh[k] * (tf_h_ig(k, T) - dh);
-                    ssum += xh[k] * (tf_s_ig(k, T) - dh / T);
-                    cp += xh[k] * (k == w ? 38.0 : tf_cp_ig(k, T));
                 }
-                for (int q = 0; q <= TF_NPPROP; q++) h->prop[q] = TF_NAN;
-                double rho_mass = s2 ? 940.0 : 913.0, rho = rho_mass / (mw / 1000.0), v = 1.0 / rho;
-                h->prop[TF_PP_MW] = mw;
-                h->prop[TF_PP_RHO] = rho;
-                h->prop[TF_PP_RHOM] = rho_mass;
-                h->prop[TF_PP_P] = p;
-                h->prop[TF_PP_T] = T;
-                h->prop[TF_PP_H] = hsum;
-                h->prop[TF_PP_S] = ssum;
-                h->prop[TF_PP_U] = hsum - p * 1e6 * v;
-                h->prop[TF_PP_G] = hsum - T * ssum;
-                h->prop[TF_PP_A] = hsum - p * 1e6 * v - T * ssum;
-                h->prop[TF_PP_Z] = p * 1e6 * v / (TF_RGAS * T);
-                h->prop[TF_PP_CP] = cp;
-                h->prop[TF_PP_CV] = cp;
-                h->prop[TF_PP_V] = v;
+                tf_solid_phase_props(h, p, T);   /* also sets flag 4 (hydrate) from the type */
             }
         }
     }
@@ -348,6 +331,7 @@ static int engb_hydrate_check(void)
     engb_hydrate_feed(tf_g_feed.z, y, &hw, &hf);
     if (!hw) return ENGB_NO_WATER;
     if (!hf) return ENGB_NO_FORMER;
+    if (tf_g_feed.hyd_type == -1) return ENGB_HYDRATE_OFF;
     return 0;
 }
 
@@ -468,20 +452,5 @@ void tf_water_activity_c(const char *name_in, double *conc, int *units, double *
     } else {
         engb_salt_water_activity(name, m, aw);
     }
-    *stat = 0;
-}
-
-/* ------------------------------------------------------------------ hydrogen */
-
-void tf_eqh2_ratio_c(double *T, double *ratio, int *stat)
-{
-    if (!(*T > 0.0) || !isfinite(*T)) { *stat = ENGB_BAD_RANGE; return; }
-    const double theta = 87.6;
-    double odd = 0.0, even = 0.0;
-    for (int J = 0; J <= 60; J++) {
-        double t = (2 * J + 1) * exp(-J * (J + 1) * theta / *T);
-        if (J % 2) odd += t; else even += t;
-    }
-    *ratio = 3.0 * odd / even;
     *stat = 0;
 }

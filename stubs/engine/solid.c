@@ -111,39 +111,11 @@ void engb_solids_after_flash(double p, double T)
         if (r[k] <= 0.0) continue;
         tf_phase *ph = tf_state_add_phase();
         if (!ph) break;
-        double tm, dh, dv;
-        engb_fusion_data(k, &tm, &dh, &dv);
         snprintf(ph->name, sizeof(ph->name), "Solid %s", tf_g_feed.c[k].name);
         ph->type = TF_PHZ_SOLID;
-        for (int f = 0; f <= TF_NPFLAG; f++) ph->flags[f] = 0;
-        ph->flags[TF_PFLAG_SOLID] = 1;
         ph->beta = r[k];
-        for (int q = 0; q < n; q++) {
-            ph->x[q] = q == k ? 1.0 : 0.0;
-            ph->fug[q] = TF_NAN;
-            ph->phi[q] = TF_NAN;
-            ph->hyd[0][q] = ph->hyd[1][q] = ph->hyd[2][q] = 0.0;
-        }
-        for (int q = 0; q <= TF_NPPROP; q++) ph->prop[q] = TF_NAN;
-        double mw = tf_comp_mw(k), v = tf_vliq(k, T);
-        v = (isfinite(v) && v > 0.0 ? v : mw / 1e6) - dv;   /* solid volume = liquid volume - dVfus */
-        if (!(v > 0.0)) v = mw / 1e6;
-        double dhs = tf_hvap(k, T) + dh;                     /* ideal gas -> solid */
-        double h = tf_h_ig(k, T) - dhs, sm = tf_s_ig(k, T) - dhs / T;
-        ph->prop[TF_PP_MW] = mw;
-        ph->prop[TF_PP_RHO] = 1.0 / v;
-        ph->prop[TF_PP_RHOM] = mw / 1000.0 / v;
-        ph->prop[TF_PP_P] = p;
-        ph->prop[TF_PP_T] = T;
-        ph->prop[TF_PP_H] = h;
-        ph->prop[TF_PP_S] = sm;
-        ph->prop[TF_PP_U] = h - p * 1e6 * v;
-        ph->prop[TF_PP_G] = h - T * sm;
-        ph->prop[TF_PP_A] = h - p * 1e6 * v - T * sm;
-        ph->prop[TF_PP_Z] = p * 1e6 * v / (TF_RGAS * T);
-        ph->prop[TF_PP_CP] = tf_cp_ig(k, T);
-        ph->prop[TF_PP_CV] = tf_cp_ig(k, T);
-        ph->prop[TF_PP_V] = v;
+        for (int q = 0; q < n; q++) ph->x[q] = q == k ? 1.0 : 0.0;
+        tf_solid_phase_props(ph, p, T);   /* also sets flag 3 (solid) from the type */
     }
 }
 

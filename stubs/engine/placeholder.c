@@ -1,1 +1,0 @@
-void tf_placeholder_c(void) {}
