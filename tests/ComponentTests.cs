@@ -109,10 +109,11 @@ namespace ThermoFAST.Tests
             var path = Path.Combine(TFCalculator.PseudocomponentSetsDirectory, "Test Oil.txt");
             var header = string.Join("\t", Enumerable.Range(0, 20).Select(i => "h" + i));
             var row1 = "C7\tNormal\t0.4\t96\t0.738\t7\t365\t540\t2.9\t0.35\t2300\t180\t14000\tNone\t0\t0\t0.5\t0.2\t0.2\t0.1";
-            var row2 = "C8\tPINA-API\t0.6\t107\t0,765\t8\t390\t570\t2,7\t0,38\t2100\t200\t16000\tNone\t0\t0\t0,4\t0,2\t0,3\t0,1";
+            var row2 = "C8\tPINA-API\t0,6\t107\t0,765\t8\t390\t570\t2,7\t0,38\t2100\t200\t16000\tNone\t0\t0\t0,4\t0,2\t0,3\t0,1";
             var shortRow = "C9\tNormal\t0.1\t120";
+            var mixedSeparators = row2.Replace("C8", "C11").Replace("0,6", "0.6");
             var unknownType = "C10\tHeavy\t0.6\t107\t0.765\t8\t390\t570\t2.7\t0.38\t2100\t200\t16000\tNone\t0\t0\t0.4\t0.2\t0.3\t0.1";
-            File.WriteAllLines(path, new[] { header, row1, row2, shortRow, unknownType });
+            File.WriteAllLines(path, new[] { header, row1, row2, shortRow, unknownType, mixedSeparators });
             try
             {
                 var calculator = new TFCalculator();

@@ -1351,7 +1351,8 @@ void tf_get_phase_property_matrix_c(int *idx, int *nr, int *nc, int *phase, int 
 {
     tf_phase *ph = phase_at(*phase);
     int n = tf_g_feed.n, r, c, i, j;
-    double G[TF_MAXC * TF_MAXC], D[TF_MAXC * TF_MAXC], out[TF_MAXC * TF_MAXC];
+    /* calls are serialised by the host, so static work arrays are safe */
+    static double G[TF_MAXC * TF_MAXC], D[TF_MAXC * TF_MAXC], out[TF_MAXC * TF_MAXC];
     (void)basis;
     for (i = 0; i < *nr * *nc; i++) m[i] = 0.0;
     if (!ph || *idx < 1 || *idx > 3) { *stat = ph ? TF_ERR_ARG : TF_ERR_NOSTATE; return; }
@@ -1370,7 +1371,7 @@ void tf_get_phase_property_matrix_c(int *idx, int *nr, int *nc, int *phase, int 
         else {
             /* Fick matrix [D] = [B]^-1 [Gamma] on the first n-1 components */
             int q = n - 1;
-            double Bm[TF_MAXC * TF_MAXC], R[TF_MAXC * TF_MAXC];
+            static double Bm[TF_MAXC * TF_MAXC], R[TF_MAXC * TF_MAXC];
             for (i = 0; i < q; i++) {
                 for (j = 0; j < q; j++) {
                     if (i == j) {

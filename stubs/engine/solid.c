@@ -40,6 +40,8 @@ static double engb_xsat(int i, double p, double T)
     double tm, dh, dv;
     if (!engb_fusion_data(i, &tm, &dh, &dv)) return TF_NAN;
     double lnx = -dh / TF_RGAS * (1.0 / T - 1.0 / tm) - dv * (p - 0.101325) * 1e6 / (TF_RGAS * T);
+    /* Non-ideality from the cubic SFE interaction parameters (vector 2) of the solute's pairs. */
+    for (int j = 0; j < tf_g_feed.n; j++) if (j != i) lnx -= 4.0 * tf_g_feed.bip[1][i][j][0];
     return lnx >= 0.0 ? 1.0 : exp(lnx);
 }
 
