@@ -861,7 +861,7 @@ void tf_user_state_to_json_c(char *file, int *stat)
 }
 
 /* equilibrium ortho:para ratio of hydrogen */
-__attribute__((weak)) void tf_eqh2_ratio_c(double *T, double *ratio, int *stat)
+void tf_eqh2_ratio_c(double *T, double *ratio, int *stat)
 {
     if (!(*T > 0) || !isfinite(*T)) { *ratio = NAN; *stat = TF_ERR_ARG; return; }
     *ratio = tf_eqh2_ratio(*T);
