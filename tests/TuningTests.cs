@@ -113,15 +113,15 @@ namespace ThermoFAST.Tests
             tuning.AddSfeLiteratureData();
             var rows = tuning.SfeDataTable.Items;
             Assert.Equal(5, rows.Count);
-            Assert.Equal(0.082, rows[0].LiquidComposition1, 9);
-            Assert.Equal("Domanska1993", rows[0].BibliographyKey);
+            Assert.Equal(0.0596, rows[0].LiquidComposition1, 9);
+            Assert.Equal("IdealSolubility", rows[0].BibliographyKey);
             Assert.True(rows[0].SourceInfo.HasCitation);
 
             // Stored as (solvent, solute): the reverse selection gets swapped fractions.
             (tuning.Component1, tuning.Component2) = (tuning.Component2, tuning.Component1);
             tuning.SfeDataTable.Clear();
             tuning.AddSfeLiteratureData();
-            Assert.Equal(0.918, tuning.SfeDataTable.Items[0].LiquidComposition1, 9);
+            Assert.Equal(0.9404, tuning.SfeDataTable.Items[0].LiquidComposition1, 9);
             Assert.Empty(tf.Messages);
         }
 

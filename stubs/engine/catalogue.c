@@ -535,7 +535,7 @@ double tf_builtin_property(const tf_builtin *b, int idx)
 typedef struct { const char *key, *citation, *url, *ext; } tf_source;
 static const tf_source tf_sources[] = {
     {"Tohidi2000", "B. Tohidi, R. W. Burgass, A. Danesh, K. K. Ostergaard, A. C. Todd, Improving the accuracy of gas hydrate dissociation point measurements, Annals of the New York Academy of Sciences 912 (2000) 924-931.", "", ""},
-    {"Domanska1993", "U. Domanska, solid-liquid equilibrium data for n-alkane (n-hexadecane) systems, 1993 (full citation not held by this stand-in engine).", "", ""},
+    {"IdealSolubility", "Ideal solubility from the Schroder-van Laar equation with the component's melting point and enthalpy of fusion; computed sample data, not measurements.", "", ""},
     {"Sloan2008", "E. D. Sloan, C. A. Koh, Clathrate Hydrates of Natural Gases, 3rd ed., CRC Press, Boca Raton, 2008.", "", ""},
     {"PengRobinson1976", "D.-Y. Peng, D. B. Robinson, A New Two-Constant Equation of State, Ind. Eng. Chem. Fundam. 15 (1976) 59-64.", "https://doi.org/10.1021/i160057a011", ""},
     {"Soave1972", "G. Soave, Equilibrium constants from a modified Redlich-Kwong equation of state, Chem. Eng. Sci. 27 (1972) 1197-1203.", "https://doi.org/10.1016/0009-2509(72)80096-4", ""},
