@@ -156,7 +156,7 @@ public class PhasePropertiesTable
 	/// <summary>
 	/// When the user's unit set has no unit for a type, the captured unit is shown unconverted.
 	/// </summary>
-	static Unit DisplayUnit(Unit source, UnitSet units)
+	internal static Unit DisplayUnit(Unit source, UnitSet units)
 	{
 		if(source.Type is UnitType.MolarDensity or UnitType.MassDensity)
 			return units.DensityUnit;

@@ -36,15 +36,7 @@ namespace ThermoFAST.PhaseProperties
         {
             if (IsAmount)
                 return units.CompositionUnit;
-            if (NativeUnit.Type is UnitType.MolarDensity or UnitType.MassDensity)
-                return units.DensityUnit;
-            if (NativeUnit.Type == UnitType.MolarEnergy)
-                return units.EnthalpyUnit;
-            if (NativeUnit.Type == UnitType.MolarHeatCapacity)
-                return units.HeatCapacityUnit;
-            if (NativeUnit.Type == UnitType.MolarVolume)
-                return Unit.ToIntensive(Unit.CubicMetres, units.Basis);
-            return units.UnitForType(NativeUnit.Type) ?? NativeUnit;
+            return Flash.PhasePropertiesTable.DisplayUnit(NativeUnit, units);
         }
 
         /// <summary>Units are looked up on each call, so there is nothing to update.</summary>
