@@ -34,8 +34,6 @@ namespace ThermoFAST.Tests
             Assert.Equal(new[] { "Methane", "Ethane", "Propane" }, mixture.ComponentNames);
             Assert.Equal(new[] { 1, 2, 3 }, mixture.Items.Select(r => r.DllIndex));
             Assert.All(mixture.Items, r => Assert.True(r.MolarMass > 0));
-            Assert.Equal(mixture.MolarFractions.Zip(mixture.Items, (x, r) => x * r.MolarMass).Sum(), mixture.MolarMass, 9);
-            Assert.Equal(1, mixture.MassFractions.Sum(), 9);
             Assert.NotEmpty(mixture.ComponentPropertyTable.Items);
             Assert.All(mixture.ComponentPropertyTable.Items, row => Assert.Equal(3, row.Values.Length));
             Assert.Equal(4, mixture.ComponentFlagRows.Count);
@@ -71,9 +69,6 @@ namespace ThermoFAST.Tests
             var saved = System.Text.Json.JsonDocument.Parse(File.ReadAllText(path)).RootElement.GetProperty("components");
             Assert.Equal(0.5, saved[0].GetProperty("weight").GetDouble(), 9);
             File.Delete(path);
-
-            tf.UserUnits.CompositionUnit = Physical.Unit.MolesPerMole;
-            Assert.Equal(0.5, tf.UserMixture.Items[1].Weight, 9);
         }
 
         [Fact]

@@ -103,7 +103,8 @@ namespace ThermoFAST.Tests
             inhibitor.ConcentrationBasis = HydrateInhibitor.ConcentrationBasis.Mass;
             inhibitor.Run();
             Assert.True(inhibitor.OutputValid);
-            Assert.InRange(inhibitor.WaterActivity, 0.01, 0.9999);
+            // 20 wt % gives about 0.88; the same number read as a molality would give about 0.996.
+            Assert.InRange(inhibitor.WaterActivity, 0.5, 0.95);
             Assert.Equal(inhibitor.WaterActivity, tf.HydrateCalculator.WaterActivity);
 
             Assert.True(HydrateTemperatureAt(tf, 5) < plain);

@@ -43,6 +43,7 @@ namespace ThermoFAST.HydrateInhibitor
         }
 
         private ConcentrationBasis _concentrationBasis = ConcentrationBasis.Mass;
+        /// <summary>Whether Concentration is a mass fraction or a molality.</summary>
         public ConcentrationBasis ConcentrationBasis
         {
             get => _concentrationBasis;
@@ -58,17 +59,23 @@ namespace ThermoFAST.HydrateInhibitor
         }
 
         private bool _outputValid;
+        /// <summary>Whether WaterActivity belongs to the current inputs.</summary>
         public bool OutputValid
         {
             get => _outputValid;
             set { _outputValid = value; OnPropertyChanged(nameof(OutputValid)); }
         }
 
+        /// <summary>Creates the calculator for the given host calculator.</summary>
         public Calculator(TFCalculator calculator)
         {
             this.calculator = calculator;
         }
 
+        /// <summary>
+        /// Computes the water activity and assigns it to the hydrate calculator; problems are queued
+        /// on the calculator messages.
+        /// </summary>
         public void Run() { using (DllOperation.Enter()) RunCore(); }
         private void RunCore()
         {
@@ -78,11 +85,6 @@ namespace ThermoFAST.HydrateInhibitor
             if (string.IsNullOrEmpty(Inhibitor))
             {
                 calculator.Messages.Enqueue(new InvalidPhysicalQuantity("Select a hydrate inhibitor."));
-                return;
-            }
-            if (!(Concentration >= 0) || double.IsInfinity(Concentration))
-            {
-                calculator.Messages.Enqueue(new InvalidPhysicalQuantity("Enter a finite inhibitor concentration of at least zero."));
                 return;
             }
 

@@ -6,8 +6,11 @@ namespace ThermoFAST.PhaseProperties
     /// </summary>
     public sealed class DataRow
     {
+        /// <summary>Temperature of the point, in the user temperature unit.</summary>
         public double Temperature { get; set; }
+        /// <summary>Pressure of the point, in the user pressure unit.</summary>
         public double Pressure { get; set; }
+        /// <summary>The selected property per phase column, in the display unit.</summary>
         public double[] Values { get; set; }
     }
 }

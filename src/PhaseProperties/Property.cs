@@ -21,6 +21,7 @@ namespace ThermoFAST.PhaseProperties
         /// <summary>Whether this is the phase amount, shown as a fraction per phase.</summary>
         public bool IsAmount => Index == 1;
 
+        /// <summary>Creates the property from its engine index, name and molar-basis unit.</summary>
         public Property(int index, string name, Unit nativeUnit)
         {
             Index = index;

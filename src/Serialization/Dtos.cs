@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Text.Json;
 
 namespace ThermoFAST.Serialization
 {
@@ -50,22 +49,6 @@ namespace ThermoFAST.Serialization
         public List<BipDto> CubicBipVleOverrides { get; set; }
         /// <summary>Cubic SFE BIP overrides by alias; null if none.</summary>
         public List<BipDto> CubicBipSfeOverrides { get; set; }
-        /// <summary>CPA BIP overrides by alias; null if none.</summary>
-        public List<BipDto> CpaBipOverrides { get; set; }
-        /// <summary>QCC k BIP overrides by alias; null if none.</summary>
-        public List<BipDto> QccBipKOverrides { get; set; }
-        /// <summary>QCC l BIP overrides by alias; null if none.</summary>
-        public List<BipDto> QccBipLOverrides { get; set; }
-        /// <summary>ECS viscosity f BIP overrides by alias; null if none.</summary>
-        public List<BipDto> EcsViscFOverrides { get; set; }
-        /// <summary>ECS viscosity h BIP overrides by alias; null if none.</summary>
-        public List<BipDto> EcsViscHOverrides { get; set; }
-        /// <summary>ECS thermal conductivity f BIP overrides by alias; null if none.</summary>
-        public List<BipDto> EcsTcndFOverrides { get; set; }
-        /// <summary>ECS thermal conductivity h BIP overrides by alias; null if none.</summary>
-        public List<BipDto> EcsTcndHOverrides { get; set; }
-        /// <summary>Helmholtz binary overrides ({component1, component2, …}), kept as read; null if none.</summary>
-        public List<JsonElement> HelmholtzBinaryOverrides { get; set; }
         /// <summary>Ideal heat capacity overrides by alias; null if none.</summary>
         public Dictionary<string, IdealHeatCapacityOverride> IdealHeatCapacityOverrides { get; set; }
     }

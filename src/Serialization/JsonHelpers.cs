@@ -33,12 +33,6 @@ namespace ThermoFAST.Serialization
             catch (JsonException)
             {
             }
-            catch (System.NotSupportedException)
-            {
-            }
-            catch (System.ArgumentNullException)
-            {
-            }
             value = default;
             return false;
         }

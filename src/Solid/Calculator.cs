@@ -90,6 +90,7 @@ namespace ThermoFAST.Solid
             : molarSolubility;
 
         private bool _outputValid;
+        /// <summary>Whether the output belongs to the current inputs.</summary>
         public bool OutputValid
         {
             get => _outputValid;
@@ -152,6 +153,7 @@ namespace ThermoFAST.Solid
             TransitionOutput = new TransitionTable(calculator);
         }
 
+        /// <summary>Runs the selected calculation; problems are queued on the calculator messages.</summary>
         public void Run() { using (DllOperation.Enter()) RunCore(); }
         private void RunCore()
         {
@@ -193,11 +195,13 @@ namespace ThermoFAST.Solid
             }
         }
 
+        /// <summary>Clears the inputs and the outputs.</summary>
         public void Clear() { ClearInputs(); ClearOutputs(); }
 
         /// <summary>NaN marks an empty input. The solid-formation limits are kept.</summary>
         public void ClearInputs() { Pressure = double.NaN; Temperature = double.NaN; }
 
+        /// <summary>Clears the transitions and the solubility.</summary>
         public void ClearOutputs()
         {
             OutputValid = false;

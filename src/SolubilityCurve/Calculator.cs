@@ -20,6 +20,7 @@ namespace ThermoFAST.SolubilityCurve
         public event PropertyChangedEventHandler PropertyChanged;
 
         private double _temperature;
+        /// <summary>Temperature of the point, in the row's temperature unit.</summary>
         public double Temperature
         {
             get => _temperature;
@@ -27,6 +28,7 @@ namespace ThermoFAST.SolubilityCurve
         }
 
         private double _pressure;
+        /// <summary>Pressure of the point, in the row's pressure unit.</summary>
         public double Pressure
         {
             get => _pressure;
@@ -39,12 +41,14 @@ namespace ThermoFAST.SolubilityCurve
         /// <summary>Mass fraction of the solute; NaN when the point failed.</summary>
         public double MassSolubility { get; }
 
+        /// <summary>The mass or mole fraction, by the type of the composition unit.</summary>
         public double Solubility => compositionUnit.Type == UnitType.MassComposition ? MassSolubility : MolarSolubility;
 
         private Unit temperatureUnit;
         private Unit pressureUnit;
         private Unit compositionUnit;
 
+        /// <summary>Creates the row; temperature and pressure are in the given units.</summary>
         public SolubilityCurveRow(double temperature, double pressure, double molarSolubility, double massSolubility, UnitSet units)
         {
             _temperature = temperature;
@@ -56,6 +60,7 @@ namespace ThermoFAST.SolubilityCurve
             compositionUnit = units.CompositionUnit;
         }
 
+        /// <summary>Converts temperature and pressure to the new units.</summary>
         public void UpdateUnits(UnitSet unitSet)
         {
             if (!ReferenceEquals(temperatureUnit, unitSet.TemperatureUnit))
@@ -83,17 +88,23 @@ namespace ThermoFAST.SolubilityCurve
 
         public event PropertyChangedEventHandler PropertyChanged;
 
+        /// <summary>Column header of the temperature.</summary>
         public string TemperatureHeader => calculator.UserUnits.TemperatureHeader;
+        /// <summary>Column header of the pressure.</summary>
         public string PressureHeader => calculator.UserUnits.PressureHeader;
+        /// <summary>Column header of the solubility.</summary>
         public string SolubilityHeader => $"Solubility / {calculator.UserUnits.CompositionUnit}";
 
+        /// <summary>The curve points.</summary>
         public ObservableCollection<SolubilityCurveRow> Items { get; } = new NativeObservableCollection<SolubilityCurveRow>();
 
+        /// <summary>Creates an empty table.</summary>
         public SolubilityCurveDataTable(TFCalculator calculator)
         {
             this.calculator = calculator;
         }
 
+        /// <summary>Converts the rows and refreshes the headers.</summary>
         public void UpdateUnits(UnitSet unitSet)
         {
             foreach (var row in Items)
@@ -103,6 +114,7 @@ namespace ThermoFAST.SolubilityCurve
             OnPropertyChanged(nameof(SolubilityHeader));
         }
 
+        /// <summary>Removes all rows.</summary>
         public void Clear() => Items.Clear();
 
         protected void OnPropertyChanged(string name)
@@ -121,11 +133,14 @@ namespace ThermoFAST.SolubilityCurve
 
         public event PropertyChangedEventHandler PropertyChanged;
 
+        /// <summary>Whether the last run was cancelled.</summary>
         public bool WasCancelled { get; private set; }
 
+        /// <summary>The curve shown, filled by UpdateOutputData.</summary>
         public SolubilityCurveDataTable SolubilityCurveDataTable { get; }
 
         private bool _outputValid;
+        /// <summary>Whether the last run succeeded.</summary>
         public bool OutputValid
         {
             get => _outputValid;
@@ -133,6 +148,7 @@ namespace ThermoFAST.SolubilityCurve
         }
 
         private int _pointCount = 50;
+        /// <summary>Number of points along the path, 1 to 2000.</summary>
         public int PointCount
         {
             get => _pointCount;
@@ -147,12 +163,14 @@ namespace ThermoFAST.SolubilityCurve
             set { _solute = value; OnPropertyChanged(nameof(Solute)); }
         }
 
+        /// <summary>Creates the calculator for the given host calculator.</summary>
         public Calculator(TFCalculator calculator)
         {
             this.calculator = calculator;
             SolubilityCurveDataTable = new SolubilityCurveDataTable(calculator);
         }
 
+        /// <summary>Runs the curve without progress or cancellation.</summary>
         public void Run()
         {
             Run(CancellationToken.None, null);
@@ -252,6 +270,7 @@ namespace ThermoFAST.SolubilityCurve
             }
         }
 
+        /// <summary>Copies the points of the last valid run into the table.</summary>
         public void UpdateOutputData()
         {
             SolubilityCurveDataTable.Clear();
@@ -261,10 +280,13 @@ namespace ThermoFAST.SolubilityCurve
                 SolubilityCurveDataTable.Items.Add(row);
         }
 
+        /// <summary>Converts the table to the new units.</summary>
         public void UpdateUnits(UnitSet unitSet) => SolubilityCurveDataTable.UpdateUnits(unitSet);
 
+        /// <summary>Clears the output.</summary>
         public void Clear() => ClearOutputs();
 
+        /// <summary>Marks the output invalid and empties the table.</summary>
         public void ClearOutputs()
         {
             OutputValid = false;

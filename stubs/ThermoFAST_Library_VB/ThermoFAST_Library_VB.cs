@@ -26,6 +26,7 @@ namespace ThermoFAST_Library_VB
         /// <summary>The Peng-Robinson equation of state.</summary>
         public static class EOS_PengRobinson
         {
+            /// <summary>Its identifier; the stand-in accepts and ignores it.</summary>
             public const int Id = 1;
         }
     }
@@ -225,7 +226,7 @@ namespace ThermoFAST_Library_VB
             new ComponentData("Oxygen", 154.58, 5.043, 0.022),
             new ComponentData("Argon", 150.86, 4.898, -0.002),
             new ComponentData("Helium", 5.19, 0.227, -0.390),
-            new ComponentData("Hydrogen", 33.19, 1.313, -0.216),
+            new ComponentData("Normal Hydrogen", 33.19, 1.313, -0.216),
             new ComponentData("Carbon Monoxide", 132.85, 3.494, 0.045),
             new ComponentData("Carbon Dioxide", 304.13, 7.377, 0.224),
             new ComponentData("Hydrogen Sulfide", 373.1, 8.963, 0.090),
@@ -237,35 +238,13 @@ namespace ThermoFAST_Library_VB
             new ComponentData("Monoethylene Glycol", 720.0, 8.2, 0.507),
         };
 
-        private static readonly Dictionary<string, string> Synonyms = new Dictionary<string, string>
-        {
-            ["c1"] = "methane", ["c2"] = "ethane", ["c3"] = "propane", ["ic4"] = "isobutane", ["butane"] = "nbutane",
-            ["nc4"] = "nbutane", ["ic5"] = "isopentane", ["pentane"] = "npentane", ["nc5"] = "npentane",
-            ["hexane"] = "nhexane", ["heptane"] = "nheptane", ["octane"] = "noctane", ["nonane"] = "nnonane",
-            ["decane"] = "ndecane", ["n2"] = "nitrogen", ["o2"] = "oxygen", ["h2"] = "hydrogen",
-            ["normalhydrogen"] = "hydrogen", ["equilibriumhydrogen"] = "hydrogen", ["orthohydrogen"] = "hydrogen",
-            ["parahydrogen"] = "hydrogen", ["co"] = "carbonmonoxide", ["co2"] = "carbondioxide",
-            ["h2s"] = "hydrogensulfide", ["hydrogensulphide"] = "hydrogensulfide", ["so2"] = "sulfurdioxide",
-            ["nh3"] = "ammonia", ["h2o"] = "water", ["meg"] = "monoethyleneglycol", ["ethyleneglycol"] = "monoethyleneglycol",
-        };
-
         /// <summary>
         /// An unknown name is taken as a heavy hydrocarbon with n-heptane's data, so it stays
         /// mostly in the liquid.
         /// </summary>
         private static readonly ComponentData Unknown = new ComponentData("", 540.2, 2.740, 0.350);
 
-        private static string Key(string name) =>
-            new string((name ?? "").ToLowerInvariant().Where(char.IsLetterOrDigit).ToArray());
-
-        internal static ComponentData[] Of(string[] names) => names.Select(Find).ToArray();
-
-        private static ComponentData Find(string name)
-        {
-            string key = Key(name);
-            if (Synonyms.TryGetValue(key, out var synonym))
-                key = synonym;
-            return Table.FirstOrDefault(c => Key(c.Name) == key) ?? Unknown;
-        }
+        internal static ComponentData[] Of(string[] names) =>
+            names.Select(name => Table.FirstOrDefault(c => c.Name == name) ?? Unknown).ToArray();
     }
 }

@@ -8,8 +8,6 @@
 
 tf_feed tf_g_feed;
 tf_state tf_g_state;
-static int tf_inited = 0;
-static int tf_feed_params[17];
 
 /* ------------------------------------------------------------ strings */
 void tf_put_str(char *dst, int len, const char *src)
@@ -68,10 +66,6 @@ int tf_curve_cb(tf_progress_curve cb, int event, int current, int total, double 
     if (!cb) return 0;
     cb(&event, &current, &total, &p, &T, &cancel);
     return cancel != 0;
-}
-
-__attribute__((weak)) void tf_hook_feed_reset(void)
-{
 }
 
 /* ---------------------------------------------------------------- feed */
@@ -221,19 +215,9 @@ static void feed_changed(void)
     tf_hook_feed_reset();
 }
 
-static void feed_init(void);
-
+/* no initialisation call is ever made: the engine starts with an empty feed at load time */
 __attribute__((constructor)) static void tf_engine_load(void)
 {
-    feed_init();
-}
-
-static void feed_init(void)
-{
-    if (tf_inited) return;
-    tf_inited = 1;
-    memset(&tf_g_feed, 0, sizeof tf_g_feed);
-    memset(&tf_g_state, 0, sizeof tf_g_state);
     tf_g_feed.water_activity = 1.0;
     feed_changed();
 }
@@ -339,10 +323,10 @@ void tf_feed_choose_models(void)
 /* ------------------------------------------------------ feed exports */
 void tf_reset_user_feed_c(int *stat)
 {
-    feed_init();
+    int version = tf_g_feed.version;   /* keeps caches keyed on the version stale-free */
     memset(&tf_g_feed, 0, sizeof tf_g_feed);
     memset(&tf_g_state, 0, sizeof tf_g_state);
-    memset(tf_feed_params, 0, sizeof tf_feed_params);
+    tf_g_feed.version = version;
     tf_g_feed.water_activity = 1.0;
     feed_changed();
     *stat = TF_OK;
@@ -359,7 +343,6 @@ static void drop_kind_from(int kind)
 void tf_set_feed_builtin_comps_c(int *n, int *ids, int *cfs, int *stat)
 {
     int i, slots = 0;
-    feed_init();
     for (i = 0; i < *n; i++) {
         if (!tf_builtin_by_id(ids[i])) { *stat = TF_ERR_NOTFOUND; return; }
         slots += ids[i] == TF_ID_EQH2 ? 2 : 1;
@@ -381,7 +364,6 @@ void tf_set_feed_builtin_comps_c(int *n, int *ids, int *cfs, int *stat)
 void tf_set_feed_pseudo_comps_c(int *n, double *props, char *names, char *types, int *stat)
 {
     int i, r, np = *n;
-    feed_init();
     drop_kind_from(TF_COMP_PSEUDO);
     if (np < 0 || tf_g_feed.n + np > TF_MAXC) { *stat = TF_ERR_SIZE; feed_changed(); return; }
     for (i = 0; i < np; i++) {
@@ -419,7 +401,6 @@ void tf_set_feed_pseudo_comps_c(int *n, double *props, char *names, char *types,
 void tf_set_feed_custom_comps_c(int *n, int *len_name_str, char *names, double *props, int *cfs, int *stat)
 {
     int i, r, nc = *n, pos = 0, len = *len_name_str;
-    feed_init();
     drop_kind_from(TF_COMP_CUSTOM);
     if (nc < 0 || tf_g_feed.n + nc > TF_MAXC) { *stat = TF_ERR_SIZE; feed_changed(); return; }
     for (i = 0; i < nc; i++) {
@@ -461,7 +442,6 @@ void tf_set_feed_weights_c(int *n, double *w, int *stat)
     tf_feed *f = &tf_g_feed;
     int i, k, rows = slot_count_rows();
     double s = 0.0, z[TF_MAXC];
-    feed_init();
     if (f->n == 0) { *stat = TF_ERR_NOFEED; return; }
     if (*n == f->n) {
         for (i = 0; i < f->n; i++) z[i] = w[i];
@@ -496,7 +476,6 @@ void tf_set_feed_weights_c(int *n, double *w, int *stat)
 void tf_set_feed_models_c(int *fl, int *so, int *tr, int *hm, int *ht, int *stat)
 {
     tf_feed *f = &tf_g_feed;
-    feed_init();
     if (*fl != 0 && !fluid_model_valid(*fl)) { *stat = TF_ERR_MODEL; return; }
     if (*tr != 0 && !transport_model_valid(*tr)) { *stat = TF_ERR_MODEL; return; }
     if (*so < 0 || *so > 3 || *hm < 0 || (*hm > 1 && *hm != 5) || *ht < -1 || *ht > 3) { *stat = TF_ERR_ARG; return; }
@@ -512,7 +491,6 @@ void tf_set_feed_models_c(int *fl, int *so, int *tr, int *hm, int *ht, int *stat
 
 void tf_get_feed_models_c(int *fl, int *so, int *tr, int *hm, int *ht, int *stat)
 {
-    feed_init();
     tf_feed_choose_models();
     *fl = tf_g_feed.fluid;
     *so = tf_g_feed.solid;
@@ -524,54 +502,33 @@ void tf_get_feed_models_c(int *fl, int *so, int *tr, int *hm, int *ht, int *stat
 
 void tf_get_default_models_c(int *fl, int *so, int *tr, int *hm, int *ht, int *stat)
 {
-    feed_init();
     default_models(fl, so, tr, hm, ht);
     *stat = TF_OK;
 }
 
 void tf_is_valid_feed_fluid_model_c(int *m, int *valid, int *stat)
 {
-    feed_init();
     *valid = fluid_model_valid(*m);
     *stat = TF_OK;
 }
 
 void tf_is_valid_feed_transport_model_c(int *m, int *valid, int *stat)
 {
-    feed_init();
     *valid = transport_model_valid(*m);
     *stat = TF_OK;
 }
 
 void tf_set_feed_water_activity_c(double *aw, int *stat)
 {
-    feed_init();
     if (*aw < 0) tf_g_feed.water_activity = 1.0;          /* -1 = disregard */
     else if (*aw > 1.0 || !isfinite(*aw)) { *stat = TF_ERR_ARG; return; }
     else tf_g_feed.water_activity = *aw > 0 ? *aw : 1e-6;
     *stat = TF_OK;
 }
 
-void tf_get_feed_parameter_c(int *idx, int *v, int *stat)
-{
-    feed_init();
-    if (*idx < 1 || *idx > 16) { *v = 0; *stat = TF_ERR_ARG; return; }
-    *v = tf_feed_params[*idx];
-    *stat = TF_OK;
-}
-
-void tf_set_feed_parameter_c(int *idx, int *v, int *stat)
-{
-    feed_init();
-    if (*idx < 1 || *idx > 16) { *stat = TF_ERR_ARG; return; }
-    tf_feed_params[*idx] = *v;
-    *stat = TF_OK;
-}
-
 /* -------------------------------------------- component attributes */
 static tf_comp *slot(int comp)
 {
-    feed_init();
     if (comp < 1 || comp > tf_g_feed.n) return NULL;
     return &tf_g_feed.c[comp - 1];
 }
@@ -637,31 +594,6 @@ void tf_set_component_flag_c(int *idx, int *comp, int *v, int *stat)
     *stat = TF_OK;
 }
 
-void tf_get_component_string_c(int *idx, int *comp, char *v, int *stat)
-{
-    tf_comp *c = slot(*comp);
-    const tf_builtin *b = c && c->kind == TF_COMP_BUILTIN ? tf_builtin_by_id(c->builtin_id) : NULL;
-    const char *s = NULL;
-    if (c) {
-        switch (*idx) {
-        case 1: s = c->name; break;
-        case 2: s = b ? b->formula : ""; break;
-        case 3: s = b ? b->cas : ""; break;
-        case 4: s = c->solid_type; break;
-        }
-    }
-    tf_put_str(v, 64, s ? s : "");
-    *stat = s ? TF_OK : TF_ERR_ARG;
-}
-
-void tf_set_component_string_c(int *idx, int *comp, char *v, int *stat)
-{
-    tf_comp *c = slot(*comp);
-    if (!c || (*idx != 1 && *idx != 4)) { *stat = TF_ERR_ARG; return; }
-    tf_get_str(v, 64, *idx == 1 ? c->name : c->solid_type);
-    *stat = TF_OK;
-}
-
 void tf_get_component_property_vector_c(int *idx, int *n, int *comp, double *v, int *stat)
 {
     tf_comp *c = slot(*comp);
@@ -704,7 +636,6 @@ void tf_set_component_property_vector_c(int *idx, int *n, int *comp, double *v, 
 /* ------------------------------------------------ binary attributes */
 static int pair_ok(int idx, int c1, int c2)
 {
-    feed_init();
     return idx >= 1 && idx <= TF_NBIP && c1 >= 1 && c2 >= 1 && c1 <= tf_g_feed.n && c2 <= tf_g_feed.n && c1 != c2;
 }
 
@@ -729,28 +660,6 @@ void tf_set_binary_property_vector_c(int *idx, int *n, int *c1, int *c2, double 
         tf_g_feed.bip[*idx - 1][*c2 - 1][*c1 - 1][i] = v[i];
     }
     *stat = TF_OK;
-}
-
-void tf_get_binary_property_c(int *idx, int *c1, int *c2, double *v, int *stat)
-{
-    *v = NAN;
-    if (!pair_ok(*idx, *c1, *c2)) { *stat = TF_ERR_ARG; return; }
-    *v = tf_g_feed.bip[*idx - 1][*c1 - 1][*c2 - 1][0];
-    *stat = TF_OK;
-}
-
-void tf_set_binary_property_c(int *idx, int *c1, int *c2, double *v, int *stat)
-{
-    if (!pair_ok(*idx, *c1, *c2) || !isfinite(*v)) { *stat = TF_ERR_ARG; return; }
-    tf_g_feed.bip[*idx - 1][*c1 - 1][*c2 - 1][0] = *v;
-    tf_g_feed.bip[*idx - 1][*c2 - 1][*c1 - 1][0] = *v;
-    *stat = TF_OK;
-}
-
-void tf_get_binary_parameter_c(int *idx, int *c1, int *c2, int *v, int *stat)
-{
-    *v = 0;
-    *stat = pair_ok(*idx, *c1, *c2) ? TF_OK : TF_ERR_ARG;
 }
 
 /* -------------------------------------------------------------- JSON */
@@ -841,21 +750,18 @@ static int write_json(const char *file, int with_state)
 
 void tf_save_feed_c(char *file, int *stat)
 {
-    feed_init();
     *stat = write_json(file, 0);
 }
 
 /* no caller in the library; they write what they can and always answer 0 */
 void tf_user_feed_to_json_c(char *file, int *stat)
 {
-    feed_init();
     (void)write_json(file, 0);
     *stat = TF_OK;
 }
 
 void tf_user_state_to_json_c(char *file, int *stat)
 {
-    feed_init();
     (void)write_json(file, 1);
     *stat = TF_OK;
 }

@@ -19,6 +19,10 @@
 #include <stdio.h>
 #include <stdlib.h>
 
+/* Everything declared here is internal to the stand-in: only the tf_*_c
+   entry points (defined in the .c files, not declared here) are exported. */
+#pragma GCC visibility push(hidden)
+
 /* ---------------------------------------------------------------- sizes */
 #define TF_MAXC      50   /* feed slots (TF_N_COMPS_MAX) */
 #define TF_MAXPH      6   /* phases of one flash state (1..TF_MAXPH) */
@@ -42,16 +46,26 @@
 #define TF_ERR_IO          8   /* file could not be written */
 #define TF_ERR_NOSTATE     9   /* no flash state / phase index out of range */
 #define TF_ERR_SIZE       10   /* too many components or buffer too small */
-/* codes 20..49 are reserved for part 2 (give their text through
-   tf_part2_status_message below) */
+/* codes of part 2 (texts in tf_part2_status_message, hydrate.c) */
+#define ENGB_NO_WATER        20
+#define ENGB_NO_FORMER       21
+#define ENGB_NO_HYDRATE_LINE 22
+#define ENGB_BAD_INHIBITOR   23
+#define ENGB_BAD_CONC        24
+#define ENGB_NO_SOLID_FORMER 25
+#define ENGB_BAD_TRANSITION  26
+#define ENGB_BAD_SOLUTE      27
+#define ENGB_BAD_RANGE       28
+#define ENGB_PS_BAD_INPUT    29   /* a pseudocomponent with neither MW nor carbon number */
+#define ENGB_ION_BAD_ID      30   /* unknown ion or electrolyte id */
+#define ENGB_ION_BAD_SIGN    31   /* ions of the wrong or same sign */
+#define ENGB_ION_NO_COMMON   32   /* two electrolytes without a common ion */
+#define ENGB_ION_BAD_INPUT   33   /* ionic strength, fraction or point count out of range */
+#define ENGB_HYDRATE_OFF     34
 
-/* alerts (warnings) of part 1; part 2 uses 71300..71399 */
-#define TF_ALERT_SINGLE_PHASE_GUESS 71201 /* flash: trivial K-values */
-#define TF_ALERT_CLAMPED            71202 /* solved value clamped to range */
+/* alerts (warnings) */
 #define TF_ALERT_NO_CRITICAL        71203 /* envelope without critical point */
-#define TF_ALERT_CURVE_TRUNCATED    71204 /* curve truncated at nmax */
-#define TF_ALERT_NO_SOLID_FORMER    71205 /* SFE: no solid-forming component */
-#define TF_ALERT_BOUNDARY_CLASS     71207 /* boundary classification */
+#define TF_ALERT_NO_SOLID_FORMER    71205 /* no solid-forming component */
 
 /* ------------------------------------------------------------- ids */
 #define TF_COMP_BUILTIN 1
@@ -104,7 +118,6 @@
 #define TF_CP_DIPOLE 28  /* debye */
 #define TF_CP_SG    29   /* specific gravity 60F/60F */
 #define TF_CP_CN    30   /* carbon number */
-#define TF_CP_HF    31   /* ideal gas enthalpy of formation J/mol */
 #define TF_CP_VLIQ  32   /* liquid molar volume at 298 K, m3/mol */
 
 /* phase properties (1-based, §3.3) */
@@ -129,11 +142,8 @@
 
 /* models (§3.7) */
 #define TF_MDL_AUTO 0
-#define TF_FLUID_REFERENCE 1
-#define TF_FLUID_GERG 10
 #define TF_FLUID_PR78 20
 #define TF_FLUID_SRK 21
-#define TF_FLUID_QCPR 22
 #define TF_FLUID_PR76 29
 #define TF_FLUID_CPAPR 30
 #define TF_FLUID_CPASRK 31
@@ -161,7 +171,6 @@ typedef struct {
     int hydrate_former;     /* 1 = member of set 5 */
 } tf_builtin;
 
-int tf_builtin_count(void);
 const tf_builtin *tf_builtin_by_id(int id);      /* NULL if unknown */
 int tf_builtin_id_by_name(const char *name);     /* name or synonym, case-insensitive; 0 if unknown */
 /* property idx (numbering of §3.2) of a built-in entry; NaN if unknown */
@@ -231,7 +240,6 @@ void tf_feed_choose_models(void);
 
 /* ---------------------------------------------------- pure properties */
 double tf_psat(int i, double T);                      /* MPa, Lee-Kesler; extrapolated above Tc */
-double tf_kvalue(int i, double p, double T);          /* Wilson K (with water activity for water) */
 double tf_cp_ig(int i, double T);                     /* J/(mol K) */
 double tf_h_ig(int i, double T);                      /* J/mol, ref 298.15 K */
 double tf_s_ig(int i, double T);                      /* J/(mol K) at 0.1 MPa, ref 298.15 K */
@@ -294,15 +302,23 @@ void tf_state_finish(void);
 /* mass fractions from mole fractions of the feed slots */
 void tf_mole_to_mass(const double *x, double *w);
 
-/* hook: called by tf_pt_flash after the VLE split (tf_g_state holds the
-   fluid phases, not yet finished); part 2 may add hydrate/solid phases and
-   rescale the fluid phase amounts. Weak default does nothing. */
+/* hook (hydrate.c): called by tf_pt_flash after the VLE split (tf_g_state
+   holds the fluid phases, not yet finished); adds hydrate/solid phases and
+   rescales the fluid phase amounts */
 void tf_hook_after_flash(double p_MPa, double T_K);
-/* hook: called by tf_reset_user_feed_c and on every feed change */
+/* hook (solid.c): called on every feed change */
 void tf_hook_feed_reset(void);
-/* status / alert texts of part 2 (codes 20..49, alerts 71300..71399);
-   NULL if unknown. Weak default returns NULL. */
+/* status texts of part 2 (codes 20..34); NULL if unknown */
 const char *tf_part2_status_message(int code);
+
+/* ------------------------------------------------------------ part 2 */
+int engb_salt_water_activity(const char *name, double molality, double *aw);  /* ions.c */
+double engb_salt_molar_mass(const char *name);                                /* ions.c */
+int engb_hydrate_structure(void);                                             /* hydrate.c */
+double engb_hydrate_temperature(double p);
+int engb_hydrate_split(double p, double T, const double *z, double *xh, double *occ_s, double *occ_l, double *beta);
+void engb_remove_from_fluid(const double *r);
+void engb_solids_after_flash(double p, double T);                             /* solid.c */
 
 /* ------------------------------------------------------------ strings */
 /* space-pad src into a len-byte field (no NUL, ASCII only) */
@@ -327,5 +343,6 @@ int tf_curve_cb(tf_progress_curve cb, int event, int current, int total,
 
 #define TF_NAN (nan(""))
 
-/* ENGINE_H_READY */
+#pragma GCC visibility pop
+
 #endif
