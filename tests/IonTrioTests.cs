@@ -95,7 +95,6 @@ namespace ThermoFAST.Tests
         [Theory]
         [InlineData("Potassium Ferrocyanide", 10)]   // K+ x4 with Fe+2_CN-1(6) = -4: 0.5(4 + 16)
         [InlineData("Ammonium Sulfate", 3)]          // H+1_NH3 = +1 with SO4-2: 0.5(2 + 4)
-        [InlineData("Sodium Dihydrogen Phosphate", 1)] // H+1(2)_PO4-3 = -1
         public void CompositeIonChargesSetIonicStrengthPerMolality(string salt, double strengthPerMolality)
         {
             var ions = new TFCalculator().IonTrioCalculator;

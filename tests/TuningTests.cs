@@ -9,7 +9,7 @@ using Xunit;
 
 namespace ThermoFAST.Tests
 {
-    /// <summary>BIP tuning jobs (SFE and VLE grid searches, data files, literature data, calculated columns) and pseudocomponent characterisation.</summary>
+    /// <summary>BIP tuning jobs: SFE and VLE grid searches, data files, literature data and calculated columns, with the two mended slips.</summary>
     public class TuningTests
     {
         private const string Solvent = "Methane", Solute = "n-Hexadecane";

@@ -15,6 +15,9 @@ namespace ThermoFAST.Ion
         /// This is the ion number the engine uses, equal to Electrolyte.CationId or AnionId.
         /// </summary>
         public int Id { get; }
+        /// <summary>
+        /// This is the ion's English name, for example "Sulfate".
+        /// </summary>
         public string Name { get; }
         /// <summary>
         /// This is the symbol the electrolyte catalogue uses, for example "Na+1" or "H+1(2)_PO4-3".

@@ -349,7 +349,6 @@ static const int set13_sulfur[] = {19, 36, 37, 38, 39, 40, 51};
 static const int set14_refrigerants[] = {41, 42, 50, 5, 6, 34, 35, 3};
 static const int eset2_salts[] = {1, 2, 3, 4, 52, 208};
 static int set1_all[TF_NBUILTIN];
-static int eset1_all[TF_NELECTROLYTE];
 
 #define NEL(a) ((int)(sizeof(a) / sizeof(a[0])))
 
@@ -369,7 +368,6 @@ static const char *set_name(int type, int id)
         case 14: return "Refrigerants";
         }
     } else if (type == 2) {
-        if (id == 1) return "Electrolytes";
         if (id == 2) return "Inhibitor Salts";
     }
     return NULL;
@@ -394,10 +392,6 @@ int tf_set_members(int type, int id, const int **ids)
         case 14: *ids = set14_refrigerants; return NEL(set14_refrigerants);
         }
     } else if (type == 2) {
-        if (id == 1) {
-            for (i = 0; i < TF_NELECTROLYTE; i++) eset1_all[i] = tf_electrolytes[i].id;
-            *ids = eset1_all; return TF_NELECTROLYTE;
-        }
         if (id == 2) { *ids = eset2_salts; return NEL(eset2_salts); }
     }
     *ids = NULL;
@@ -405,8 +399,6 @@ int tf_set_members(int type, int id, const int **ids)
 }
 
 /* ----------------------------------------------------------- lookups */
-int tf_builtin_count(void) { return TF_NBUILTIN; }
-
 const tf_builtin *tf_builtin_by_id(int id)
 {
     if (id < 1 || id > TF_NBUILTIN) return NULL;
@@ -532,16 +524,10 @@ double tf_builtin_property(const tf_builtin *b, int idx)
 }
 
 /* --------------------------------------------------------- sources */
+/* the key of the literature sample rows of the library's resources */
 typedef struct { const char *key, *citation, *url, *ext; } tf_source;
 static const tf_source tf_sources[] = {
-    {"Tohidi2000", "B. Tohidi, R. W. Burgass, A. Danesh, K. K. Ostergaard, A. C. Todd, Improving the accuracy of gas hydrate dissociation point measurements, Annals of the New York Academy of Sciences 912 (2000) 924-931.", "", ""},
     {"IdealSolubility", "Ideal solubility from the Schroder-van Laar equation with the component's melting point and enthalpy of fusion; computed sample data, not measurements.", "", ""},
-    {"Sloan2008", "E. D. Sloan, C. A. Koh, Clathrate Hydrates of Natural Gases, 3rd ed., CRC Press, Boca Raton, 2008.", "", ""},
-    {"PengRobinson1976", "D.-Y. Peng, D. B. Robinson, A New Two-Constant Equation of State, Ind. Eng. Chem. Fundam. 15 (1976) 59-64.", "https://doi.org/10.1021/i160057a011", ""},
-    {"Soave1972", "G. Soave, Equilibrium constants from a modified Redlich-Kwong equation of state, Chem. Eng. Sci. 27 (1972) 1197-1203.", "https://doi.org/10.1016/0009-2509(72)80096-4", ""},
-    {"KunzWagner2012", "O. Kunz, W. Wagner, The GERG-2008 wide-range equation of state for natural gases and other mixtures, J. Chem. Eng. Data 57 (2012) 3032-3091.", "https://doi.org/10.1021/je300655b", ""},
-    {"Rackett1970", "H. G. Rackett, Equation of state for saturated liquids, J. Chem. Eng. Data 15 (1970) 514-517.", "https://doi.org/10.1021/je60047a012", ""},
-    {"Wilson1969", "G. M. Wilson, A modified Redlich-Kwong equation of state, application to general physical data calculations, 65th National AIChE Meeting, Cleveland, 1969.", "", ""},
 };
 #define TF_NSOURCES ((int)(sizeof(tf_sources) / sizeof(tf_sources[0])))
 
@@ -601,45 +587,21 @@ void tf_get_builtin_comp_name_c(int *type, int *id, char *name, int *stat)
     *stat = s ? TF_OK : TF_ERR_NOTFOUND;
 }
 
-void tf_get_builtin_comp_count_c(int *type, int *n, int *stat)
-{
-    if (*type == 1) { *n = TF_NBUILTIN; *stat = TF_OK; }
-    else if (*type == 2) { *n = TF_NELECTROLYTE; *stat = TF_OK; }
-    else { *n = 0; *stat = TF_ERR_ARG; }
-}
-
 void tf_get_builtin_comp_id_c(int *type, const char *syn, int *id, int *stat)
 {
     char s[65];
-    int i;
     tf_get_str(syn, 64, s);
-    *id = 0;
-    if (*type == 1) {
-        *id = tf_builtin_id_by_name(s);
-    } else if (*type == 2) {
-        for (i = 0; i < TF_NELECTROLYTE; i++)
-            if (tf_strieq(tf_electrolytes[i].name, s) || tf_strieq(tf_electrolytes[i].formula, s)) {
-                *id = tf_electrolytes[i].id;
-                break;
-            }
-    }
+    *id = *type == 1 ? tf_builtin_id_by_name(s) : 0;
     *stat = *id ? TF_OK : TF_ERR_NOTFOUND;
 }
 
 void tf_get_builtin_comp_property_c(int *type, int *id, int *idx, double *v, int *stat)
 {
+    const tf_builtin *b = *type == 1 ? tf_builtin_by_id(*id) : NULL;
     *v = NAN;
-    if (*type == 1) {
-        const tf_builtin *b = tf_builtin_by_id(*id);
-        if (!b || *idx < 1 || *idx > TF_NCPROP) { *stat = TF_ERR_ARG; return; }
-        *v = tf_builtin_property(b, *idx);
-        *stat = TF_OK;
-    } else if (*type == 2) {
-        const tf_electrolyte *e = tf_electrolyte_by_id(*id);
-        if (!e) { *stat = TF_ERR_ARG; return; }
-        if (*idx == 5 || *idx == 6) *v = e->mw;
-        *stat = TF_OK;
-    } else *stat = TF_ERR_ARG;
+    if (!b || *idx < 1 || *idx > TF_NCPROP) { *stat = TF_ERR_ARG; return; }
+    *v = tf_builtin_property(b, *idx);
+    *stat = TF_OK;
 }
 
 void tf_get_builtin_comp_string_c(int *type, int *id, int *idx, char *v, int *stat)
@@ -656,31 +618,9 @@ void tf_get_builtin_comp_string_c(int *type, int *id, int *idx, char *v, int *st
             case 5: s = b->smiles; break;
             }
         }
-    } else if (*type == 2) {
-        const tf_electrolyte *e = tf_electrolyte_by_id(*id);
-        if (e) {
-            switch (*idx) {
-            case 1: s = e->formula; break;
-            case 2: s = e->cas; break;
-            case 3: s = ""; break;
-            case 4: s = e->name; break;
-            case 5: s = ""; break;
-            }
-        }
     }
     tf_put_str(v, 256, s ? s : "");
     *stat = s ? TF_OK : TF_ERR_ARG;
-}
-
-void tf_get_builtin_comp_property_vector_c(int *type, int *id, int *idx, int *n, double *v, int *stat)
-{
-    const tf_builtin *b = (*type == 1) ? tf_builtin_by_id(*id) : NULL;
-    int i;
-    for (i = 0; i < *n; i++) v[i] = 0.0;
-    if (!b || *idx < 1 || *idx > 3) { *stat = TF_ERR_ARG; return; }
-    if (*idx == 1)
-        for (i = 0; i < *n && i < 4; i++) v[i] = b->cp[i];
-    *stat = TF_OK;
 }
 
 /* ------------------------------------------------- attribute names */
@@ -757,12 +697,6 @@ void tf_get_phase_attribute_info_c(int *type, int *idx, char *name, char *unit, 
 }
 
 /* ------------------------------------------------------ messages */
-__attribute__((weak)) const char *tf_part2_status_message(int code)
-{
-    (void)code;
-    return NULL;
-}
-
 void tf_get_status_message_c(int *code, char *msg)
 {
     const char *s = NULL;
@@ -773,18 +707,13 @@ void tf_get_status_message_c(int *code, char *msg)
     case TF_ERR_ARG: s = "Invalid argument or index."; break;
     case TF_ERR_NOFEED: s = "No feed is defined: set the components and their amounts first."; break;
     case TF_ERR_NOTFOUND: s = "Unknown name, id or key."; break;
-    case TF_ERR_CONVERGE: s = "The iteration did not converge."; break;
     case TF_ERR_RANGE: s = "No solution was found within the allowed range."; break;
     case TF_ERR_MODEL: s = "The selected model is not valid for this feed."; break;
     case TF_ERR_IO: s = "The file could not be written."; break;
     case TF_ERR_NOSTATE: s = "No calculated state, or the phase index is out of range."; break;
     case TF_ERR_SIZE: s = "Too many components, or a buffer is too small."; break;
-    case TF_ALERT_SINGLE_PHASE_GUESS: s = "Warning: the stability test found a single phase (trivial K-values)."; break;
-    case TF_ALERT_CLAMPED: s = "Warning: the solved value was limited to the allowed range."; break;
     case TF_ALERT_NO_CRITICAL: s = "Warning: no critical point was found for the phase envelope."; break;
-    case TF_ALERT_CURVE_TRUNCATED: s = "Warning: the curve was truncated at the maximum number of points."; break;
     case TF_ALERT_NO_SOLID_FORMER: s = "Warning: no component of the feed can form a solid."; break;
-    case TF_ALERT_BOUNDARY_CLASS: s = "Warning: a phase boundary could not be classified with certainty."; break;
     default: s = tf_part2_status_message(*code); break;
     }
     if (!s) {

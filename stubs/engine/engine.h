@@ -1,6 +1,6 @@
 /*
  * engine.h - plain C stand-in for the unavailable native thermodynamic engine
- * (libThermoFAST64.dll.so). NOT the real engine: simple textbook models
+ * (Subroutine.DllName). NOT the real engine: simple textbook models
  * (Wilson K-values, Rachford-Rice, ideal gas + Watson/Rackett liquid) so
  * that the C# library can run. Shared state and helpers of part 1
  * (core.c, catalogue.c, flash.c, envelope.c) and part 2 (hydrate.c,
@@ -40,7 +40,6 @@
 #define TF_ERR_ARG         2   /* invalid argument or index */
 #define TF_ERR_NOFEED      3   /* no feed components / weights */
 #define TF_ERR_NOTFOUND    4   /* unknown name, id or key */
-#define TF_ERR_CONVERGE    5   /* iteration did not converge */
 #define TF_ERR_RANGE       6   /* value out of range / no solution in range */
 #define TF_ERR_MODEL       7   /* model not valid for this feed */
 #define TF_ERR_IO          8   /* file could not be written */

@@ -12,12 +12,6 @@
 #define P0_MPA 0.101325
 #define T0_REF 298.15
 
-__attribute__((weak)) void tf_hook_after_flash(double p_MPa, double T_K)
-{
-    (void)p_MPa;
-    (void)T_K;
-}
-
 /* ------------------------------------------------------------ pure */
 static double tcv(int i) { return tf_g_feed.c[i].prop[TF_CP_TC]; }
 static double pcv(int i) { return tf_g_feed.c[i].prop[TF_CP_PC]; }
@@ -144,13 +138,6 @@ static double kval(int i, double p, double T, double pk, const double *z)
     for (j = 0; j < tf_g_feed.n; j++)
         if (j != i) e += z[j] * kij(i, j, T);
     return exp(f * (log(r) + KIJ_SCALE * e));
-}
-
-double tf_kvalue(int i, double p, double T)
-{
-    double z[TF_MAXC];
-    tf_feed_z(T, z);
-    return kval(i, p, T, conv_pressure(z), z);
 }
 
 /* split of composition z; returns beta (vapour mole fraction 0..1) and
@@ -462,7 +449,7 @@ static double ms_diff(int i, int j, const double *x, double T, double rho, int l
         return 0.00266 * pow(T, 1.5) / (pbar * sqrt(mij) * sij * sij * om) * 1e-4;
     } else {
         int k, pair[2] = {i, j};
-        double d[2], mu = 1e3 * liq_viscosity(x, T);   /* cP */
+        double d[2];
         for (k = 0; k < 2; k++) {
             int a = pair[k], b = pair[1 - k];
             int id = tf_g_feed.c[b].builtin_id;
@@ -471,7 +458,6 @@ static double ms_diff(int i, int j, const double *x, double T, double rho, int l
             double vc = zc * TF_RGAS * tcv(a) / (pcv(a) * 1e6) * 1e6;
             double vb = 0.285 * pow(vc, 1.048);
             double mub = 1e3 * liq_visc_i(b, T);
-            (void)mu;
             d[k] = 7.4e-8 * sqrt(phi * tf_comp_mw(b)) * T / (mub * pow(vb, 0.6)) * 1e-4;
         }
         if (i == j) return d[0];
@@ -640,13 +626,12 @@ void tf_fluid_phase_props(tf_phase *ph, double p, double T)
     P[24] = kappa * 1e6;
     P[25] = alpha;
     {
-        double lng[TF_MAXC], he = 0.0, dTg = 1e-3 * T, lp[TF_MAXC], lm[TF_MAXC];
+        double he = 0.0, dTg = 1e-3 * T, lp[TF_MAXC], lm[TF_MAXC];
         if (liq && n > 1) {
             /* H^E = -R T^2 sum x dln(gamma)/dT */
             reg_lngamma(ph->x, T + dTg, lp);
             reg_lngamma(ph->x, T - dTg, lm);
             for (i = 0; i < n; i++) he += -TF_RGAS * T * T * ph->x[i] * (lp[i] - lm[i]) / (2.0 * dTg);
-            (void)lng;
         }
         P[26] = he / 1000.0;
     }
@@ -717,7 +702,7 @@ void tf_solid_phase_props(tf_phase *ph, double p, double T)
         if (!(hf > 0)) hf = 0.3 * tf_hvap(i, fmin(T, 0.7 * tcv(i)));
         if (!(tm > 0)) tm = T;
         if (!isfinite(vf)) vf = 0.1 * vl;
-        if (ph->type == TF_PHZ_HYDRATE && tf_g_feed.c[i].builtin_id == TF_ID_WATER) { hf = 6010.0 + 0.0; vf = -0.3 * vl; }
+        if (ph->type == TF_PHZ_HYDRATE && tf_g_feed.c[i].builtin_id == TF_ID_WATER) { hf = 6010.0; vf = -0.3 * vl; }
         h += x * (hl - hf);
         s += x * (sl - hf / tm);
         v += x * fmax(vl - vf, 0.5 * vl);
@@ -725,10 +710,6 @@ void tf_solid_phase_props(tf_phase *ph, double p, double T)
     }
     if (!(v > 0)) v = 1e-5;
     tf_mole_to_mass(ph->x, ph->w);
-    for (i = 0; i < n; i++) {
-        ph->phi[i] = NAN;
-        ph->fug[i] = NAN;
-    }
     {
         double z[TF_MAXC], pk;
         tf_feed_z(T, z);
@@ -1055,8 +1036,6 @@ double tf_fluid_density(const double *x, double p, double T, int liq)
 
 /* ------------------------------------------------- state functions */
 typedef struct { double h, s, u, v, beta, qmass; } tf_bulk;
-
-int tf_pt_flash(double p, double T, int *alerts);
 
 /* overall H, S, U, V and vapour fractions of the full PT flash (hook included) */
 static int bulk_eval(double p, double T, tf_bulk *b)

@@ -6,31 +6,10 @@
  * mixed over the water-free feed as 1/p = sum(y_i / p_i(T)); the water activity aw shifts it as
  * 1/T = 1/T0 - c ln aw. Structure sII when propane or isobutane is present, else sI (unless the
  * hydrate type model forces 1 or 2). Cage occupancies are Langmuir-like in the former fugacities.
- * Status codes 20..49 and alerts 71300..71399 belong to this part (texts below).
+ * The texts of the part-2 status codes (engine.h) are here.
  */
 #include "engine.h"
 #include <strings.h>
-
-/* status codes of part 2 */
-#define ENGB_NO_WATER        20
-#define ENGB_NO_FORMER       21
-#define ENGB_NO_HYDRATE_LINE 22
-#define ENGB_BAD_INHIBITOR   23
-#define ENGB_BAD_CONC        24
-#define ENGB_NO_SOLID_FORMER 25
-#define ENGB_BAD_TRANSITION  26
-#define ENGB_BAD_SOLUTE      27
-#define ENGB_BAD_RANGE       28
-#define ENGB_HYDRATE_OFF     34
-
-/* shared with the other part-2 files */
-int engb_salt_water_activity(const char *name, double molality, double *aw);
-double engb_salt_molar_mass(const char *name);
-int engb_hydrate_structure(void);
-double engb_hydrate_temperature(double p);
-int engb_hydrate_split(double p, double T, const double *z, double *xh, double *occ_s, double *occ_l, double *beta);
-void engb_solids_after_flash(double p, double T);
-void engb_remove_from_fluid(const double *r);
 
 const char *tf_part2_status_message(int code)
 {
@@ -44,14 +23,12 @@ const char *tf_part2_status_message(int code)
     case ENGB_BAD_TRANSITION: return "Solid transition index out of range.";
     case ENGB_BAD_SOLUTE: return "The solute is not a feed component with melting data.";
     case ENGB_BAD_RANGE: return "Invalid range, point count or temperature.";
-    case 29: return "A pseudocomponent has neither a molar mass nor a carbon number.";
-    case 30: return "Unknown ion or electrolyte id.";
-    case 31: return "The ions have inconsistent charges (same sign or not balanced).";
-    case 32: return "The two electrolytes share no ion.";
-    case 33: return "Ionic strength, fraction or point count out of range.";
+    case ENGB_PS_BAD_INPUT: return "A pseudocomponent has neither a molar mass nor a carbon number.";
+    case ENGB_ION_BAD_ID: return "Unknown ion or electrolyte id.";
+    case ENGB_ION_BAD_SIGN: return "The ions have inconsistent charges (same sign or not balanced).";
+    case ENGB_ION_NO_COMMON: return "The two electrolytes share no ion.";
+    case ENGB_ION_BAD_INPUT: return "Ionic strength, fraction or point count out of range.";
     case ENGB_HYDRATE_OFF: return "Hydrate formation is switched off by the hydrate type model.";
-    case 71301: return "No solid-forming component in the feed: no solid transitions.";
-    case 71302: return "Hydrate former fugacities estimated from the feed composition.";
     default: return NULL;
     }
 }

@@ -8,13 +8,6 @@
 #include "engine.h"
 #include <strings.h>
 
-#define ENGB_ION_BAD_ID     30   /* unknown ion or electrolyte id */
-#define ENGB_ION_BAD_SIGN   31   /* ions of the wrong or same sign */
-#define ENGB_ION_NO_COMMON  32   /* two electrolytes without a common ion */
-#define ENGB_ION_BAD_INPUT  33   /* ionic strength, fraction or point count out of range */
-
-typedef tf_electrolyte engb_electrolyte;
-
 static const double engb_A = 1.1744;          /* Debye-Hueckel A (ln basis) at 298.15 K, (kg/mol)^0.5 */
 static const double engb_Mw = 0.018015268;    /* kg/mol water */
 static const double engb_RT = 8.314462618 * 298.15;
@@ -51,17 +44,12 @@ static int engb_symbol_charge(const char *sym)
 static int engb_ion_charge(int id)
 {
     for (int i = 1; i <= tf_electrolyte_count(); i++) {
-        const engb_electrolyte *e = tf_electrolyte_by_id(i);
+        const tf_electrolyte *e = tf_electrolyte_by_id(i);
         if (!e) continue;
         if (e->cation_id == id) return engb_symbol_charge(e->cation);
         if (e->anion_id == id) return engb_symbol_charge(e->anion);
     }
     return 0;
-}
-
-static const engb_electrolyte *engb_find_electrolyte(int id)
-{
-    return tf_electrolyte_by_id(id);
 }
 
 /* Davies function: ln gamma_i = -z_i^2 A f(I). */
@@ -178,7 +166,7 @@ void tf_ion_pair_electrolyte_curve_c(int *electrolyte, double *imin, double *ima
                                      double iv[], double m1[], double m2[], double lns1[], double lns2[], double lng[],
                                      double phi[], double aw[], double gex[], int *stat)
 {
-    const engb_electrolyte *e = engb_find_electrolyte(*electrolyte);
+    const tf_electrolyte *e = tf_electrolyte_by_id(*electrolyte);
     if (!e) { *stat = ENGB_ION_BAD_ID; return; }
     int zc = engb_symbol_charge(e->cation), za = engb_symbol_charge(e->anion);
     if (zc <= 0 || za >= 0 || zc * e->cation_count + za * e->anion_count != 0) { *stat = ENGB_ION_BAD_SIGN; return; }
@@ -214,7 +202,7 @@ void tf_ion_trio_two_electrolytes_curve_c(int *e1, int *e2, double *frac, double
                                           double lns1[], double lns2[], double lns3[], double lng1[], double lng2[],
                                           double phi[], double aw[], double gex[], int *stat)
 {
-    const engb_electrolyte *a = engb_find_electrolyte(*e1), *b = engb_find_electrolyte(*e2);
+    const tf_electrolyte *a = tf_electrolyte_by_id(*e1), *b = tf_electrolyte_by_id(*e2);
     if (!a || !b) { *stat = ENGB_ION_BAD_ID; return; }
     const char *s1, *s2, *s3;
     if (a->cation_id == b->cation_id) { s1 = a->cation; s2 = a->anion; s3 = b->anion; }
@@ -232,7 +220,7 @@ void tf_ion_trio_two_electrolytes_curve_c(int *e1, int *e2, double *frac, double
 int engb_salt_water_activity(const char *name, double molality, double *aw)
 {
     for (int i = 1; i <= tf_electrolyte_count(); i++) {
-        const engb_electrolyte *e = tf_electrolyte_by_id(i);
+        const tf_electrolyte *e = tf_electrolyte_by_id(i);
         if (!e || (strcasecmp(e->name, name) != 0 && strcasecmp(e->formula, name) != 0)) continue;
         int zc = engb_symbol_charge(e->cation), za = engb_symbol_charge(e->anion);
         double m[2] = { e->cation_count * molality, e->anion_count * molality }, l[2], phi, g;
@@ -248,7 +236,7 @@ int engb_salt_water_activity(const char *name, double molality, double *aw)
 double engb_salt_molar_mass(const char *name)
 {
     for (int i = 1; i <= tf_electrolyte_count(); i++) {
-        const engb_electrolyte *e = tf_electrolyte_by_id(i);
+        const tf_electrolyte *e = tf_electrolyte_by_id(i);
         if (e && (strcasecmp(e->name, name) == 0 || strcasecmp(e->formula, name) == 0)) return e->mw;
     }
     return 0.0;

@@ -5,12 +5,10 @@
  * Won (1986) fusion data, and a PINA split from the SG excess over an n-paraffin trend.
  * Layouts (engine-contract.md sections 2.9 and 3.11): leading dimension 50, row r of pseudo i at r*50+i.
  */
-#include <math.h>
-#include <string.h>
+#include "engine.h"
 
 #define ENGB_PS_LD 50
 #define ENGB_PS_ROWS 21
-#define ENGB_PS_BAD_INPUT 29   /* a pseudocomponent with neither MW nor carbon number */
 
 static int engb_has(double v) { return isfinite(v) && v > 0.0; }
 

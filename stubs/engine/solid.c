@@ -9,16 +9,6 @@
  */
 #include "engine.h"
 
-#define ENGB_NO_SOLID_FORMER 25
-#define ENGB_BAD_TRANSITION  26
-#define ENGB_BAD_SOLUTE      27
-#define ENGB_BAD_RANGE       28
-#define ENGB_ALERT_NO_SOLID  71301
-
-/* shared with hydrate.c */
-int engb_hydrate_split(double p, double T, const double *z, double *xh, double *occ_s, double *occ_l, double *beta);
-void engb_remove_from_fluid(const double *r);
-
 /* ------------------------------------------------------------------ solubility */
 
 /* Melting point and enthalpy of fusion of slot i; 0 if it has no melting point. */
@@ -220,7 +210,7 @@ void tf_find_solid_transitions_c(double *p, int *n, int *alerts, int *stat)
         }
     }
     *stat = 0;
-    if (tmax <= 0.0) { tf_add_alert(alerts, ENGB_ALERT_NO_SOLID); return; }
+    if (tmax <= 0.0) { tf_add_alert(alerts, TF_ALERT_NO_SOLID_FORMER); return; }
 
     double thi = 1.2 * tmax + 20.0, tlo = fmax(1.0, 0.2 * tmin);
     const int steps = 800;
