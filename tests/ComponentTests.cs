@@ -11,7 +11,7 @@ namespace ThermoFAST.Tests
     /// <summary>Component jobs: built-in sets, custom and pseudocomponent sets, lookup, and renaming custom components.</summary>
     public class ComponentTests
     {
-        private const string GasesJson = @"{
+        internal const string GasesJson = @"{
   ""components"": [
     { ""name"": ""Gas A"", ""molarMass"": 30.5, ""criticalTemperature"": 310, ""criticalPressure"": 4.5, ""acentricFactor"": 0.1,
       ""triplePointTemperature"": ""NaN"", ""transitionTemperatures"": [120], ""transitionEnthalpies"": [800],
@@ -21,7 +21,7 @@ namespace ThermoFAST.Tests
   ""cubicBipVle"": [ { ""component1"": ""gas a"", ""component2"": ""Gas B"", ""c0"": 0.02, ""tmin"": 0, ""tmax"": 0 } ]
 }";
 
-        private static string WriteSet(string name, string json)
+        internal static string WriteSet(string name, string json)
         {
             Directory.CreateDirectory(TFCalculator.CustomComponentSetsDirectory);
             var path = Path.Combine(TFCalculator.CustomComponentSetsDirectory, name + ".json");

@@ -1,9 +1,11 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using ThermoFAST.Flash;
 using ThermoFAST.Message;
 using ThermoFAST.PhaseEnvelope;
+using ThermoFAST.PureFluid;
 using Xunit;
 
 namespace ThermoFAST.Tests
@@ -168,6 +170,15 @@ namespace ThermoFAST.Tests
         }
 
         [Fact]
+        public void EquilibriumHydrogenTakesOneFeedSlotInThePtFlash()
+        {
+            var tf = SessionTests.NewCalculatorWith("Equilibrium Hydrogen", "Nitrogen");
+            var flash = RunFlash(tf, CalculationType.FlashPT, f => { f.Pressure = 1; f.Temperature = 300; });
+            Assert.Equal(1, flash.PhaseCount);
+            Assert.All(flash.PhaseCompositionOutput.Items, row => Assert.Equal(0.5, row.MolarFractions[1], 6));
+        }
+
+        [Fact]
         public void DiffusionFillsMaxwellStefanFickAndGammaTables()
         {
             var tf = SessionTests.NewCalculatorWith("Methane", "Ethane", "Propane");
@@ -179,6 +190,14 @@ namespace ThermoFAST.Tests
             Assert.NotEmpty(diffusion.MSDiffusionCoefficientTable.Items);
             Assert.NotEmpty(diffusion.FickDiffusionCoefficientTable.Items);
             Assert.NotEmpty(diffusion.ThermodynamicFactorTable.Items);
+
+            // A binary mixture has one Maxwell–Stefan pair per phase.
+            var binary = TwoPhaseMixture().DiffusionCalculator;
+            binary.Pressure = 2;
+            binary.Temperature = 300;
+            binary.Run();
+            Assert.True(binary.OutputValid);
+            Assert.Equal("Methane", Assert.Single(binary.MSDiffusionCoefficientTable.Items).ComponentName1);
         }
 
         [Fact]
@@ -191,6 +210,35 @@ namespace ThermoFAST.Tests
             Assert.True(calculator.OutputValid);
             Assert.NotEmpty(calculator.ThermodynamicFactorTable.Items);
             Assert.All(calculator.ThermodynamicFactorTable.Items, row => Assert.Equal(2, row.Values.Length));
+        }
+
+        [Fact]
+        public void ThermodynamicFactorRowsOfACustomComponentListedFirstHoldItsOwnValues()
+        {
+            var path = ComponentTests.WriteSet("Factor Gases", ComponentTests.GasesJson);
+            try
+            {
+                double[] GasBRow(params string[] order)
+                {
+                    var tf = new TFCalculator();
+                    foreach (var name in order)
+                        tf.SelectedComponents.Items.Add(name == "Gas B" ? tf.ComponentSets.FromName("Factor Gases").FromName(name) : BuiltinComponent.FromName(name));
+                    tf.UpdateUserMixtureFromSelectedComponents();
+                    foreach (var row in tf.UserMixture.Items)
+                        row.Weight = 1;
+                    var calculator = new ThermodynamicFactor.Calculator(tf) { Pressure = 3, Temperature = 300 };
+                    calculator.Run();
+                    Assert.True(calculator.OutputValid);
+                    return calculator.ThermodynamicFactorTable.Items.Last(r => r.ComponentName == "Gas B").Values;
+                }
+                double[] last = GasBRow("Methane", "Propane", "Gas B"), first = GasBRow("Gas B", "Methane", "Propane");
+                for (int k = 0; k < 3; k++)
+                    Assert.Equal(last[(k + 2) % 3], first[k], 9);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
         }
 
         [Fact]

@@ -43,15 +43,6 @@ namespace ThermoFAST.Tests
         }
 
         [Fact]
-        public void EquilibriumHydrogenTakesTwoSlots()
-        {
-            var tf = SessionTests.NewCalculatorWith("Equilibrium Hydrogen", "Methane");
-            Assert.True(tf.TrySetDllUserFeed());
-            Assert.Equal(new[] { 1, 3 }, tf.UserMixture.Items.Select(r => r.DllIndex));
-            Assert.True(tf.UserMixture.ContainsHydrogen);
-        }
-
-        [Fact]
         public void MassBasisConvertsWeightsAndSavesMolarAmounts()
         {
             var tf = SessionTests.NewCalculatorWith("Methane", "Ethane");

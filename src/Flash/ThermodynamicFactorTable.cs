@@ -71,6 +71,8 @@ namespace ThermoFAST.Flash
         {
             nComps = calculator.UserMixture.Count;
             componentNames = calculator.UserMixture.ComponentNames.ToArray();
+            // Rows and columns follow the user mixture's order; the matrix is in the engine's (DllIndex) order.
+            int[] dllIndexes = calculator.UserMixture.Items.Select(component => component.DllIndex - 1).ToArray();
 
             // The wrapper numbers phases from 1, so loop index i becomes phase i + 1.
             for (int i = 0; i < nPhases; i++)
@@ -95,7 +97,7 @@ namespace ThermoFAST.Flash
 
                         for (int k = 0; k < nComps; k++)
                         {
-                            row.Values[k] = matrix[j, k];
+                            row.Values[k] = matrix[dllIndexes[j], dllIndexes[k]];
                         }
 
                         // Rows are appended without clearing, so Clear must run before a repeat

@@ -446,13 +446,8 @@ namespace ThermoFAST.Mixture
             var pseudos = Items.Where(row => row.FluidComponent is Pseudocomponent).ToList();
             var customs = Items.Where(row => row.FluidComponent is CustomComponent).ToList();
             var feed = builtins.Concat(pseudos).Concat(customs).ToList();
-            // Built-in id 44 takes two slots, so every later slot shifts by one.
-            int slots = 0;
-            foreach (var row in feed)
-            {
-                row.DllIndex = slots + 1;
-                slots += row.FluidComponent.DllComponentCount;
-            }
+            for (int i = 0; i < feed.Count; i++)
+                feed[i].DllIndex = i + 1;
             var x = MolarFractions;
 
             if (builtins.Count > 0 && !Wrapper.SetFeedBuiltinComponents(builtins.Count,
@@ -507,26 +502,23 @@ namespace ThermoFAST.Mixture
                         }
                     }
                 }
-                SetDllOptionalCustomProperties();
             }
 
             // Weights that sum to nothing are not sent: the rows have no amounts yet.
             if (!(TotalWeight > 0))
                 return true;
-            // The second slot of equilibrium hydrogen stays 0: the engine splits the pair's total by temperature.
-            var weights = new double[slots];
+            var weights = new double[Count];
             for (int i = 0; i < Count; i++)
                 weights[Items[i].DllIndex - 1] = x[i];
-            return Wrapper.SetFeedWeights(slots, weights, calculator.Messages);
+            return Wrapper.SetFeedWeights(Count, weights, calculator.Messages);
         }
 
         /// <summary>
-        /// After the models: sends the custom optional properties again, captures the baseline attributes, then
-        /// applies the user's property, flag and ideal heat capacity overrides by alias.
+        /// After the models: captures the baseline attributes, then applies the user's property, flag and ideal heat
+        /// capacity overrides by alias.
         /// </summary>
         internal void SetDllComponentAttributeOverrides()
         {
-            SetDllOptionalCustomProperties();
             baselineAttributes = ComponentAttributeSnapshot.Capture(this);
             foreach (var row in Items)
             {
@@ -566,18 +558,6 @@ namespace ThermoFAST.Mixture
         }
 
         #endregion
-
-        private void SetDllOptionalCustomProperties()
-        {
-            foreach (var row in Items)
-                if (row.FluidComponent is CustomComponent custom)
-                    foreach (int index in CustomComponent.OptionalPropertyIndices)
-                    {
-                        double value = custom.GetOptionalProperty(index);
-                        if (!double.IsNaN(value))
-                            ComponentAttributeSnapshot.SetProperty(index, row.DllIndex, value);
-                    }
-        }
 
         private double[] Fractions(UnitType type)
         {

@@ -100,12 +100,12 @@ static void comp_defaults(tf_comp *c)
     c->param[5] = 1;
 }
 
-static void comp_from_builtin(tf_comp *c, int data_id, int id, const char *name, int cfs)
+static void comp_from_builtin(tf_comp *c, int id, int cfs)
 {
-    const tf_builtin *b = tf_builtin_by_id(data_id);
+    const tf_builtin *b = tf_builtin_by_id(id);
     int i;
     comp_defaults(c);
-    snprintf(c->name, sizeof c->name, "%s", name ? name : b->name);
+    snprintf(c->name, sizeof c->name, "%s", b->name);
     c->builtin_id = id;
     c->kind = TF_COMP_BUILTIN;
     c->can_form_solid = cfs ? 1 : 0;
@@ -167,14 +167,10 @@ static void complete_props(tf_comp *c)
     cp_from_mw(c, mw);
 }
 
-static int slot_count_rows(void)
+static int capacity_used(void)
 {
-    /* mixture rows: eq-H2 takes two slots but one row */
-    int i, r = 0;
-    for (i = 0; i < tf_g_feed.n; i++)
-        if (!(i > 0 && tf_g_feed.c[i].builtin_id == TF_ID_EQH2 && tf_g_feed.c[i - 1].builtin_id == TF_ID_EQH2))
-            r++;
-    return r;
+    /* equilibrium hydrogen (id 44) is one slot but counts twice against the capacity */
+    return tf_g_feed.n + (tf_slot_of_builtin(TF_ID_EQH2) >= 0);
 }
 
 static double default_kij(const tf_comp *a, const tf_comp *b)
@@ -238,17 +234,9 @@ double tf_comp_mw(int i)
     return (m > 0) ? m : 100.0;
 }
 
-void tf_feed_z(double T, double *z)
+void tf_feed_z(double *z)
 {
-    int i;
-    for (i = 0; i < tf_g_feed.n; i++) z[i] = tf_g_feed.z[i];
-    for (i = 0; i + 1 < tf_g_feed.n; i++)
-        if (tf_g_feed.c[i].builtin_id == TF_ID_EQH2 && tf_g_feed.c[i + 1].builtin_id == TF_ID_EQH2) {
-            double tot = z[i] + z[i + 1], r = tf_eqh2_ratio(T);
-            z[i] = tot * r / (1.0 + r);
-            z[i + 1] = tot - z[i];
-            i++;
-        }
+    memcpy(z, tf_g_feed.z, sizeof(double) * tf_g_feed.n);
 }
 
 static int feed_has(int id) { return tf_slot_of_builtin(id) >= 0; }
@@ -273,16 +261,16 @@ static int fluid_model_valid(int m)
     static const int h2gerg[] = {15, 2, 1, 3, 17};
     static const int h2ref[] = {15, 44, 45, 46, 2, 1, 3, 17, 20, 21, 22};
     static const int eoscg[] = {3, 18, 2, 16, 21, 17, 15, 19, 36, 35, 1};
-    int n = tf_g_feed.n, rows = slot_count_rows();
+    int n = tf_g_feed.n;
     int h2 = feed_has(15) || feed_has(44) || feed_has(45) || feed_has(46);
     if (n == 0) return m == TF_FLUID_PR78 || m == TF_FLUID_SRK || m == TF_FLUID_PR76 ||
                        m == TF_FLUID_CPASRK || m == TF_FLUID_CPAPR;
     switch (m) {
-    case 1: return rows == 1 && tf_g_feed.c[0].kind == TF_COMP_BUILTIN;
+    case 1: return n == 1 && tf_g_feed.c[0].kind == TF_COMP_BUILTIN;
     case 10: case 19: return all_in(gerg, 21);
     case 11: return all_in(lng, 22) && !feed_has(TF_ID_WATER);
-    case 12: return feed_has(15) && rows >= 2 && all_in(h2gerg, 5);
-    case 13: return h2 && rows >= 2 && all_in(h2ref, 11);
+    case 12: return feed_has(15) && n >= 2 && all_in(h2gerg, 5);
+    case 13: return h2 && n >= 2 && all_in(h2ref, 11);
     case 14: return all_in(eoscg, 11);
     case 20: case 21: case 29: case 30: case 31: return 1;
     case 22: return h2 || feed_has(20) || feed_has(22);
@@ -294,7 +282,7 @@ static int transport_model_valid(int m)
 {
     switch (m) {
     case -1: case 1: case 2: return 1;
-    case 3: return slot_count_rows() == 1 && tf_g_feed.n >= 1 && tf_g_feed.c[0].kind == TF_COMP_BUILTIN;
+    case 3: return tf_g_feed.n == 1 && tf_g_feed.c[0].kind == TF_COMP_BUILTIN;
     }
     return 0;
 }
@@ -349,14 +337,8 @@ void tf_set_feed_builtin_comps_c(int *n, int *ids, int *cfs, int *stat)
     }
     if (slots > TF_MAXC) { *stat = TF_ERR_SIZE; return; }
     tf_g_feed.n = 0;
-    for (i = 0; i < *n; i++) {
-        int c = cfs ? cfs[i] : 0;
-        if (ids[i] == TF_ID_EQH2) {
-            comp_from_builtin(&tf_g_feed.c[tf_g_feed.n++], TF_ID_OH2, TF_ID_EQH2, "Equilibrium Hydrogen", c);
-            comp_from_builtin(&tf_g_feed.c[tf_g_feed.n++], TF_ID_PH2, TF_ID_EQH2, "Equilibrium Hydrogen (para)", c);
-        } else
-            comp_from_builtin(&tf_g_feed.c[tf_g_feed.n++], ids[i], ids[i], NULL, c);
-    }
+    for (i = 0; i < *n; i++)
+        comp_from_builtin(&tf_g_feed.c[tf_g_feed.n++], ids[i], cfs ? cfs[i] : 0);
     feed_changed();
     *stat = TF_OK;
 }
@@ -365,7 +347,7 @@ void tf_set_feed_pseudo_comps_c(int *n, double *props, char *names, char *types,
 {
     int i, r, np = *n;
     drop_kind_from(TF_COMP_PSEUDO);
-    if (np < 0 || tf_g_feed.n + np > TF_MAXC) { *stat = TF_ERR_SIZE; feed_changed(); return; }
+    if (np < 0 || capacity_used() + np > TF_MAXC) { *stat = TF_ERR_SIZE; feed_changed(); return; }
     for (i = 0; i < np; i++) {
         tf_comp *c = &tf_g_feed.c[tf_g_feed.n++];
         double *p;
@@ -402,7 +384,7 @@ void tf_set_feed_custom_comps_c(int *n, int *len_name_str, char *names, double *
 {
     int i, r, nc = *n, pos = 0, len = *len_name_str;
     drop_kind_from(TF_COMP_CUSTOM);
-    if (nc < 0 || tf_g_feed.n + nc > TF_MAXC) { *stat = TF_ERR_SIZE; feed_changed(); return; }
+    if (nc < 0 || capacity_used() + nc > TF_MAXC) { *stat = TF_ERR_SIZE; feed_changed(); return; }
     for (i = 0; i < nc; i++) {
         tf_comp *c = &tf_g_feed.c[tf_g_feed.n++];
         double v[17];
@@ -440,34 +422,16 @@ void tf_set_feed_custom_comps_c(int *n, int *len_name_str, char *names, double *
 void tf_set_feed_weights_c(int *n, double *w, int *stat)
 {
     tf_feed *f = &tf_g_feed;
-    int i, k, rows = slot_count_rows();
-    double s = 0.0, z[TF_MAXC];
+    int i;
+    double s = 0.0;
     if (f->n == 0) { *stat = TF_ERR_NOFEED; return; }
-    if (*n == f->n) {
-        for (i = 0; i < f->n; i++) z[i] = w[i];
-    } else if (*n == rows) {
-        for (i = 0, k = 0; i < f->n; i++) {
-            if (i > 0 && f->c[i].builtin_id == TF_ID_EQH2 && f->c[i - 1].builtin_id == TF_ID_EQH2) {
-                z[i] = 0.0;
-                continue;
-            }
-            z[i] = w[k++];
-        }
-    } else { *stat = TF_ERR_ARG; return; }
+    if (*n != f->n) { *stat = TF_ERR_ARG; return; }
     for (i = 0; i < f->n; i++) {
-        if (!(z[i] >= 0) || !isfinite(z[i])) { *stat = TF_ERR_ARG; return; }
-        s += z[i];
+        if (!(w[i] >= 0) || !isfinite(w[i])) { *stat = TF_ERR_ARG; return; }
+        s += w[i];
     }
     if (!(s > 0)) { *stat = TF_ERR_ARG; return; }
-    for (i = 0; i < f->n; i++) f->z[i] = z[i] / s;
-    /* equilibrium hydrogen: default split at 298.15 K (re-split at flash T) */
-    for (i = 0; i + 1 < f->n; i++)
-        if (f->c[i].builtin_id == TF_ID_EQH2 && f->c[i + 1].builtin_id == TF_ID_EQH2) {
-            double tot = f->z[i] + f->z[i + 1], r = tf_eqh2_ratio(298.15);
-            f->z[i] = tot * r / (1.0 + r);
-            f->z[i + 1] = tot - f->z[i];
-            i++;
-        }
+    for (i = 0; i < f->n; i++) f->z[i] = w[i] / s;
     f->have_weights = 1;
     f->version++;
     *stat = TF_OK;

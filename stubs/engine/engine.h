@@ -73,7 +73,7 @@
 
 #define TF_ID_WATER   18
 #define TF_ID_NH2     15
-#define TF_ID_EQH2    44   /* takes two slots: ortho then para */
+#define TF_ID_EQH2    44   /* one slot; counts twice against the capacity */
 #define TF_ID_OH2     45
 #define TF_ID_PH2     46
 
@@ -229,9 +229,8 @@ int tf_slot_of_builtin(int id);
 int tf_water_slot(void);
 /* molar mass of a 0-based slot, g/mol (>0) */
 double tf_comp_mw(int i);
-/* feed mole fractions at temperature T (equilibrium hydrogen, id 44, split
-   into its ortho/para slots at T); z has tf_g_feed.n entries */
-void tf_feed_z(double T, double *z);
+/* copies the feed mole fractions; z has tf_g_feed.n entries */
+void tf_feed_z(double *z);
 /* ortho:para equilibrium ratio of hydrogen at T */
 double tf_eqh2_ratio(double T);
 /* re-derive concrete models after a feed change */

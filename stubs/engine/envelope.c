@@ -236,7 +236,7 @@ static int map_sample(tf_map *m)
             if (m->kind == 0) {
                 T = m->tmin + (m->tmax - m->tmin) * u;
                 p = exp(log(m->pmin) + (log(m->pmax) - log(m->pmin)) * v);
-                tf_feed_z(T, z);
+                tf_feed_z(z);
             } else {
                 comp2(u, z);
                 if (m->kind == 1) { p = m->fixed; T = m->lo + (m->hi - m->lo) * v; }

@@ -553,7 +553,7 @@ static void set_fluid_flags(tf_phase *ph)
     ph->flags[TF_PFLAG_VAPOUR] = ph->type == TF_PHZ_VAPOUR || ph->type == TF_PHZ_SUPERCRITICAL;
     ph->flags[TF_PFLAG_LIQUID] = ph->type == TF_PHZ_LIQUID;
     ph->flags[TF_PFLAG_PORTION] = 1;
-    ph->flags[TF_PFLAG_TERNARY] = tf_g_feed.n >= 3;
+    ph->flags[TF_PFLAG_TERNARY] = tf_g_feed.n >= 2;
 }
 
 void tf_fluid_phase_props(tf_phase *ph, double p, double T)
@@ -585,7 +585,7 @@ void tf_fluid_phase_props(tf_phase *ph, double p, double T)
     {
         /* liquid fugacities follow the K-values: phi_L = K * phi_V */
         double z[TF_MAXC], lv[TF_MAXC], pk;
-        tf_feed_z(T, z);
+        tf_feed_z(z);
         pk = conv_pressure(z);
         if (liq) cubic_lnphi(p, T, ph->x, 0, lv);
         for (i = 0; i < n; i++) {
@@ -645,7 +645,7 @@ void tf_fluid_phase_props(tf_phase *ph, double p, double T)
     P[30] = lam;
     {
         double ps = 0.0, ks = 0.0, z[TF_MAXC], pk;
-        tf_feed_z(T, z);
+        tf_feed_z(z);
         pk = conv_pressure(z);
         for (i = 0; i < n; i++) {
             ps += ph->x[i] * aw_factor(i) * tf_psat(i, T);
@@ -660,14 +660,11 @@ void tf_fluid_phase_props(tf_phase *ph, double p, double T)
         }
     }
     {
-        int a = -1;
-        for (i = 0; i < n; i++)
-            if (tf_g_feed.c[i].builtin_id == TF_ID_EQH2) { a = i; break; }
-        if (a >= 0 && a + 1 < n) {
-            double tot = ph->x[a] + ph->x[a + 1], r = tf_eqh2_ratio(T);
-            P[37] = tot > 0 ? ph->x[a] / tot : r / (1.0 + r);
+        if (tf_slot_of_builtin(TF_ID_EQH2) >= 0) {
+            double r = tf_eqh2_ratio(T);
+            P[37] = r / (1.0 + r);
             P[38] = 0.75;
-            P[39] = r / (1.0 + r);
+            P[39] = P[37];
             P[40] = 0.0;
             P[41] = 1.0 - P[37];
         } else if (tf_slot_of_builtin(TF_ID_NH2) >= 0 || tf_slot_of_builtin(TF_ID_OH2) >= 0 || tf_slot_of_builtin(TF_ID_PH2) >= 0) {
@@ -712,7 +709,7 @@ void tf_solid_phase_props(tf_phase *ph, double p, double T)
     tf_mole_to_mass(ph->x, ph->w);
     {
         double z[TF_MAXC], pk;
-        tf_feed_z(T, z);
+        tf_feed_z(z);
         pk = conv_pressure(z);
         for (i = 0; i < n; i++) {
             ph->phi[i] = kval(i, p, T, pk, z);
@@ -871,7 +868,7 @@ static int vle_state(double p, double T)
     int dense, i, n = tf_g_feed.n;
     if (n <= 0) return TF_ERR_NOFEED;
     if (!(p > 0) || !(T > 0) || !isfinite(p) || !isfinite(T)) return TF_ERR_ARG;
-    tf_feed_z(T, z);
+    tf_feed_z(z);
     beta = split(p, T, z, x, y, &dense);
     memset(st, 0, sizeof *st);
     st->p = p;
@@ -916,7 +913,7 @@ static int incipient_state(double p, double T, int bubble)
     double z[TF_MAXC], K[TF_MAXC], pk, s = 0.0;
     int i, n = tf_g_feed.n;
     tf_phase *v, *l;
-    tf_feed_z(T, z);
+    tf_feed_z(z);
     pk = conv_pressure(z);
     memset(st, 0, sizeof *st);
     st->p = p;
@@ -958,7 +955,7 @@ static double sat_fun(const double *zfix, double p, double T, int bubble)
 {
     double z[TF_MAXC], pk, s = 0.0;
     int i;
-    if (zfix) memcpy(z, zfix, sizeof(double) * tf_g_feed.n); else tf_feed_z(T, z);
+    if (zfix) memcpy(z, zfix, sizeof(double) * tf_g_feed.n); else tf_feed_z(z);
     pk = conv_pressure(z);
     for (i = 0; i < tf_g_feed.n; i++) {
         double K = kval(i, p, T, pk, z);
@@ -989,7 +986,7 @@ double tf_sat_pressure(const double *zfix, double T, int bubble, double pmin, do
 {
     double z[TF_MAXC], pk, lp0, lp1, prev, fprev;
     int k, nscan = 300, it;
-    if (zfix) memcpy(z, zfix, sizeof(double) * tf_g_feed.n); else tf_feed_z(T, z);
+    if (zfix) memcpy(z, zfix, sizeof(double) * tf_g_feed.n); else tf_feed_z(z);
     pk = conv_pressure(z);
     if (pmax > pk * (1.0 - 1e-12)) pmax = pk * (1.0 - 1e-12);
     if (!(pmin > 0)) pmin = 1e-12;
