@@ -54,6 +54,13 @@ namespace ThermoFAST.Tests
         }
 
         [Fact]
+        public void LngStandardPropertyTextGivesMethaneItsNumbers()
+        {
+            var lng = (BuiltinComponentSet)new TFCalculator().ComponentSets.FromName(Dll.ComponentSet.LngStandard.Name);
+            Assert.Contains($"\nMethane\t{16.0428}\t{190.564}\t", lng.ComponentPropertiesText);
+        }
+
+        [Fact]
         public void CustomComponentSetLoadsAndABadFileGivesAMessage()
         {
             var good = WriteSet("Test Gases", GasesJson);

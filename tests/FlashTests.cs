@@ -203,7 +203,8 @@ namespace ThermoFAST.Tests
             var amounts = flash.PhaseAmountsOutput.Items;
             Assert.Equal(new[] { "Vapour", "Liquid" }, amounts.Select(r => r.Phase));
             Assert.Equal(1, amounts.Sum(r => r.MolarFraction), 6);
-            Assert.All(amounts, r => Assert.True(r.MolarDensity > 0));
+            Assert.Equal(1, amounts.Sum(r => r.MassFraction), 6);
+            Assert.All(amounts, r => Assert.True(r.MolarDensity > 0 && r.MassDensity > 0));
             var methane = flash.PhaseCompositionOutput.Items[0];
             Assert.True(methane.MolarFractions[1] > methane.MolarFractions[0] && methane.MolarFractions[0] > methane.MolarFractions[2]);
 

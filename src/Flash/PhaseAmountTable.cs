@@ -368,6 +368,8 @@ namespace ThermoFAST.Flash
             double[] massFractions = new double[4];
             double[] molarDensities = new double[4];
             double[] massDensities = new double[4];
+            double[] molarMasses = new double[4];
+            double massTotal = 0;
 
             int count;
             // The last entry of dimension 1 is not read. Slots 0..count-1 must fit the
@@ -376,17 +378,26 @@ namespace ThermoFAST.Flash
             for (int i = 0; i < count; i++)
             {
                 molarDensities[i] = res[0, i, 1];
+                // The phase molar mass M = sum of x_j M_j in g/mol, with x_j at offset j + 2 in user component order.
+                // kmol/m³ times g/mol times 1000 gives the mass density in g/m³.
+                for (int j = 0; j < calculator.UserMixture.Count; j++)
+                    molarMasses[i] += res[0, i, j + 2] * calculator.UserMixture.Items[j].MolarMass;
+                massDensities[i] = molarDensities[i] * molarMasses[i] * 1000;
                 // A slot with non-positive density counts as absent; its fraction is NaN, and at
                 // the row step it is not added.
                 if (molarDensities[i] > 0)
                 {
                     molarFractions[i] = res[0, i, 0];
+                    massTotal += molarFractions[i] * molarMasses[i];
                 }
                 else
                 {
                     molarFractions[i] = double.NaN;
                 }
             }
+            // Mass fraction = beta M / sum of beta M over the present phases.
+            for (int i = 0; i < count; i++)
+                massFractions[i] = molarFractions[i] * molarMasses[i] / massTotal;
             if (molarDensities[1] > 0 && molarDensities[2] > 0) // there are 2 liquids -- need to update names
             {
                 names[1] = "Liquid 1";

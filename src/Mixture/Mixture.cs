@@ -107,7 +107,7 @@ namespace ThermoFAST.Mixture
                 var x = MolarFractions;
                 double sum = 0;
                 for (int i = 0; i < Count; i++)
-                    sum += x[i] * MolarMassOf(Items[i]);
+                    sum += x[i] * Items[i].MolarMass;
                 return sum;
             }
         }
@@ -583,14 +583,14 @@ namespace ThermoFAST.Mixture
         {
             double total = TotalWeight;
             var fractions = Items.Select(row => total > 0 ? row.Weight / total : 0.0).ToArray();
-            return Unit.ConvertComposition(fractions, Items.Select(MolarMassOf).ToArray(), CompositionUnit.Type, type);
+            return Unit.ConvertComposition(fractions, Items.Select(row => row.MolarMass).ToArray(), CompositionUnit.Type, type);
         }
 
         /// <summary>The weights converted between bases, keeping their total.</summary>
         private double[] ConvertWeights(UnitType from, UnitType to)
         {
             double total = TotalWeight;
-            return Unit.ConvertComposition(Items.Select(row => row.Weight).ToArray(), Items.Select(MolarMassOf).ToArray(), from, to)
+            return Unit.ConvertComposition(Items.Select(row => row.Weight).ToArray(), Items.Select(row => row.MolarMass).ToArray(), from, to)
                 .Select(fraction => fraction * total).ToArray();
         }
 
@@ -606,21 +606,6 @@ namespace ThermoFAST.Mixture
             {
                 MixtureComponent.UnitsUpdating = false;
             }
-        }
-
-        /// <summary>
-        /// The row's molar mass in g/mol; a built-in without a resolved value falls back to the engine catalogue.
-        /// </summary>
-        private static double MolarMassOf(MixtureComponent row)
-        {
-            double molarMass = row.MolarMass;
-            if (double.IsNaN(molarMass) && row.FluidComponent is BuiltinComponent builtin)
-            {
-                int type = (int)ThermoFAST.Enum.ComponentType.PureFluid, id = builtin.Id, index = 5, status = 0;
-                using (DllOperation.Enter())
-                    Subroutine.tf_get_builtin_comp_property_c(ref type, ref id, ref index, ref molarMass, ref status);
-            }
-            return molarMass;
         }
     }
 }

@@ -32,33 +32,32 @@ namespace ThermoFAST.PureFluid
         }
 
         /// <summary>
-        /// Reads each property separately from the native engine for the given index. compIdx is a
-        /// separate value from Id and is passed to the wrapper unchanged.
+        /// Sets each numeric property to read(property), so the list of properties is written once.
         /// </summary>
-        public void SetProperties(int compIdx)
+        public void SetProperties(System.Func<ComponentProperty, double> read)
         {
-            CriticalTemperature = Wrapper.GetComponentProperty((int)ComponentProperty.CriticalTemperature, compIdx);
-            CriticalPressure = Wrapper.GetComponentProperty((int)ComponentProperty.CriticalPressure, compIdx);
-            CriticalDensity = Wrapper.GetComponentProperty((int)ComponentProperty.CriticalMolarDensity, compIdx);
-            AcentricFactor = Wrapper.GetComponentProperty((int)ComponentProperty.AcentricFactor, compIdx);
-            MolarMass = Wrapper.GetComponentProperty((int)ComponentProperty.MolarMass, compIdx);
-            TriplePointTemperature = Wrapper.GetComponentProperty((int)ComponentProperty.TriplePointTemperature, compIdx);
-            TriplePointPressure = Wrapper.GetComponentProperty((int)ComponentProperty.TriplePointPressure, compIdx);
-            BoilingPoint = Wrapper.GetComponentProperty((int)ComponentProperty.BoilingPoint, compIdx);
-            MeltingPoint = Wrapper.GetComponentProperty((int)ComponentProperty.MeltingPoint, compIdx);
-            EnthalpyOfFusion = Wrapper.GetComponentProperty((int)ComponentProperty.EnthalpyOfFusion, compIdx);
-            DeltaCpOfFusion = Wrapper.GetComponentProperty((int)ComponentProperty.CpOfFusion, compIdx);
-            DeltaVOfFusion = Wrapper.GetComponentProperty((int)ComponentProperty.VolumeOfFusion, compIdx);
-            TemperatureSS1 = Wrapper.GetComponentProperty((int)ComponentProperty.SubcriticalTransitionTemperature1, compIdx);
-            EnthalpySS1 = Wrapper.GetComponentProperty((int)ComponentProperty.SubcriticalTransitionEnthalpy1, compIdx);
-            TemperatureSS2 = Wrapper.GetComponentProperty((int)ComponentProperty.SubcriticalTransitionTemperature2, compIdx);
-            EnthalpySS2 = Wrapper.GetComponentProperty((int)ComponentProperty.SubcriticalTransitionEnthalpy2, compIdx);
-            TemperatureSS3 = Wrapper.GetComponentProperty((int)ComponentProperty.SubcriticalTransitionTemperature3, compIdx);
-            EnthalpySS3 = Wrapper.GetComponentProperty((int)ComponentProperty.SubcriticalTransitionEnthalpy3, compIdx);
-            TemperatureSS4 = Wrapper.GetComponentProperty((int)ComponentProperty.SubcriticalTransitionTemperature4, compIdx);
-            EnthalpySS4 = Wrapper.GetComponentProperty((int)ComponentProperty.SubcriticalTransitionEnthalpy4, compIdx);
-            LennardJonesEpsilonOnKb = Wrapper.GetComponentProperty((int)ComponentProperty.LennardJonesEpsilonOverKb, compIdx);
-            LennardJonesSigma = Wrapper.GetComponentProperty((int)ComponentProperty.LennardJonesSigma, compIdx);
+            CriticalTemperature = read(ComponentProperty.CriticalTemperature);
+            CriticalPressure = read(ComponentProperty.CriticalPressure);
+            CriticalDensity = read(ComponentProperty.CriticalMolarDensity);
+            AcentricFactor = read(ComponentProperty.AcentricFactor);
+            MolarMass = read(ComponentProperty.MolarMass);
+            TriplePointTemperature = read(ComponentProperty.TriplePointTemperature);
+            TriplePointPressure = read(ComponentProperty.TriplePointPressure);
+            BoilingPoint = read(ComponentProperty.BoilingPoint);
+            MeltingPoint = read(ComponentProperty.MeltingPoint);
+            EnthalpyOfFusion = read(ComponentProperty.EnthalpyOfFusion);
+            DeltaCpOfFusion = read(ComponentProperty.CpOfFusion);
+            DeltaVOfFusion = read(ComponentProperty.VolumeOfFusion);
+            TemperatureSS1 = read(ComponentProperty.SubcriticalTransitionTemperature1);
+            EnthalpySS1 = read(ComponentProperty.SubcriticalTransitionEnthalpy1);
+            TemperatureSS2 = read(ComponentProperty.SubcriticalTransitionTemperature2);
+            EnthalpySS2 = read(ComponentProperty.SubcriticalTransitionEnthalpy2);
+            TemperatureSS3 = read(ComponentProperty.SubcriticalTransitionTemperature3);
+            EnthalpySS3 = read(ComponentProperty.SubcriticalTransitionEnthalpy3);
+            TemperatureSS4 = read(ComponentProperty.SubcriticalTransitionTemperature4);
+            EnthalpySS4 = read(ComponentProperty.SubcriticalTransitionEnthalpy4);
+            LennardJonesEpsilonOnKb = read(ComponentProperty.LennardJonesEpsilonOverKb);
+            LennardJonesSigma = read(ComponentProperty.LennardJonesSigma);
         }
     }
     public class BuiltinComponentSet : ComponentSet<BuiltinComponent>

@@ -19,8 +19,9 @@ namespace ThermoFAST.PureFluid
         }
 
         /// <summary>
-        /// Reads the catalogue: the names of the all-pure-components set, the id of each name, and its formula, CAS
-        /// number, synonyms, IUPAC name and SMILES. A failed id lookup leaves Id 0; a failed string lookup leaves it empty.
+        /// Reads the catalogue: the names of the all-pure-components set, the id of each name, its formula, CAS number,
+        /// synonyms, IUPAC name and SMILES, and its numeric properties. A failed id lookup leaves Id 0; a failed string
+        /// lookup leaves it empty and a failed property lookup NaN.
         /// </summary>
         static BuiltinComponent()
         {
@@ -40,6 +41,7 @@ namespace ThermoFAST.PureFluid
                             .Split('|', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
                         component.IupacName = CatalogueString(component.Id, 4);
                         component.SmilesFormula = CatalogueString(component.Id, 5);
+                        component.SetProperties(property => CatalogueProperty(component.Id, property));
                     }
                     items.Add(component);
                 }
@@ -68,6 +70,15 @@ namespace ThermoFAST.PureFluid
             var buffer = new byte[256];
             Subroutine.tf_get_builtin_comp_string_c(ref compType, ref id, ref index, buffer, ref stat);
             return stat == 0 ? Utility.AsciiByteArrayToString(buffer) : "";
+        }
+
+        /// <summary>One catalogue number, by its ComponentProperty index (molar mass in g/mol); NaN on failure.</summary>
+        private static double CatalogueProperty(int id, ComponentProperty property)
+        {
+            int compType = (int)Enum.ComponentType.PureFluid, index = (int)property, stat = 0;
+            double value = double.NaN;
+            Subroutine.tf_get_builtin_comp_property_c(ref compType, ref id, ref index, ref value, ref stat);
+            return stat == 0 ? value : double.NaN;
         }
 
         /// <summary>Groups the components under each non-blank key, ignoring case.</summary>
