@@ -622,6 +622,7 @@ namespace ThermoFAST
         /// </summary>
         public void SaveGeneralSettings(string fileName)
         {
+            Directory.CreateDirectory(UserDataDirectory);
             if (PersistUserSettings)
             {
                 string settings = "";

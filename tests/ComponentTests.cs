@@ -179,12 +179,15 @@ namespace ThermoFAST.Tests
                 set.Clear();
                 set.Add(newA);
                 set.Add(b);
+                calculator.UserMixture.ComponentPropertyOverrides["Gas A"] = new();
                 changes.Apply(calculator, new Dictionary<Component, Component> { [oldA] = newA });
 
                 var saved = JsonNode.Parse(File.ReadAllText(mixturePath));
                 Assert.Equal("Gas C", (string)saved["components"][0]["name"]);
                 Assert.Equal("Gas C", (string)saved["cubicBipVleOverrides"][0]["component1"]);
                 Assert.Same(newA, calculator.UserMixture.Items.Single().FluidComponent);
+                Assert.Equal("Gas C", calculator.UserMixture.Items.Single().Alias);
+                Assert.True(calculator.UserMixture.ComponentPropertyOverrides.ContainsKey("Gas C"));
                 Assert.Same(newA, calculator.SelectedComponents.Items.Single());
             }
             finally

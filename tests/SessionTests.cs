@@ -38,7 +38,7 @@ namespace ThermoFAST.Tests
         [Fact]
         public void SettingsAndUserDataSaveAndLoad()
         {
-            Directory.CreateDirectory(TFCalculator.UserDataDirectory);
+            if (Directory.Exists(TFCalculator.UserDataDirectory)) Directory.Delete(TFCalculator.UserDataDirectory, true);
             var calculator = new TFCalculator();
             calculator.ShowDisclaimer = false;
             calculator.LastMixtureLoadDirectory = "/data/mixtures";

@@ -251,8 +251,9 @@ namespace ThermoFAST.Mixture
         }
 
         /// <summary>
-        /// Swaps each row's component for its replacement (a null replacement removes the row) and re-keys the BIP
-        /// overrides; true if anything changed.
+        /// Swaps each row's component for its replacement (a null replacement removes the row), gives a row still on its
+        /// default alias the replacement's name (re-keying its alias-keyed overrides) and re-keys the BIP overrides; true
+        /// if anything changed.
         /// </summary>
         public bool ReplaceCustomComponents(IDictionary<Component, Component> replacements)
         {
@@ -265,7 +266,16 @@ namespace ThermoFAST.Mixture
                 if (replacement == null)
                     Items.RemoveAt(i);
                 else
+                {
+                    if (row.Alias == row.DefaultAlias)
+                    {
+                        MoveOverride(ComponentPropertyOverrides, row.Alias, replacement.Name);
+                        MoveOverride(ComponentFlagOverrides, row.Alias, replacement.Name);
+                        MoveOverride(IdealHeatCapacityOverrides, row.Alias, replacement.Name);
+                        row.Alias = row.DefaultAlias = replacement.Name;
+                    }
                     row.FluidComponent = replacement;
+                }
                 changed = true;
             }
             foreach (var table in new[] { CubicBipVle, CubicBipSfe })
@@ -288,6 +298,13 @@ namespace ThermoFAST.Mixture
             if (changed)
                 CompleteAdding();
             return changed;
+        }
+
+        /// <summary>Moves an alias-keyed override, if there is one, to the new alias.</summary>
+        private static void MoveOverride<T>(Dictionary<string, T> overrides, string alias, string newAlias)
+        {
+            if (overrides.Remove(alias, out var value))
+                overrides[newAlias] = value;
         }
 
         /// <summary>Follows the unit set's composition unit, converting the weights on a molar/mass change.</summary>
