@@ -1,8 +1,7 @@
 namespace ThermoFAST.Dll
 {
     /// <summary>
-    /// Phase flag, string and matrix indices read by the diffusion tables (engine contract §3.4,
-    /// §3.5).
+    /// Phase flag, string and matrix indices read by the diffusion tables of <see cref="Diffusion.Calculator"/>.
     /// </summary>
     public static class Id
     {

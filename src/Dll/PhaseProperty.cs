@@ -1,7 +1,7 @@
 namespace ThermoFAST.Dll
 {
     /// <summary>
-    /// Phase property indices for <see cref="Wrapper.GetPhaseProperty"/> (engine contract §3.3).
+    /// Phase property indices for <see cref="Wrapper.GetPhaseProperty"/>, read by <see cref="Flash.Calculator"/>.
     /// PhaseMole and PhaseMass give the phase amounts at basis 0.
     /// </summary>
     public enum PhaseProperty

@@ -18,7 +18,7 @@ namespace ThermoFAST.Dll
 	static public class Wrapper
 	{
 		/// <summary>
-		/// Phase flag indices for <see cref="GetPhaseFlag"/> (engine contract §3.4).
+		/// Phase flag indices for <see cref="GetPhaseFlag"/>, read by <see cref="Flash.HydratePropertiesTable"/>.
 		/// </summary>
 		public enum Flags
 		{
@@ -26,7 +26,7 @@ namespace ThermoFAST.Dll
 		}
 
 		/// <summary>
-		/// Hydrate phase vector indices for <see cref="GetPhaseVector"/> (engine contract §3.5).
+		/// Hydrate phase vector indices for <see cref="GetPhaseVector"/>, read by <see cref="Flash.HydratePropertiesTable"/>.
 		/// </summary>
 		public enum Parameters
 		{

@@ -1,7 +1,7 @@
 namespace ThermoFAST.Flash
 {
     /// <summary>
-    /// Phase flag indices for <see cref="Dll.Wrapper.GetPhaseFlag"/> (engine contract §3.4).
+    /// Phase flag indices for <see cref="Dll.Wrapper.GetPhaseFlag"/>, read by <see cref="Calculator"/>.
     /// </summary>
     public enum Phase
     {

@@ -446,7 +446,7 @@ const char *tf_electrolyte_name(int id)
 
 int tf_electrolyte_count(void) { return TF_NELECTROLYTE; }
 
-/* built-in property by the component numbering of §3.2 */
+/* built-in property by the TF_CP_* numbering (engine.h) */
 double tf_builtin_property(const tf_builtin *b, int idx)
 {
     double zc = 0.2905 - 0.085 * b->omega;
@@ -641,10 +641,6 @@ static const char *comp_prop_names[TF_NCPROP + 1][2] = {
     {"Dipole Moment", "D"}, {"Specific Gravity", "-"}, {"Carbon Number", "-"},
     {"Ideal Gas Enthalpy of Formation", "J/mol"}, {"Liquid Molar Volume", "m3/mol"},
 };
-static const char *comp_param_names[TF_NCPARAM + 1][2] = {
-    {"", ""}, {"Component Kind", "-"}, {"Built-in Id", "-"}, {"Association Sites", "-"},
-    {"Heat Capacity Terms", "-"}, {"Ideal Heat Capacity Model", "-"},
-};
 static const char *comp_flag_names[TF_NCFLAG + 1][2] = {
     {"", ""}, {"Can Form Solid", "-"}, {"Hydrate Former", "-"}, {"Associating", "-"},
     {"Hydrogen Spin Isomer", "-"},
@@ -675,7 +671,6 @@ void tf_get_component_attribute_info_c(int *type, int *idx, char *name, char *un
     const char *n = NULL, *u = NULL;
     int i = *idx;
     if (*type == 1 && i >= 1 && i <= TF_NCPROP) { n = comp_prop_names[i][0]; u = comp_prop_names[i][1]; }
-    else if (*type == 2 && i >= 1 && i <= TF_NCPARAM) { n = comp_param_names[i][0]; u = comp_param_names[i][1]; }
     else if (*type == 3 && i >= 1 && i <= TF_NCFLAG) { n = comp_flag_names[i][0]; u = comp_flag_names[i][1]; }
     tf_put_str(name, 64, n ? n : "");
     tf_put_str(unit, 64, u ? u : "");
@@ -686,11 +681,7 @@ void tf_get_phase_attribute_info_c(int *type, int *idx, char *name, char *unit, 
 {
     const char *n = NULL, *u = NULL;
     int i = *idx;
-    static const char *pflag_names[TF_NPFLAG + 1] = {"", "Fluid", "Vapour", "Solid", "Hydrate",
-                                                     "Has Thermodynamic Factor", "Ternary", "Liquid"};
     if (*type == 1 && i >= 1 && i <= TF_NPPROP) { n = phase_prop_names[i][0]; u = phase_prop_names[i][1]; }
-    else if (*type == 2 && i == 1) { n = "Phase Type"; u = "-"; }
-    else if (*type == 3 && i >= 1 && i <= TF_NPFLAG) { n = pflag_names[i]; u = "-"; }
     tf_put_str(name, 64, n ? n : "");
     tf_put_str(unit, 64, u ? u : "");
     *stat = n ? TF_OK : TF_ERR_ARG;
@@ -714,7 +705,7 @@ void tf_get_status_message_c(int *code, char *msg)
     case TF_ERR_SIZE: s = "Too many components, or a buffer is too small."; break;
     case TF_ALERT_NO_CRITICAL: s = "Warning: no critical point was found for the phase envelope."; break;
     case TF_ALERT_NO_SOLID_FORMER: s = "Warning: no component of the feed can form a solid."; break;
-    default: s = tf_part2_status_message(*code); break;
+    default: s = tf_hydrate_solid_pseudo_ion_status_message(*code); break;
     }
     if (!s) {
         snprintf(buf, sizeof buf, "Engine status code %d.", *code);

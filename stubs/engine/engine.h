@@ -2,11 +2,11 @@
  * engine.h - plain C stand-in for the unavailable native thermodynamic engine
  * (Subroutine.DllName). NOT the real engine: simple textbook models
  * (Wilson K-values, Rachford-Rice, ideal gas + Watson/Rackett liquid) so
- * that the C# library can run. Shared state and helpers of part 1
- * (core.c, catalogue.c, flash.c, envelope.c) and part 2 (hydrate.c,
- * solid.c, pseudo.c, ions.c).
+ * that the C# library can run. Shared state and helpers of core.c,
+ * catalogue.c, flash.c, envelope.c, hydrate.c (hydrates), solid.c (solids),
+ * pseudo.c (pseudocomponents) and ions.c (ions).
  *
- * Conventions (engine-contract.md §1): strings are space padded, no NUL;
+ * Conventions (those of the C# callers in src/Dll): strings are space padded, no NUL;
  * stat 0 ok, 1 only for "cancelled", errors >= 2; alerts int[16];
  * pressures MPa, temperatures K; feed slots 1-based in the API, 0-based
  * inside the arrays below; phase 0 = overall mixture.
@@ -45,7 +45,7 @@
 #define TF_ERR_IO          8   /* file could not be written */
 #define TF_ERR_NOSTATE     9   /* no flash state / phase index out of range */
 #define TF_ERR_SIZE       10   /* too many components or buffer too small */
-/* codes of part 2 (texts in tf_part2_status_message, hydrate.c) */
+/* hydrate, solid, pseudocomponent and ion codes (texts in tf_hydrate_solid_pseudo_ion_status_message, hydrate.c) */
 #define ENGB_NO_WATER        20
 #define ENGB_NO_FORMER       21
 #define ENGB_NO_HYDRATE_LINE 22
@@ -93,7 +93,7 @@
 #define TF_PFLAG_TERNARY 6
 #define TF_PFLAG_LIQUID  7   /* Dll.Id.gas (read as isLiquid) */
 
-/* component properties (1-based, §3.2) */
+/* component properties (1-based, as in src/PureFluid/ComponentProperty.cs) */
 #define TF_CP_TC     1
 #define TF_CP_PC     2
 #define TF_CP_DC     3
@@ -119,7 +119,7 @@
 #define TF_CP_CN    30   /* carbon number */
 #define TF_CP_VLIQ  32   /* liquid molar volume at 298 K, m3/mol */
 
-/* phase properties (1-based, §3.3) */
+/* phase properties (1-based, as in src/Dll/PhaseProperty.cs) */
 #define TF_PP_MOLE   1
 #define TF_PP_MASS   2
 #define TF_PP_MW     3
@@ -139,8 +139,7 @@
 #define TF_PP_JT    18
 #define TF_PP_V     19
 
-/* models (§3.7) */
-#define TF_MDL_AUTO 0
+/* fluid model ids (src/Models/FluidModel.cs) */
 #define TF_FLUID_PR78 20
 #define TF_FLUID_SRK 21
 #define TF_FLUID_PR76 29
@@ -172,7 +171,7 @@ typedef struct {
 
 const tf_builtin *tf_builtin_by_id(int id);      /* NULL if unknown */
 int tf_builtin_id_by_name(const char *name);     /* name or synonym, case-insensitive; 0 if unknown */
-/* property idx (numbering of §3.2) of a built-in entry; NaN if unknown */
+/* property idx (TF_CP_* numbering) of a built-in entry; NaN if unknown */
 double tf_builtin_property(const tf_builtin *b, int idx);
 
 /* electrolytes of src/Electrolyte/Electrolyte.cs, ids 1..210 */
@@ -199,13 +198,13 @@ typedef struct {
     int builtin_id;         /* 0 unless built-in (44 for both eq-H2 slots) */
     int kind;               /* TF_COMP_* */
     int can_form_solid;
-    double prop[TF_NCPROP + 1];   /* 1-based, §3.2; NaN if unknown */
+    double prop[TF_NCPROP + 1];   /* 1-based, TF_CP_*; NaN if unknown */
     int param[TF_NCPARAM + 1];    /* 1-based; 4 = Cp terms, 5 = Cp model */
     int flag[TF_NCFLAG + 1];      /* 1-based */
     double cp[7];                 /* vector 1: Cp = sum cp[k] T^k, J/(mol K) */
     double vec2[47];              /* vector 2 */
     double vec3[17];              /* vector 3 */
-    double pseudo[21];            /* pseudo rows (§3.11) if kind pseudo */
+    double pseudo[21];            /* rows of Pseudocomponent.DllPropertyArray if kind pseudo */
     char solid_type[65];          /* pseudo solid-model name */
 } tf_comp;
 
@@ -307,10 +306,10 @@ void tf_mole_to_mass(const double *x, double *w);
 void tf_hook_after_flash(double p_MPa, double T_K);
 /* hook (solid.c): called on every feed change */
 void tf_hook_feed_reset(void);
-/* status texts of part 2 (codes 20..34); NULL if unknown */
-const char *tf_part2_status_message(int code);
+/* status texts of the hydrate, solid, pseudocomponent and ion codes (20..34); NULL if unknown */
+const char *tf_hydrate_solid_pseudo_ion_status_message(int code);
 
-/* ------------------------------------------------------------ part 2 */
+/* ------------------------------------------- hydrates, solids, ions */
 int engb_salt_water_activity(const char *name, double molality, double *aw);  /* ions.c */
 double engb_salt_molar_mass(const char *name);                                /* ions.c */
 int engb_hydrate_structure(void);                                             /* hydrate.c */

@@ -1,17 +1,17 @@
 /*
- * Plain stand-in for the unavailable native engine (part 2: hydrates and inhibitor water activity),
+ * Plain stand-in for the unavailable native engine (hydrates and inhibitor water activity),
  * not the real thing.
  *
  * Hydrate line: per hydrate former ln p[MPa] = a + b/T (two-point fits to pure-gas hydrate data),
  * mixed over the water-free feed as 1/p = sum(y_i / p_i(T)); the water activity aw shifts it as
  * 1/T = 1/T0 - c ln aw. Structure sII when propane or isobutane is present, else sI (unless the
  * hydrate type model forces 1 or 2). Cage occupancies are Langmuir-like in the former fugacities.
- * The texts of the part-2 status codes (engine.h) are here.
+ * The texts of the hydrate, solid, pseudocomponent and ion status codes (engine.h) are here.
  */
 #include "engine.h"
 #include <strings.h>
 
-const char *tf_part2_status_message(int code)
+const char *tf_hydrate_solid_pseudo_ion_status_message(int code)
 {
     switch (code) {
     case ENGB_NO_WATER: return "The feed contains no water, so no hydrate can form.";
@@ -362,16 +362,16 @@ void tf_hydrate_equilibrium_curve_progress_c(double *pmin, double *pmax, int *n,
 
 /* ------------------------------------------------------------------ inhibitors */
 
-typedef struct { const char *name, *alt1, *alt2; double mw, rho, margules; } engb_inhibitor;
+typedef struct { const char *name, *alt1, *alt2; double mw, margules; } engb_inhibitor;
 
-/* Molecular inhibitors: molar mass g/mol, liquid density g/mL, one-constant Margules A for water. */
+/* Molecular inhibitors: molar mass g/mol, one-constant Margules A for water. */
 static const engb_inhibitor engb_inhibitors[] = {
-    { "Methanol", "MeOH", NULL, 32.042, 0.792, 0.3 },
-    { "Ethanol", "EtOH", NULL, 46.069, 0.789, 0.6 },
-    { "Monoethylene Glycol", "Ethylene Glycol", "MEG", 62.068, 1.113, -0.4 },
-    { "Diethylene Glycol", "DEG", NULL, 106.12, 1.118, -0.6 },
-    { "Triethylene Glycol", "TEG", NULL, 150.17, 1.125, -0.8 },
-    { "Glycerol", "Glycerine", NULL, 92.094, 1.261, -0.5 },
+    { "Methanol", "MeOH", NULL, 32.042, 0.3 },
+    { "Ethanol", "EtOH", NULL, 46.069, 0.6 },
+    { "Monoethylene Glycol", "Ethylene Glycol", "MEG", 62.068, -0.4 },
+    { "Diethylene Glycol", "DEG", NULL, 106.12, -0.6 },
+    { "Triethylene Glycol", "TEG", NULL, 150.17, -0.8 },
+    { "Glycerol", "Glycerine", NULL, 92.094, -0.5 },
 };
 
 static const engb_inhibitor *engb_find_inhibitor(const char *name, engb_inhibitor *tmp)
@@ -388,7 +388,7 @@ static const engb_inhibitor *engb_find_inhibitor(const char *name, engb_inhibito
         if (ids[k] == id) {
             const tf_builtin *b = tf_builtin_by_id(id);
             tmp->name = b->name; tmp->alt1 = tmp->alt2 = NULL;
-            tmp->mw = b->mw; tmp->rho = 1.0; tmp->margules = 0.0;
+            tmp->mw = b->mw; tmp->margules = 0.0;
             return tmp;
         }
     }
@@ -403,7 +403,7 @@ void tf_water_activity_c(const char *name_in, double *conc, int *units, double *
     const engb_inhibitor *h = engb_find_inhibitor(name, &tmp);
     double salt_mw = h ? 0.0 : engb_salt_molar_mass(name);
     if (!h && salt_mw <= 0.0) { *stat = ENGB_BAD_INHIBITOR; return; }
-    double mw = h ? h->mw : salt_mw, rho_i = h ? h->rho : 2.0, c = conc[0];
+    double mw = h ? h->mw : salt_mw, c = conc[0];
     if (!isfinite(c) || c < 0.0) { *stat = ENGB_BAD_CONC; return; }
 
     /* everything is converted to molality, mol per kg water */
@@ -412,15 +412,6 @@ void tf_water_activity_c(const char *name_in, double *conc, int *units, double *
     else if (*units == 4) {
         if (c >= 1.0) { *stat = ENGB_BAD_CONC; return; }
         m = c / (mw / 1000.0) / (1.0 - c);
-    } else if (*units == 2) {
-        /* mol/L solution: mass fraction from additive volumes of water (1 g/mL) and inhibitor */
-        double w = 0.0;
-        for (int it = 0; it < 200; it++) {
-            double rho = 1.0 / ((1.0 - w) / 1.0 + w / rho_i);   /* g/mL */
-            w = c * mw / 1000.0 / rho;
-        }
-        if (!(w < 1.0)) { *stat = ENGB_BAD_CONC; return; }
-        m = w / (mw / 1000.0) / (1.0 - w);
     } else { *stat = ENGB_BAD_CONC; return; }
 
     if (h) {

@@ -1,7 +1,7 @@
 /*
- * Plain stand-in for the unavailable native engine (part 2: ions), not the real thing.
+ * Plain stand-in for the unavailable native engine (ions), not the real thing.
  * Ion and electrolyte ids, symbols and stoichiometry are those of src/Electrolyte/Electrolyte.cs
- * (the table of part 1, tf_electrolyte_by_id). Activity model: Davies-type extended Debye-Hueckel
+ * (the table of catalogue.c, tf_electrolyte_by_id). Activity model: Davies-type extended Debye-Hueckel
  * at 298.15 K (natural-log form); the osmotic coefficient is its Gibbs-Duhem partner,
  * ln aw = -phi * Mw * sum(m) and G^ex = R T sum(m_i (1 - phi + ln gamma_i)) per kg of water.
  */

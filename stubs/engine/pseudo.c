@@ -1,9 +1,9 @@
 /*
- * Plain stand-in for the unavailable native engine (part 2: pseudocomponents), not the real thing.
+ * Plain stand-in for the unavailable native engine (pseudocomponents), not the real thing.
  * Estimation uses simple textbook correlations: Riazi-Daubert (1980) Tb, Tc, Pc from MW and SG,
  * Edmister acentric factor, Pitzer-type Zc for the critical density, a Soreide-type SG trend,
  * Won (1986) fusion data, and a PINA split from the SG excess over an n-paraffin trend.
- * Layouts (engine-contract.md sections 2.9 and 3.11): leading dimension 50, row r of pseudo i at r*50+i.
+ * Layouts (as Pseudocomponents/Calculator.cs sends them): leading dimension 50, row r of pseudo i at r*50+i.
  */
 #include "engine.h"
 

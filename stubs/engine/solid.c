@@ -1,9 +1,9 @@
 /*
- * Plain stand-in for the unavailable native engine (part 2: solids), not the real thing.
+ * Plain stand-in for the unavailable native engine (solids), not the real thing.
  *
  * Ideal solubility of each solid-forming feed component (flagged can_form_solid, with a melting
  * point): ln x = -dHfus/R (1/T - 1/Tm) - dVfus (p - p0)/(R T), capped at 1; each solid is pure.
- * The fluid left after precipitation is split into vapour and liquid by part 1's tf_vle_split.
+ * The fluid left after precipitation is split into vapour and liquid by the flash's tf_vle_split (flash.c).
  * Solid transitions are found by scanning down in temperature at fixed pressure and naming each
  * change of the (solid, liquid, vapour) region with the matching Baker-May pathway.
  */
