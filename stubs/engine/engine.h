@@ -195,7 +195,7 @@ int tf_set_members(int comp_type, int set_id, const int **ids); /* returns count
 /* ------------------------------------------------------------- feed */
 typedef struct {
     char name[65];          /* NUL-terminated copy, trimmed */
-    int builtin_id;         /* 0 unless built-in (44 for both eq-H2 slots) */
+    int builtin_id;         /* 0 unless built-in */
     int kind;               /* TF_COMP_* */
     int can_form_solid;
     double prop[TF_NCPROP + 1];   /* 1-based, TF_CP_*; NaN if unknown */
