@@ -148,6 +148,7 @@ namespace ThermoFAST.Bip
         /// </summary>
         private readonly BipCoefficients _defaults = new BipCoefficients(0, 0, 0, 0);
         private readonly BipCoefficients _values = new BipCoefficients(0, 0, 0, 0);
+        private bool _dllHoldsOverride;
 
         /// <summary>
         /// Initializes a binary interaction parameter for the specified component pair.
@@ -208,9 +209,13 @@ namespace ThermoFAST.Bip
         public void SetDll(BipType bipType)
         {
             // A built-in pair still at its defaults is skipped, because those defaults were read
-            // from the engine. Every other pair is always written.
-            if (!(MixtureComponent1.FluidComponent is BuiltinComponent) || !(MixtureComponent2.FluidComponent is BuiltinComponent) || IsOverridden)
+            // from the engine, unless edited values were written there earlier. Every other pair
+            // is always written.
+            if (!(MixtureComponent1.FluidComponent is BuiltinComponent) || !(MixtureComponent2.FluidComponent is BuiltinComponent) || IsOverridden || _dllHoldsOverride)
+            {
                 _values.SetDll(bipType, MixtureComponent1.DllIndex, MixtureComponent2.DllIndex);
+                _dllHoldsOverride = IsOverridden;
+            }
         }
 
         internal Serialization.BipDto ToDto() => _values.ToDto(MixtureComponent1.Alias, MixtureComponent2.Alias);
