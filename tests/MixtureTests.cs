@@ -171,6 +171,14 @@ namespace ThermoFAST.Tests
                 Assert.True(tf.TrySetDllUserFeed());
                 Assert.Equal(0.123, Wrapper.GetBinaryPropertyVector(1, 6, 1, 2)[0]);
 
+                // Taking Ethane out of the mixture and back keeps the pair's edit.
+                var ethane = tf.SelectedComponents.Items[1];
+                tf.SelectedComponents.Items.Remove(ethane);
+                tf.UpdateUserMixtureFromSelectedComponents();
+                tf.SelectedComponents.Items.Add(ethane);
+                tf.UpdateUserMixtureFromSelectedComponents();
+                Assert.Equal(0.123, tf.UserMixture.CubicBipVle.Items[0].C0);
+
                 var next = new TFCalculator();
                 next.LoadUserData();
                 Assert.False(next.UserModels.AutomaticModelSelection);

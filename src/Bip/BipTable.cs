@@ -152,7 +152,7 @@ namespace ThermoFAST.Bip
             foreach (var bip in refreshed)
                 Items.Add(bip);
 
-            UpdateOverridesLookup();
+            CaptureOverrides();
         }
 
         private IEnumerable<Bip> ReadFromPreparedFeed()
@@ -257,10 +257,12 @@ namespace ThermoFAST.Bip
                 || !Mixture.Mixture.TryResolveBinaryPairs(dto.Select(bip => (bip.Component1, bip.Component2)), calculator.UserMixture.Items, out var pairs))
                 return false;
 
-            // Cleared before Refresh so the rebuilt rows start from defaults. The loaded entries
+            if (!calculator.TrySetDllUserFeed(false, false))
+                return false;
+            // Cleared before the rows are rebuilt so they start from defaults. The loaded entries
             // then become the only overrides.
             Overrides.Clear();
-            Refresh();
+            RefreshFromPreparedFeed();
             var rows = new Dictionary<(int, int), Bip>();
             foreach (var bip in Items)
                 rows[(bip.MixtureComponent1.Index, bip.MixtureComponent2.Index)] = bip;
