@@ -326,13 +326,13 @@ namespace ThermoFAST {
                 // The name is the third whitespace token; the second token is ignored.
                 string name = parts[2];
                 var coreParts = lines[i++].Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
-                double tc = double.Parse(coreParts[0], culture);
+                double tc = double.Parse(coreParts[0], NumberStyles.Float, culture);
                 // Example: 45.4 atm * 0.101325 = 4.6002 MPa.
-                double pc = double.Parse(coreParts[1], culture) * 0.101325; // Convert atm to MPa
-                double af = double.Parse(coreParts[2], culture);
-                double mm = double.Parse(coreParts[3], culture);
+                double pc = double.Parse(coreParts[1], NumberStyles.Float, culture) * 0.101325; // Convert atm to MPa
+                double af = double.Parse(coreParts[2], NumberStyles.Float, culture);
+                double mm = double.Parse(coreParts[3], NumberStyles.Float, culture);
                 var cpPolynomial = lines[i++].Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
-                double[] polyCoeffs = Array.ConvertAll(cpPolynomial, s => double.Parse(s, culture));
+                double[] polyCoeffs = Array.ConvertAll(cpPolynomial, s => double.Parse(s, NumberStyles.Float, culture));
                 // Finds the highest-index non-zero coefficient; it stays -1 when every coefficient
                 // is zero or the line has no tokens.
                 int nonZeroCount = polyCoeffs.Length - 1;
@@ -474,9 +474,9 @@ namespace ThermoFAST {
                     }
 
                     double fraction;
-                    // AllowThousands lets "1,000" parse as 1000; NaN, infinite and negative
-                    // fractions are rejected, zero is allowed.
-                    if (!double.TryParse(tokens[1], NumberStyles.Float | NumberStyles.AllowThousands, culture, out fraction) || double.IsNaN(fraction) || double.IsInfinity(fraction) || fraction < 0) {
+                    // Group separators are not accepted, so "0,5" is rejected; NaN, infinite and
+                    // negative fractions are rejected, zero is allowed.
+                    if (!double.TryParse(tokens[1], NumberStyles.Float, culture, out fraction) || double.IsNaN(fraction) || double.IsInfinity(fraction) || fraction < 0) {
                         throw InvalidFrostIn(path, lineNumber, "Expected a finite, non-negative component fraction.");
                     }
 
@@ -503,8 +503,8 @@ namespace ThermoFAST {
                 var parts = line.Split('!');
                 var data = parts[0].Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
                 if (data.Length >= 4) {
-                    double k12 = double.Parse(data[2], culture);
-                    double k21 = double.Parse(data[3], culture);
+                    double k12 = double.Parse(data[2], NumberStyles.Float, culture);
+                    double k21 = double.Parse(data[3], NumberStyles.Float, culture);
                     // Only symmetric pairs are accepted; the first asymmetric line aborts the
                     // import and nothing is saved, because this runs before the component set is
                     // written to disk.

@@ -219,13 +219,18 @@ namespace ThermoFAST.Tests
             tf.LoadMixture("Rich");
             Assert.Equal(new[] { 0.6, 0.4 }, tf.UserMixture.Items.Select(r => r.Weight));
 
+            // A decimal comma is refused, not read as a thousands separator.
+            File.WriteAllText(Path.Combine(folder, "Streams", "Frostin_Comma.txt"), "2" + conditions + "1 0,6 ! CaseGasA\n2 0,4 ! CaseGasB\n");
+            Assert.False(COPUtilities.TryImportMixture(tf, folder));
+            Assert.IsType<CopCaseProcessingError>(tf.Messages.Last());
+
             var missing = Path.Combine(TestHome.Home, "Empty Case");
             Directory.CreateDirectory(missing);
             File.WriteAllText(Path.Combine(missing, "eosprop_in.txt"), "0\n");
             Assert.False(COPUtilities.TryImportCase(tf, missing));
             Assert.IsType<CopCaseFilesMissing>(tf.Messages.Last());
 
-            foreach (var file in new[] { "Lean", "Rich" })
+            foreach (var file in new[] { "Lean", "Rich", "Comma" })
                 File.Delete(Path.Combine(TFCalculator.CustomFluidsDirectory, file + ".json"));
             foreach (var file in Directory.GetFiles(TFCalculator.CustomComponentSetsDirectory, "Case *"))
                 File.Delete(file);
