@@ -202,9 +202,10 @@ namespace ThermoFAST.Diffusion
                     hasTernaryLiquid = true;
                 }
             }
-            // Tables are filled and OutputValid is set only when at least one phase exists and one
+            // Tables are filled and OutputValid is set only when at least one phase exists and none
             // is flagged ternary. In every other case OutputValid stays false.
-            if (numOfPhases > 0 && hasTernaryLiquid)
+            HasUnsupportedTernaryLiquidPhase = hasTernaryLiquid;
+            if (numOfPhases > 0 && !hasTernaryLiquid)
             {
                 MSDiffusionCoefficientTable.Populate(numOfPhases);
                 FickDiffusionCoefficientTable.Populate(numOfPhases);

@@ -90,7 +90,7 @@
 #define TF_PFLAG_SOLID   3
 #define TF_PFLAG_HYDRATE 4
 #define TF_PFLAG_PORTION 5   /* has thermodynamic-factor matrix / Dll.Id.portion */
-#define TF_PFLAG_TERNARY 6
+#define TF_PFLAG_TERNARY 6   /* a third liquid phase; these flashes form at most one liquid, so never set */
 #define TF_PFLAG_LIQUID  7   /* Dll.Id.gas (read as isLiquid) */
 
 /* component properties (1-based, as in src/PureFluid/ComponentProperty.cs) */

@@ -553,7 +553,6 @@ static void set_fluid_flags(tf_phase *ph)
     ph->flags[TF_PFLAG_VAPOUR] = ph->type == TF_PHZ_VAPOUR || ph->type == TF_PHZ_SUPERCRITICAL;
     ph->flags[TF_PFLAG_LIQUID] = ph->type == TF_PHZ_LIQUID;
     ph->flags[TF_PFLAG_PORTION] = 1;
-    ph->flags[TF_PFLAG_TERNARY] = tf_g_feed.n >= 2;
 }
 
 void tf_fluid_phase_props(tf_phase *ph, double p, double T)
