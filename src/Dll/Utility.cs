@@ -77,6 +77,7 @@ namespace ThermoFAST.Dll
             // with length 4. targetLength must be at least that joined length.
             var result = string.Concat(source.Select(s => s + ";").ToArray());
             var resultSize = result.Length;
+            targetLength = (targetLength == -1) ? resultSize : targetLength;
             if (targetLength < resultSize)
             {
                 throw new ArgumentException(
@@ -103,8 +104,8 @@ namespace ThermoFAST.Dll
             // and rowLength.
             if (source.Length == 0) return new byte[50, 3072];
             var result = new byte[rowLength][];
-            // Reads exactly rowLength entries, so source must have at least rowLength items.
-            for (var i = 0; i < rowLength; i++)
+            // Reads at most rowLength entries; unused rows stay null and are dropped below.
+            for (var i = 0; i < rowLength && i < source.Length; i++)
                 result[i] = StringToAsciiByteArray(source[i], targetLength);
             result = result.Where(c => c != null).ToArray();
 
