@@ -167,6 +167,12 @@ namespace ThermoFAST.Tests
             Assert.Equal(4, freezing.FreezingPropensityDataTable.Items.Count);
             Assert.Equal(tf.SolidCalculator.SolidFormationMaxTemperature,
                 freezing.FreezingPropensityDataTable.Items[3].Temperature, 9);
+            // Rows kept through a cleared table follow a unit change made meanwhile.
+            tf.Clear();
+            tf.UserUnits.TemperatureUnit = Physical.Unit.DegreesCelsius;
+            freezing.UpdateOutputData();
+            Assert.Equal(tf.SolidCalculator.SolidFormationMaxTemperature,
+                freezing.FreezingPropensityDataTable.Items[3].Temperature, 9);
 
             var precipitation = tf.PrecipitationCurveCalculator;
             precipitation.PointCount = 4;

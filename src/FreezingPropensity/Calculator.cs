@@ -335,7 +335,13 @@ namespace ThermoFAST.FreezingPropensity
                 FreezingPropensityDataTable.Items.Add(row);
         }
 
-        public void UpdateUnits(UnitSet unitSet) => FreezingPropensityDataTable.UpdateUnits(unitSet);
+        public void UpdateUnits(UnitSet unitSet)
+        {
+            if (rows != null)
+                foreach (var row in rows)
+                    row.UpdateUnits(unitSet);
+            FreezingPropensityDataTable.UpdateUnits(unitSet);
+        }
 
         /// <summary>
         /// Leaves OutputValid and rows untouched, so UpdateOutputData can refill the table.
