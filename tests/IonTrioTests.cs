@@ -24,6 +24,11 @@ namespace ThermoFAST.Tests
         [Fact]
         public void IonPairCurveFillsCurveTable()
         {
+            // Before the ions are chosen, a run gives no output rather than an exception.
+            var unchosen = new TFCalculator().IonTrioCalculator;
+            unchosen.Run();
+            Assert.False(unchosen.OutputValid);
+
             var ions = NewIonPair(out var tf);
             ions.IonicStrengthMin = 0.3;
             ions.IonicStrengthMax = 3;

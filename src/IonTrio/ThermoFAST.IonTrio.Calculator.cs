@@ -1169,11 +1169,47 @@ public class Calculator : INotifyPropertyChanged
             return;
         }
 
+        // A calculation with a missing component is not passed to the native routines.
+        if (!ComponentsSelected())
+        {
+            return;
+        }
+
         // The native calls and the copy into points run inside one DllOperation scope.
         using (DllOperation.Enter())
         {
             RunCalculationCore(pointCount, ionicStrengthMin, ionicStrengthMax);
         }
+    }
+
+    private bool ComponentsSelected()
+    {
+        if (CalculationType == CalculationType.BinaryCationAnion)
+        {
+            return Cation1 != null && Anion1 != null;
+        }
+
+        if (CalculationType == CalculationType.BinarySingleElectrolyte)
+        {
+            return Electrolyte1 != null;
+        }
+
+        if (CalculationType == CalculationType.Ternary1Cation2Anions)
+        {
+            return Cation1 != null && Anion1 != null && Anion2 != null;
+        }
+
+        if (CalculationType == CalculationType.Ternary2Cations1Anion)
+        {
+            return Cation1 != null && Cation2 != null && Anion1 != null;
+        }
+
+        if (CalculationType == CalculationType.Ternary2Electrolytes)
+        {
+            return Electrolyte1 != null && Electrolyte2 != null;
+        }
+
+        return true;
     }
 
     private void RunCalculationCore(int pointCount, double ionicStrengthMin, double ionicStrengthMax)
