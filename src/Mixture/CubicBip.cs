@@ -245,16 +245,20 @@ namespace ThermoFAST.Mixture
                 parsedValues[key] = (vle, sfe);
             }
 
-            // Every existing pair must appear in the paste. A pair missing from it is found only
-            // here, after pairs earlier in this loop may already have been written.
+            // Every existing pair must appear in the paste. All pairs are checked before any
+            // value is written.
             foreach (var kvp in existingRows)
             {
-                if (!parsedValues.TryGetValue(kvp.Key, out var pair))
+                if (!parsedValues.ContainsKey(kvp.Key))
                 {
                     errorMessage = $"Clipboard data is missing binary interaction parameters for component pair \"{kvp.Value.Component1.Name}\" / \"{kvp.Value.Component2.Name}\".";
                     return false;
                 }
+            }
 
+            foreach (var kvp in existingRows)
+            {
+                var pair = parsedValues[kvp.Key];
                 kvp.Value.Vle = pair.Vle;
                 kvp.Value.Sfe = pair.Sfe;
             }
@@ -367,6 +371,8 @@ namespace ThermoFAST.Mixture
             // Overwrites an entry with the same ordered pair. A reversed pair becomes a separate
             // entry, and GetBip then returns the one matching the order it was given.
             bipLookup[(row.Component1, row.Component2)] = row;
+            componentLookup.Add(row.Component1);
+            componentLookup.Add(row.Component2);
         }
 
         public IEnumerable<CubicBip> GetAll()
