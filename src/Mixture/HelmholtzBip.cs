@@ -275,16 +275,20 @@ namespace ThermoFAST.Mixture
                 parsedValues[key] = (betaV, gammaV, betaT, gammaT);
             }
 
-            // Every existing pair must appear in the paste. A missing pair is found only here,
-            // after pairs earlier in this loop may already have been written.
+            // Every existing pair must appear in the paste. All pairs are checked before any
+            // value is written.
             foreach (var kvp in existingRows)
             {
-                if (!parsedValues.TryGetValue(kvp.Key, out var values))
+                if (!parsedValues.ContainsKey(kvp.Key))
                 {
                     errorMessage = $"Clipboard data is missing binary interaction parameters for component pair \"{kvp.Value.Component1!.Name}\" / \"{kvp.Value.Component2!.Name}\".";
                     return false;
                 }
+            }
 
+            foreach (var kvp in existingRows)
+            {
+                var values = parsedValues[kvp.Key];
                 kvp.Value.BetaV = values.BetaV;
                 kvp.Value.GammaV = values.GammaV;
                 kvp.Value.BetaT = values.BetaT;
