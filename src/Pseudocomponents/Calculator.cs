@@ -476,9 +476,12 @@ namespace ThermoFAST.Pseudocomponents
                     if (CarbonNumber[i] > 0.0 || MolarMass[i] > 0.0)
                         FluidPropertyEstimationType[i] = (int)FluidEstimationID.Riazi1995p;
                     else
+                    {
                         MessageBox.Show(
                             "Not enough input info for 'n-paraffin' type of pseudocomponent.",
                             "ThermoFAST Error:", MessageBoxButton.OK, MessageBoxImage.Hand);
+                        valid = false;
+                    }
 
                     if (estimateSolidModel)
                     {
