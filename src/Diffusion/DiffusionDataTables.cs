@@ -77,17 +77,17 @@ namespace ThermoFAST.Diffusion
 
                 // Phase numbers passed to the DLL start at 1. Only phases with this flag set
                 // produce rows.
-                bool adjusting = Dll.Wrapper.GetPhaseFlag(Dll.Id.portion, phaseNum);
+                bool adjusting = Dll.Wrapper.GetPhaseFlag(Dll.Id.HasThermodynamicFactors, phaseNum);
                 
                 if (adjusting)
                 {
-                    string phaseName = Dll.Wrapper.GetPhaseString(Dll.Id.names, phaseNum);
+                    string phaseName = Dll.Wrapper.GetPhaseString(Dll.Id.PhaseName, phaseNum);
                     // With three components, a phase with neither flag set is skipped and recorded
                     // on the diffusion calculator. This table only ever sets that flag to true.
                     if (nComps == 3)
                     {
-                        bool isLiquid = Dll.Wrapper.GetPhaseFlag(Dll.Id.gas, phaseNum);
-                        bool isVapor = Dll.Wrapper.GetPhaseFlag(Dll.Id.hydrate, phaseNum);
+                        bool isLiquid = Dll.Wrapper.GetPhaseFlag(Dll.Id.IsLiquid, phaseNum);
+                        bool isVapor = Dll.Wrapper.GetPhaseFlag(Dll.Id.IsVapour, phaseNum);
                         if (!isLiquid && !isVapor)
                         {
                             calculator.DiffusionCalculator.HasUnsupportedTernaryLiquidPhase = true;
@@ -97,7 +97,7 @@ namespace ThermoFAST.Diffusion
 
                     // The full nComps by nComps matrix is read in solver order and indexed through
                     // dllIndexes.
-                    double[,] matrix = Dll.Wrapper.GetPhaseMatrix(Dll.Id.d_coefficient, nComps, nComps, phaseNum, calculator.UserUnits);
+                    double[,] matrix = Dll.Wrapper.GetPhaseMatrix(Dll.Id.MaxwellStefanCoefficients, nComps, nComps, phaseNum, calculator.UserUnits);
                     bool nameDisplayed = true;
 
 
@@ -266,17 +266,17 @@ namespace ThermoFAST.Diffusion
             for (int i = 0; i < nPhases; i++)
             {
                 int phaseNum = i + 1;
-                bool adjusting = Dll.Wrapper.GetPhaseFlag(Dll.Id.portion, phaseNum);
+                bool adjusting = Dll.Wrapper.GetPhaseFlag(Dll.Id.HasThermodynamicFactors, phaseNum);
 
                 if (adjusting)
                 {
-                    string phaseName = Dll.Wrapper.GetPhaseString(Dll.Id.names, phaseNum);
+                    string phaseName = Dll.Wrapper.GetPhaseString(Dll.Id.PhaseName, phaseNum);
 
                     bool supported = true;
                     if (nComps == 3)
                     {
-                        bool isLiquid = Dll.Wrapper.GetPhaseFlag(Dll.Id.gas, phaseNum);
-                        bool isVapor = Dll.Wrapper.GetPhaseFlag(Dll.Id.hydrate, phaseNum);
+                        bool isLiquid = Dll.Wrapper.GetPhaseFlag(Dll.Id.IsLiquid, phaseNum);
+                        bool isVapor = Dll.Wrapper.GetPhaseFlag(Dll.Id.IsVapour, phaseNum);
                         supported = isLiquid || isVapor;
                     }
 
@@ -286,7 +286,7 @@ namespace ThermoFAST.Diffusion
                         continue;
                     }
 
-                    double[,] matrix = Dll.Wrapper.GetPhaseMatrix(Dll.Id.fickians, nComps, nComps, phaseNum, calculator.UserUnits);
+                    double[,] matrix = Dll.Wrapper.GetPhaseMatrix(Dll.Id.FickCoefficients, nComps, nComps, phaseNum, calculator.UserUnits);
 
                     int coeffRow = 0;
                     for (int i2 = 0; i2 < DisplayedComponentCount; i2++)
@@ -447,14 +447,14 @@ namespace ThermoFAST.Diffusion
             {
                 int phaseNum = i + 1;
 
-                bool adjusting = Dll.Wrapper.GetPhaseFlag(Dll.Id.portion, phaseNum);
+                bool adjusting = Dll.Wrapper.GetPhaseFlag(Dll.Id.HasThermodynamicFactors, phaseNum);
 
                 if (adjusting)
                 {
-                    string phaseName = Dll.Wrapper.GetPhaseString(Dll.Id.names, phaseNum);
+                    string phaseName = Dll.Wrapper.GetPhaseString(Dll.Id.PhaseName, phaseNum);
                     // Unlike the diffusion tables, there is no three-component phase check here.
-                    // Every phase with the portion flag gets rows.
-                    double[,] gammas = Dll.Wrapper.GetPhaseMatrix(Dll.Id.gamma_ij, nComps, nComps, phaseNum, calculator.UserUnits);
+                    // Every phase with the thermodynamic-factor flag gets rows.
+                    double[,] gammas = Dll.Wrapper.GetPhaseMatrix(Dll.Id.ThermodynamicFactors, nComps, nComps, phaseNum, calculator.UserUnits);
 
                     int rowPos = 0;
                     for (int i2 = 0; i2 < DisplayedComponentCount; i2++)

@@ -89,9 +89,9 @@
 #define TF_PFLAG_VAPOUR  2
 #define TF_PFLAG_SOLID   3
 #define TF_PFLAG_HYDRATE 4
-#define TF_PFLAG_PORTION 5   /* has thermodynamic-factor matrix / Dll.Id.portion */
+#define TF_PFLAG_PORTION 5   /* has thermodynamic-factor matrix / Dll.Id.HasThermodynamicFactors */
 #define TF_PFLAG_TERNARY 6   /* a third liquid phase; these flashes form at most one liquid, so never set */
-#define TF_PFLAG_LIQUID  7   /* Dll.Id.gas (read as isLiquid) */
+#define TF_PFLAG_LIQUID  7   /* Dll.Id.IsLiquid */
 
 /* component properties (1-based, as in src/PureFluid/ComponentProperty.cs) */
 #define TF_CP_TC     1
