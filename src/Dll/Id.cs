@@ -1,7 +1,7 @@
 namespace ThermoFAST.Dll
 {
     /// <summary>
-    /// Phase flag, string and matrix indices read by the diffusion tables of <see cref="Diffusion.Calculator"/>.
+    /// Phase flag, string and matrix indices read by the diffusion tables of <see cref="Diffusion.Calculator"/> and by the flash, hydrate, phase-property and tuning calculations.
     /// </summary>
     public static class Id
     {

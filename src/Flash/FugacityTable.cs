@@ -152,7 +152,7 @@ namespace ThermoFAST.Flash
             for (int i = 0; i < nPhases; i++)
             {
                 var phaseIndex = i + 1;
-                phaseNames[i] = Wrapper.GetPhaseString(1, phaseIndex);
+                phaseNames[i] = Wrapper.GetPhaseString(Id.PhaseName, phaseIndex);
                 var values2 = Wrapper.GetPhaseVector(4, calculator.UserMixture.Count, phaseIndex, calculator.UserUnits);
                 for (int j = 0; j < length; j++)
                 {

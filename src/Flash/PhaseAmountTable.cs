@@ -339,7 +339,7 @@ namespace ThermoFAST.Flash
             for (int i = 0; i < nPhases; i++)
             {
                 var phaseIndex = i + 1;
-                var name = Wrapper.GetPhaseString(1, phaseIndex);
+                var name = Wrapper.GetPhaseString(Id.PhaseName, phaseIndex);
                 var molarFraction = Wrapper.GetPhaseProperty(1, phaseIndex, calculator.UserUnits.Basis.Id);
                 var massFraction = Wrapper.GetPhaseProperty(2, phaseIndex, calculator.UserUnits.Basis.Id);
 

@@ -109,7 +109,7 @@ namespace ThermoFAST.Flash
                 var phaseIndex = i + 1;
                 // Phases are 1-based on the Wrapper side, so table column i + 1 matches phase
                 // index i + 1.
-                phaseNames[i] = Wrapper.GetPhaseString(1, phaseIndex);
+                phaseNames[i] = Wrapper.GetPhaseString(Id.PhaseName, phaseIndex);
                 var molarFractionsI = Wrapper.GetPhaseVector(1, calculator.UserMixture.Count, phaseIndex, calculator.UserUnits);
                 var massFractionsI = Wrapper.GetPhaseVector(2, calculator.UserMixture.Count, phaseIndex, calculator.UserUnits);
                 for (int j = 0; j < length; j++)

@@ -81,7 +81,7 @@ public class PhasePropertiesTable
 			// Phase names and type parameters use 1-based phase numbers.
 			int dllPhaseIndex = phaseIndex + 1;
 
-			this.phaseNames[phaseIndex] = Wrapper.GetPhaseString(1, dllPhaseIndex);
+			this.phaseNames[phaseIndex] = Wrapper.GetPhaseString(Id.PhaseName, dllPhaseIndex);
 			this.phaseTypeIds[phaseIndex] = Wrapper.GetPhaseParameter(1, dllPhaseIndex);
 		}
 

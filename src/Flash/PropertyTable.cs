@@ -74,7 +74,7 @@ namespace ThermoFAST.Flash
             for (int i = 0; i < nPhases; i++)
             {
                 int phaseIndex = i + 1;
-                phaseNames[i] = Wrapper.GetPhaseString(1, phaseIndex);
+                phaseNames[i] = Wrapper.GetPhaseString(Id.PhaseName, phaseIndex);
             }
 
             // Cleared first so repeated calls replace rows instead of appending them.

@@ -81,13 +81,13 @@ namespace ThermoFAST.Flash
 
                 // A phase for which this flag is false adds no rows, so RowCount is nComps times
                 // the number of phases that pass.
-                if (Wrapper.GetPhaseFlag(5, phaseIndex))
+                if (Wrapper.GetPhaseFlag(Id.HasThermodynamicFactors, phaseIndex))
                 {
-                    string phaseName = Wrapper.GetPhaseString(1, phaseIndex);
+                    string phaseName = Wrapper.GetPhaseString(Id.PhaseName, phaseIndex);
 
                     // The matrix is nComps × nComps; row j belongs to component j. For example,
                     // two passing phases and three components give six rows.
-                    var matrix = Wrapper.GetPhaseMatrix(1, nComps, nComps, phaseIndex, calculator.UserUnits);
+                    var matrix = Wrapper.GetPhaseMatrix(Id.ThermodynamicFactors, nComps, nComps, phaseIndex, calculator.UserUnits);
 
                     for (int j = 0; j < nComps; j++)
                     {

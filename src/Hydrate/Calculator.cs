@@ -317,8 +317,8 @@ namespace ThermoFAST.Hydrate
             // bracket. Phase indices are 1-based.
             for (int i = 1; i <= nPhasesFp; i++)
             {
-                // Only the first phase with flag 4 is used; any later ones are ignored.
-                if (Wrapper.GetPhaseFlag(4, i))
+                // Only the first phase with the hydrate flag is used; any later ones are ignored.
+                if (Wrapper.GetPhaseFlag((int)Phase.Hydrate, i))
                 {
                     hydratePhaseIndex = i;
                     break;
@@ -334,7 +334,7 @@ namespace ThermoFAST.Hydrate
 
             // This is set before the tables are filled, and HaveHydrates and ResultSummary depend
             // on it.
-            HydratesPresent = Wrapper.GetPhaseString(1, hydratePhaseIndex);
+            HydratesPresent = Wrapper.GetPhaseString(Id.PhaseName, hydratePhaseIndex);
             HydratePropertiesOutput.Populate();
             PhasePropertiesOutput.Populate();
 

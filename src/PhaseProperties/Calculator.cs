@@ -222,7 +222,7 @@ namespace ThermoFAST.PhaseProperties
                         for (int phase = 0; phase <= formed; phase++)
                         {
                             string name = phase == 0 ? OverallPhaseName
-                                : Wrapper.GetPhaseString(1, phase);
+                                : Wrapper.GetPhaseString(Id.PhaseName, phase);
                             // Values follow the order of Properties. Dictionary.Add throws if two
                             // phases share a name, and the general catch below turns that into a
                             // DllError.

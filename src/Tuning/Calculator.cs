@@ -1079,7 +1079,7 @@ namespace ThermoFAST.Tuning
             for (int indexPhase = 0; indexPhase < num_phases; indexPhase++)
             {
                 int m = indexPhase + 1;
-                string phaseString = Wrapper.GetPhaseString(1, m);
+                string phaseString = Wrapper.GetPhaseString(Id.PhaseName, m);
                 if (phaseString == "Vapour")
                 {
                     double[] composition = Wrapper.GetPhaseVector(massOrMoleCompositionProperty, 2, m, calculator.UserUnits);
