@@ -77,9 +77,9 @@ namespace ThermoFAST.Diffusion
 
                 // Phase numbers passed to the DLL start at 1. Only phases with this flag set
                 // produce rows.
-                bool adjusting = Dll.Wrapper.GetPhaseFlag(Dll.Id.HasThermodynamicFactors, phaseNum);
+                bool hasThermodynamicFactors = Dll.Wrapper.GetPhaseFlag(Dll.Id.HasThermodynamicFactors, phaseNum);
                 
-                if (adjusting)
+                if (hasThermodynamicFactors)
                 {
                     string phaseName = Dll.Wrapper.GetPhaseString(Dll.Id.PhaseName, phaseNum);
                     // With three components, a phase with neither flag set is skipped and recorded
@@ -266,9 +266,9 @@ namespace ThermoFAST.Diffusion
             for (int i = 0; i < nPhases; i++)
             {
                 int phaseNum = i + 1;
-                bool adjusting = Dll.Wrapper.GetPhaseFlag(Dll.Id.HasThermodynamicFactors, phaseNum);
+                bool hasThermodynamicFactors = Dll.Wrapper.GetPhaseFlag(Dll.Id.HasThermodynamicFactors, phaseNum);
 
-                if (adjusting)
+                if (hasThermodynamicFactors)
                 {
                     string phaseName = Dll.Wrapper.GetPhaseString(Dll.Id.PhaseName, phaseNum);
 
@@ -294,8 +294,7 @@ namespace ThermoFAST.Diffusion
                         FickDiffusionCoefficientRow row = new FickDiffusionCoefficientRow(coeffRow == 0 ? phaseName : "", componentNames[i2], DisplayedComponentCount);
                         for (int j = 0; j < DisplayedComponentCount; j++)
                         {
-                            double newVal = matrix[dllIndexes[i2], dllIndexes[j]];
-                            row.Values[j] = Unit.Convert(newVal, Unit.SquareMetresPerSecond, diffusivityUnit);
+                            row.Values[j] = Unit.Convert(matrix[dllIndexes[i2], dllIndexes[j]], Unit.SquareMetresPerSecond, diffusivityUnit);
                         }
                         Items.Add(row);
                         coeffRow++;
@@ -447,9 +446,9 @@ namespace ThermoFAST.Diffusion
             {
                 int phaseNum = i + 1;
 
-                bool adjusting = Dll.Wrapper.GetPhaseFlag(Dll.Id.HasThermodynamicFactors, phaseNum);
+                bool hasThermodynamicFactors = Dll.Wrapper.GetPhaseFlag(Dll.Id.HasThermodynamicFactors, phaseNum);
 
-                if (adjusting)
+                if (hasThermodynamicFactors)
                 {
                     string phaseName = Dll.Wrapper.GetPhaseString(Dll.Id.PhaseName, phaseNum);
                     // Unlike the diffusion tables, there is no three-component phase check here.
