@@ -340,12 +340,12 @@ namespace ThermoFAST.Flash
             {
                 var phaseIndex = i + 1;
                 var name = Wrapper.GetPhaseString(Id.PhaseName, phaseIndex);
-                var molarFraction = Wrapper.GetPhaseProperty(1, phaseIndex, calculator.UserUnits.Basis.Id);
-                var massFraction = Wrapper.GetPhaseProperty(2, phaseIndex, calculator.UserUnits.Basis.Id);
+                var molarFraction = Wrapper.GetPhaseProperty((int)PhaseProperty.PhaseMole, phaseIndex, calculator.UserUnits.Basis.Id);
+                var massFraction = Wrapper.GetPhaseProperty((int)PhaseProperty.PhaseMass, phaseIndex, calculator.UserUnits.Basis.Id);
 
                 // Phase properties are read with the user basis Id.
-                var molarDensity = Wrapper.GetPhaseProperty(4, phaseIndex, calculator.UserUnits.Basis.Id);
-                var massDensity = Wrapper.GetPhaseProperty(5, phaseIndex, calculator.UserUnits.Basis.Id);
+                var molarDensity = Wrapper.GetPhaseProperty((int)PhaseProperty.PhaseMolarDensity, phaseIndex, calculator.UserUnits.Basis.Id);
+                var massDensity = Wrapper.GetPhaseProperty((int)PhaseProperty.PhaseMassDensity, phaseIndex, calculator.UserUnits.Basis.Id);
 
                 var ph = new PhaseAmountRow(name, molarFraction, massFraction, molarDensity, massDensity, mlu, mku, vlu, vku, CompositionUnit, DensityUnit);
                 Items.Add(ph);

@@ -131,12 +131,12 @@ public class PhasePropertiesTable
 			var propertyIndex = sourceRow.PropertyIndex;
 			var propertyName = sourceRow.PropertyName;
 
-			// Only one density row is ever created. It is relabelled as 4 or 5 to match the
-			// display unit, whatever basis it was captured in.
-			if(propertyIndex is 4 or 5)
+			// Only one density row is ever created. It is relabelled as the molar or mass density
+			// property to match the display unit, whatever basis it was captured in.
+			if(propertyIndex is (int)PhaseProperty.PhaseMolarDensity or (int)PhaseProperty.PhaseMassDensity)
 			{
 				var molar = unit.Type == UnitType.MolarDensity;
-				propertyIndex = molar ? 4 : 5;
+				propertyIndex = molar ? (int)PhaseProperty.PhaseMolarDensity : (int)PhaseProperty.PhaseMassDensity;
 				propertyName = molar ? this.molarDensityName! : this.massDensityName!;
 			}
 
@@ -185,19 +185,19 @@ public class PhasePropertiesTable
 		// The order of the rows added here is the display order.
 		List<PhasePropertyRow> rows = new List<PhasePropertyRow>();
 
-		rows.Add(new PhasePropertyRow(this.calculator, 6, Unit.Megapascals, nPhases, basis));
-		rows.Add(new PhasePropertyRow(this.calculator, 7, Unit.Kelvin, nPhases, basis));
+		rows.Add(new PhasePropertyRow(this.calculator, (int)PhaseProperty.Pressure, Unit.Megapascals, nPhases, basis));
+		rows.Add(new PhasePropertyRow(this.calculator, (int)PhaseProperty.Temperature, Unit.Kelvin, nPhases, basis));
 
 		// The density row follows the user's density type at capture time.
 		if(this.calculator.UserUnits.DensityUnit.Type == UnitType.MolarDensity)
-			rows.Add(new PhasePropertyRow(this.calculator, 4, Unit.MolesPerCubicMetre, nPhases, basis));
+			rows.Add(new PhasePropertyRow(this.calculator, (int)PhaseProperty.PhaseMolarDensity, Unit.MolesPerCubicMetre, nPhases, basis));
 		else
-			rows.Add(new PhasePropertyRow(this.calculator, 5, Unit.KilogramsPerCubicMetre, nPhases, basis));
+			rows.Add(new PhasePropertyRow(this.calculator, (int)PhaseProperty.PhaseMassDensity, Unit.KilogramsPerCubicMetre, nPhases, basis));
 
 		rows.Add(new PhasePropertyRow(this.calculator, 3, Unit.GramsPerMole, nPhases, basis));
-		rows.Add(new PhasePropertyRow(this.calculator, 9, Unit.JoulesPerKelvin, nPhases, basis));
-		rows.Add(new PhasePropertyRow(this.calculator, 10, Unit.Joules, nPhases, basis));
-		rows.Add(new PhasePropertyRow(this.calculator, 11, Unit.Joules, nPhases, basis));
+		rows.Add(new PhasePropertyRow(this.calculator, (int)PhaseProperty.Entropy, Unit.JoulesPerKelvin, nPhases, basis));
+		rows.Add(new PhasePropertyRow(this.calculator, (int)PhaseProperty.Enthalpy, Unit.Joules, nPhases, basis));
+		rows.Add(new PhasePropertyRow(this.calculator, (int)PhaseProperty.InternalEnergy, Unit.Joules, nPhases, basis));
 		rows.Add(new PhasePropertyRow(this.calculator, 12, Unit.Joules, nPhases, basis));
 		rows.Add(new PhasePropertyRow(this.calculator, 13, Unit.Joules, nPhases, basis));
 

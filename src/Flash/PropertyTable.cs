@@ -80,24 +80,24 @@ namespace ThermoFAST.Flash
             // Cleared first so repeated calls replace rows instead of appending them.
             Items.Clear();
 
-            Items.Add(new PropertyRow(calculator, 6, Unit.Megapascals, nPhases)); // pressures
-            Items.Add(new PropertyRow(calculator, 7, Unit.Kelvin, nPhases)); // temperatures
+            Items.Add(new PropertyRow(calculator, (int)PhaseProperty.Pressure, Unit.Megapascals, nPhases)); // pressures
+            Items.Add(new PropertyRow(calculator, (int)PhaseProperty.Temperature, Unit.Kelvin, nPhases)); // temperatures
 
             // Only one density row is added, molar or mass-based, depending on the type of the
             // user's density unit.
             if (calculator.UserUnits.DensityUnit.Type == UnitType.MolarDensity)
             {
-                Items.Add(new PropertyRow(calculator, 4, Unit.MolesPerCubicMetre   , nPhases)); // densitiesm
+                Items.Add(new PropertyRow(calculator, (int)PhaseProperty.PhaseMolarDensity, Unit.MolesPerCubicMetre   , nPhases)); // densitiesm
             }
             else
             {
-                Items.Add(new PropertyRow(calculator, 5, Unit.KilogramsPerCubicMetre, nPhases)); // densitiesv
+                Items.Add(new PropertyRow(calculator, (int)PhaseProperty.PhaseMassDensity, Unit.KilogramsPerCubicMetre, nPhases)); // densitiesv
             }
 
             Items.Add(new PropertyRow(calculator,  3, Unit.KilogramsPerMole   , nPhases)); // molarMasses
-            Items.Add(new PropertyRow(calculator,  9, Unit.JoulesPerKelvin    , nPhases)); // entropys
-            Items.Add(new PropertyRow(calculator, 10, Unit.Joules             , nPhases)); // enthalpys
-            Items.Add(new PropertyRow(calculator, 11, Unit.Joules             , nPhases)); // internalEnergys
+            Items.Add(new PropertyRow(calculator, (int)PhaseProperty.Entropy, Unit.JoulesPerKelvin    , nPhases)); // entropys
+            Items.Add(new PropertyRow(calculator, (int)PhaseProperty.Enthalpy, Unit.Joules             , nPhases)); // enthalpys
+            Items.Add(new PropertyRow(calculator, (int)PhaseProperty.InternalEnergy, Unit.Joules             , nPhases)); // internalEnergys
             Items.Add(new PropertyRow(calculator, 12, Unit.Joules             , nPhases)); // gibbsEnergys
             Items.Add(new PropertyRow(calculator, 13, Unit.Joules             , nPhases)); // helmholtzEnergys
             Items.Add(new PropertyRow(calculator, 15, Unit.JoulesPerKelvin    , nPhases)); // isobaricHeatCapacitys

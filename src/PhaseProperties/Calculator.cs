@@ -232,9 +232,9 @@ namespace ThermoFAST.PhaseProperties
                                     3, phase,
                                     UnitBasis.Molar.Id),
                                 MolarAmount = Wrapper.GetPhaseProperty(
-                                    1, phase, UnitBasis.Molar.Id),
+                                    (int)PhaseProperty.PhaseMole, phase, UnitBasis.Molar.Id),
                                 MassAmount = Wrapper.GetPhaseProperty(
-                                    2, phase,
+                                    (int)PhaseProperty.PhaseMass, phase,
                                     UnitBasis.Molar.Id),
                                 Values = Properties.Select(p => Wrapper.GetPhaseProperty(
                                     p.Index, phase, UnitBasis.Molar.Id)).ToArray()
