@@ -36,13 +36,13 @@ namespace ThermoFAST.Dll
 		}
 
 		/// <summary>
-		/// Reads exactly 16 slots, matching the int[16] buffers passed to every native call. A
-		/// shorter array throws. Zero entries mean no alert.
+		/// Reads exactly <see cref="Constant.TF_N_ALERTS"/> slots, matching the alert buffers of that
+		/// size passed to every native call. A shorter array throws. Zero entries mean no alert.
 		/// </summary>
 		public static void ProcessAlerts(int[] alerts, Queue<Message.Message> messages)
 		{
 			// The fixed bound assumes the buffer size every caller uses here.
-			for (int i = 0; i < 16; i++)
+			for (int i = 0; i < Constant.TF_N_ALERTS; i++)
 			{
 				if (alerts[i] != 0)
 					messages.Enqueue(new DllWarning(alerts[i]));
@@ -520,12 +520,12 @@ namespace ThermoFAST.Dll
 		{
 			int result = 0;
 			// Each name is packed into a fixed 64-byte slot, nPseudo slots in all.
-			var nm = Utility.AsciiStringArrayTo2DByteArray(names, 64, nPseudo);
-			var tp = Utility.AsciiStringArrayTo2DByteArray(types, 64, nPseudo);
+			var nameBytes = Utility.AsciiStringArrayTo2DByteArray(names, 64, nPseudo);
+			var typeBytes = Utility.AsciiStringArrayTo2DByteArray(types, 64, nPseudo);
 
 			using (DllOperation.Enter())
 			{
-				Subroutine.tf_set_feed_pseudo_comps_c(ref nPseudo, props, nm, tp, ref result);
+				Subroutine.tf_set_feed_pseudo_comps_c(ref nPseudo, props, nameBytes, typeBytes, ref result);
 			}
 
 			if (result != 0)
@@ -748,18 +748,18 @@ namespace ThermoFAST.Dll
 		public static bool FlashQuality(int flashType, double fixedValue, double quality, int qualityBasis, out int nPhases, Queue<Message.Message> messages)
 		{
 			int errorCode = 0;
-			int[] alerts = new int[16];
+			int[] alerts = new int[Constant.TF_N_ALERTS];
 			nPhases = 0;
 
 			try
 			{
 				using (DllOperation.Enter())
 				{
-					// Only flash types 10 and 11 are handled here; any other type fails with a
+					// Only the Pq and Tq flash types are handled here; any other type fails with a
 					// calculation error without calling native code.
-					if (flashType == 10)
+					if (flashType == (int)ThermoFAST.Enum.FlashType.Pq)
 						Subroutine.tf_flash_pq_c(ref fixedValue, ref quality, ref qualityBasis, ref nPhases, alerts, ref errorCode);
-					else if (flashType == 11)
+					else if (flashType == (int)ThermoFAST.Enum.FlashType.Tq)
 						Subroutine.tf_flash_tq_c(ref fixedValue, ref quality, ref qualityBasis, ref nPhases, alerts, ref errorCode);
 					else
 					{
@@ -800,7 +800,7 @@ namespace ThermoFAST.Dll
 		public static bool Flash(int flashType, double var1, double var2, out int nPhases, Queue<Message.Message> messages)
 		{
 			int errorCode = 0;
-			int[] alerts = new int[16];
+			int[] alerts = new int[Constant.TF_N_ALERTS];
 			nPhases = 0;
 
 			try
@@ -858,7 +858,7 @@ namespace ThermoFAST.Dll
 			dewCurve = new double[3, nMax];
 
 			int errorCode = 0;
-			int[] alerts = new int[16];
+			int[] alerts = new int[Constant.TF_N_ALERTS];
 			bool contentAvailableBeforeError;
 
 			try
@@ -913,7 +913,7 @@ namespace ThermoFAST.Dll
 			sublimationSolid = new int[nMax];
 
 			int errorCode = 0;
-			int[] alerts = new int[16];
+			int[] alerts = new int[Constant.TF_N_ALERTS];
 
 			try
 			{
@@ -985,7 +985,7 @@ namespace ThermoFAST.Dll
 			counts = new int[maxBoundaries];
 			byte[,] typeBytes = new byte[maxBoundaries, 64];
 			int errorCode = 0;
-			int[] alerts = new int[16];
+			int[] alerts = new int[Constant.TF_N_ALERTS];
 
 			Exception? callbackError = null;
 			// Runs on the native call's thread during the computation. Any exception is stored and
@@ -1019,10 +1019,10 @@ namespace ThermoFAST.Dll
 			{
 				// The progress entry points are used only when someone can listen or cancel;
 				// otherwise the plain routine avoids the callback cost.
-				var reportEvery = reportProgress is not null || cancellationToken.CanBeCanceled;
+				var useProgressEntryPoints = reportProgress is not null || cancellationToken.CanBeCanceled;
 				if (type == EnvelopeType.TComposition)
 				{
-					if (reportEvery)
+					if (useProgressEntryPoints)
 					{
 						using (DllOperation.Enter())
 							Subroutine.tf_phase_env_t_composition_progress_c(ref fixedValue, ref ymin, ref ymax, ref nx, ref ny, ref tolX, ref tolY, ref maxPoints, ref maxBoundaries, points, typeBytes, counts, ref nBoundaries, ref nEvaluations, alerts, callback, ref errorCode);
@@ -1035,7 +1035,7 @@ namespace ThermoFAST.Dll
 				}
 				else if (type == EnvelopeType.PComposition)
 				{
-					if (reportEvery)
+					if (useProgressEntryPoints)
 					{
 						using (DllOperation.Enter())
 							Subroutine.tf_phase_env_p_composition_progress_c(ref fixedValue, ref ymin, ref ymax, ref nx, ref ny, ref tolX, ref tolY, ref maxPoints, ref maxBoundaries, points, typeBytes, counts, ref nBoundaries, ref nEvaluations, alerts, callback, ref errorCode);
@@ -1046,7 +1046,7 @@ namespace ThermoFAST.Dll
 							Subroutine.tf_phase_env_p_composition_c(ref fixedValue, ref ymin, ref ymax, ref nx, ref ny, ref tolX, ref tolY, ref maxPoints, ref maxBoundaries, points, typeBytes, counts, ref nBoundaries, ref nEvaluations, alerts, ref errorCode);
 					}
 				}
-				else if (!reportEvery)
+				else if (!useProgressEntryPoints)
 				{
 					using (DllOperation.Enter())
 						Subroutine.tf_phase_env_full_c(ref xmin, ref xmax, ref ymin, ref ymax, ref nx, ref ny, ref tolX, ref tolY, ref maxPoints, ref maxBoundaries, points, typeBytes, counts, ref nBoundaries, ref nEvaluations, alerts, ref errorCode);
@@ -1107,8 +1107,7 @@ namespace ThermoFAST.Dll
 			// result kept. Success means at least one boundary, even if an error code came back.
 			if (errorCode != 0)
 			{
-				bool hasBoundaries = nBoundaries > 0;
-				if (hasBoundaries)
+				if (nBoundaries > 0)
 					messages.Enqueue(new DllWarning("The multiphase boundaries are incomplete. " + ErrorMessage(errorCode)));
 				else
 					messages.Enqueue(new DllError(errorCode));
@@ -1120,7 +1119,7 @@ namespace ThermoFAST.Dll
 		public static bool SolidTransitions(double pressure, out int nTransitions, Queue<Message.Message> messages)
 		{
 			int errorCode = 0;
-			int[] alerts = new int[16];
+			int[] alerts = new int[Constant.TF_N_ALERTS];
 			nTransitions = 0;
 
 			try
@@ -1150,7 +1149,7 @@ namespace ThermoFAST.Dll
 		public static bool Solubility(int soluteIdx, double pressure, double temperature, out double molarSolubility, out double massSolubility, Queue<Message.Message>? messages)
 		{
 			int errorCode = 0;
-			int[] alerts = new int[16];
+			int[] alerts = new int[Constant.TF_N_ALERTS];
 			molarSolubility = 0;
 			massSolubility = 0;
 
@@ -1220,7 +1219,7 @@ namespace ThermoFAST.Dll
 		public static bool FindHydrateFormationTemperature(double pressure, out double temperatureBelow, out double temperatureAbove, out int hydrateTypeId, Queue<Message.Message> messages)
 		{
 			int errorCode = 0;
-			int[] alerts = new int[16];
+			int[] alerts = new int[Constant.TF_N_ALERTS];
 			// NaN stays in the outputs if the native call throws, so an unset bound cannot be
 			// mistaken for a real temperature.
 			temperatureBelow = double.NaN;
@@ -1254,7 +1253,7 @@ namespace ThermoFAST.Dll
 		public static bool FindHydrateFormationPressure(double temperature, out double pressureBelow, out double pressureAbove, out int hydrateTypeId, Queue<Message.Message> messages)
 		{
 			int errorCode = 0;
-			int[] alerts = new int[16];
+			int[] alerts = new int[Constant.TF_N_ALERTS];
 			// NaN stays in the outputs unless the native routine writes them.
 			pressureBelow = double.NaN;
 			pressureAbove = double.NaN;
