@@ -39,12 +39,12 @@ namespace ThermoFAST.Dll
                 if (name == null)
                 {
                     int componentTypeIntRef = (int)ComponentType;
-                    int compId = (int)Id;
-                    int dummy = 0;
+                    int componentSetId = Id;
+                    int status = 0;
                     // The native call fills a fixed 64-byte buffer. A name passed to the
                     // constructor skips this lookup entirely.
                     byte[] nameByteArray = new byte[64];
-                    Subroutine.tf_get_builtin_compset_name_c(ref componentTypeIntRef, ref compId, nameByteArray, ref dummy);
+                    Subroutine.tf_get_builtin_compset_name_c(ref componentTypeIntRef, ref componentSetId, nameByteArray, ref status);
                     name = Utility.AsciiByteArrayToString(nameByteArray);
                 }
 
@@ -130,17 +130,17 @@ namespace ThermoFAST.Dll
             int componentTypeIntRef = (int)ComponentType;
             int componentSetId = Id;
             int memberCnt = 0;
-            int dummy = 0;
+            int status = 0;
             using (DllOperation.Enter())
-                Subroutine.tf_get_builtin_compset_size_c(ref componentTypeIntRef, ref componentSetId, ref memberCnt, ref dummy);
-            if (dummy != 0) return Array.Empty<string>();
+                Subroutine.tf_get_builtin_compset_size_c(ref componentTypeIntRef, ref componentSetId, ref memberCnt, ref status);
+            if (status != 0) return Array.Empty<string>();
 
             // Sized from the count the native side reported, so the id query must be given the
             // same memberCnt.
             int[] memberIds = new int[memberCnt];
             using (DllOperation.Enter())
-                Subroutine.tf_get_builtin_compset_member_ids_c(ref componentTypeIntRef, ref componentSetId, ref memberCnt, memberIds, ref dummy);
-            if (dummy != 0) return Array.Empty<string>();
+                Subroutine.tf_get_builtin_compset_member_ids_c(ref componentTypeIntRef, ref componentSetId, ref memberCnt, memberIds, ref status);
+            if (status != 0) return Array.Empty<string>();
 
             var names = new string[memberCnt];
             for (int j = 0; j < memberCnt; j++)
@@ -148,7 +148,7 @@ namespace ThermoFAST.Dll
                 byte[] nameByteArray = new byte[64];
                 int memberId = memberIds[j];
                 using (DllOperation.Enter())
-                    Subroutine.tf_get_builtin_comp_name_c(ref componentTypeIntRef, ref memberId, nameByteArray, ref dummy);
+                    Subroutine.tf_get_builtin_comp_name_c(ref componentTypeIntRef, ref memberId, nameByteArray, ref status);
                 names[j] = Utility.AsciiByteArrayToString(nameByteArray);
             }
 
