@@ -338,13 +338,13 @@ namespace ThermoFAST.Hydrate
             HydratePropertiesOutput.Populate();
             PhasePropertiesOutput.Populate();
 
-            // Extract corresponding vdWP molar masses and mole fractions
+            // Extract corresponding vdWP mole and mass fractions
             int nComponents = calculator.UserMixture.Count;
             // The hydrate vectors are captured before the second flash. The composition table gets
             // these arrays rather than reading the hydrate phase after that flash.
-            double[] hydrateMolarMasses = Wrapper.GetPhaseVector(1,
+            double[] hydrateMoleFractions = Wrapper.GetPhaseVector(1,
                     nComponents, hydratePhaseIndex, calculator.UserUnits);
-            double[] hydrateMolarFractions = Wrapper.GetPhaseVector(2,
+            double[] hydrateMassFractions = Wrapper.GetPhaseVector(2,
                     nComponents, hydratePhaseIndex, calculator.UserUnits);
 
             // Also perform a flash at pMin & tMax, enabling comparison between the structure of the
@@ -356,7 +356,7 @@ namespace ThermoFAST.Hydrate
                 return;
             }
             // Filled only once both flashes have succeeded.
-            PhaseCompositionOutput.Populate(hydrateMolarMasses, hydrateMolarFractions);
+            PhaseCompositionOutput.Populate(hydrateMoleFractions, hydrateMassFractions);
 
             OutputValid = true;
             // ResultSummary has no setter, so it has to be announced explicitly once the output is
