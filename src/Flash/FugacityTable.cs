@@ -140,24 +140,24 @@ namespace ThermoFAST.Flash
             }
             // Phase index 0 gives one value per component for the mixture; the per-phase vectors
             // below use indices 1..nPhases.
-            var values = Wrapper.GetPhaseVector(3, calculator.UserMixture.Count, 0, calculator.UserUnits);
+            var mixtureFugacities = Wrapper.GetPhaseVector(3, calculator.UserMixture.Count, 0, calculator.UserUnits);
             for (int j = 0; j < length; j++)
             {
                 // The vector is ordered by the 1-based DLL component index, while rows are in user
                 // mixture order.
                 var index = calculator.UserMixture.Items[j].DllIndex - 1;
-                Items[j].Fugacity = values[index];
+                Items[j].Fugacity = mixtureFugacities[index];
             }
 
             for (int i = 0; i < nPhases; i++)
             {
                 var phaseIndex = i + 1;
                 phaseNames[i] = Wrapper.GetPhaseString(Id.PhaseName, phaseIndex);
-                var values2 = Wrapper.GetPhaseVector(4, calculator.UserMixture.Count, phaseIndex, calculator.UserUnits);
+                var fugacityCoefficients = Wrapper.GetPhaseVector(4, calculator.UserMixture.Count, phaseIndex, calculator.UserUnits);
                 for (int j = 0; j < length; j++)
                 {
                     var index = calculator.UserMixture.Items[j].DllIndex - 1;
-                    Items[j].FugacityCoefficients[i] = values2[index];
+                    Items[j].FugacityCoefficients[i] = fugacityCoefficients[index];
                 }
             }
         }

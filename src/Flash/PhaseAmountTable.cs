@@ -331,10 +331,10 @@ namespace ThermoFAST.Flash
             int nPhases = Wrapper.GetPhaseCount();
             // Values from GetPhaseProperty are handed to the rows as being in mol/mol, kg/kg,
             // mol/m³ and kg/m³. Each row then converts them to the table's units.
-            var mlu = Unit.MolesPerMole;
-            var mku = Unit.KilogramsPerKilogram;
-            var vlu = Unit.MolesPerCubicMetre;
-            var vku = Unit.KilogramsPerCubicMetre;
+            var molarFractionUnit = Unit.MolesPerMole;
+            var massFractionUnit = Unit.KilogramsPerKilogram;
+            var molarDensityUnit = Unit.MolesPerCubicMetre;
+            var massDensityUnit = Unit.KilogramsPerCubicMetre;
 
             for (int i = 0; i < nPhases; i++)
             {
@@ -347,8 +347,7 @@ namespace ThermoFAST.Flash
                 var molarDensity = Wrapper.GetPhaseProperty((int)PhaseProperty.PhaseMolarDensity, phaseIndex, calculator.UserUnits.Basis.Id);
                 var massDensity = Wrapper.GetPhaseProperty((int)PhaseProperty.PhaseMassDensity, phaseIndex, calculator.UserUnits.Basis.Id);
 
-                var ph = new PhaseAmountRow(name, molarFraction, massFraction, molarDensity, massDensity, mlu, mku, vlu, vku, CompositionUnit, DensityUnit);
-                Items.Add(ph);
+                Items.Add(new PhaseAmountRow(name, molarFraction, massFraction, molarDensity, massDensity, molarFractionUnit, massFractionUnit, molarDensityUnit, massDensityUnit, CompositionUnit, DensityUnit));
             }
 
             // Applies the calculator's current user units to the table and every new row.
@@ -403,34 +402,34 @@ namespace ThermoFAST.Flash
                 names[1] = "Liquid 1";
                 names[2] = "Liquid 2";
             }
-            Unit mlu, mku;
+            Unit molarFractionUnit, massFractionUnit;
             // The unit type the table currently uses is passed through, and the other basis falls
             // back to its base unit so the row has a valid source for later switches.
             if (CompositionUnit.Type == UnitType.MolarComposition)
             {
-                mlu = CompositionUnit;
-                mku = Unit.KilogramsPerKilogram;
+                molarFractionUnit = CompositionUnit;
+                massFractionUnit = Unit.KilogramsPerKilogram;
             }
             else
             {
-                mlu = Unit.MolesPerMole;
-                mku = CompositionUnit;
+                molarFractionUnit = Unit.MolesPerMole;
+                massFractionUnit = CompositionUnit;
             }
 
-            Unit vlu, vku;
+            Unit molarDensityUnit, massDensityUnit;
             if (DensityUnit.Type == UnitType.MolarDensity)
             {
-                vlu = DensityUnit;
-                vku = Unit.KilogramsPerCubicMetre;
+                molarDensityUnit = DensityUnit;
+                massDensityUnit = Unit.KilogramsPerCubicMetre;
             }
             else
             {
-                vlu = Unit.MolesPerCubicMetre;
-                vku = DensityUnit;
+                molarDensityUnit = Unit.MolesPerCubicMetre;
+                massDensityUnit = DensityUnit;
             }
             for (int i = 0; i < 4; i++)
             {
-                var ph = new PhaseAmountRow(names[i], molarFractions[i], massFractions[i], Unit.Convert(molarDensities[i], Unit.KilomolesPerCubicMetre, vlu), Unit.Convert(massDensities[i], Unit.GramsPerCubicMetre, vku), mlu, mku, vlu, vku, CompositionUnit, DensityUnit);
+                var ph = new PhaseAmountRow(names[i], molarFractions[i], massFractions[i], Unit.Convert(molarDensities[i], Unit.KilomolesPerCubicMetre, molarDensityUnit), Unit.Convert(massDensities[i], Unit.GramsPerCubicMetre, massDensityUnit), molarFractionUnit, massFractionUnit, molarDensityUnit, massDensityUnit, CompositionUnit, DensityUnit);
                 // Only phases with positive density are added, so the table can have fewer than
                 // four rows.
                 if (molarDensities[i] > 0)

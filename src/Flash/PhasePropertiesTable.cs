@@ -94,9 +94,8 @@ public class PhasePropertiesTable
 			{
 				// For property values, index 0 is the overall phase, so the loop runs to nPhases
 				// inclusive. Phase names and types above are 1-based instead.
-				int dllPhaseIndex = phaseIndex;
 				row.Values[phaseIndex] = Wrapper.GetPhaseProperty(row.PropertyIndex,
-																  dllPhaseIndex,
+																  phaseIndex,
 																  UnitBasis.Molar.Id);
 			}
 		}

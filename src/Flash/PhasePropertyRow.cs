@@ -7,7 +7,7 @@ using ThermoFAST.Physical;
 namespace ThermoFAST.Flash
 {
     /// <summary>
-    /// Represents a single row in the phase attribute table <see cref="PhaseAttributesTable"/>
+    /// Represents a single row in the phase properties table <see cref="PhasePropertiesTable"/>
     /// </summary>
     public class PhasePropertyRow : INotifyPropertyChanged
     {

@@ -143,9 +143,7 @@ namespace ThermoFAST.Flash
             {
                 for (int i = 0; i < nPhases + 1; i++)
                 {
-                    int phaseIndex = i;
-
-                    item.Values[i] = Wrapper.GetPhaseProperty(item.PropertyIndex, phaseIndex, calculator.UserUnits.Basis.Id);
+                    item.Values[i] = Wrapper.GetPhaseProperty(item.PropertyIndex, i, calculator.UserUnits.Basis.Id);
                 }
             }
         }

@@ -163,10 +163,10 @@ namespace ThermoFAST.ThermodynamicFactor
             double t = Unit.Convert(Temperature, calculator.UserUnits.TemperatureUnit, Unit.Kelvin);
 
             // run the PT flash
-            if (!Wrapper.Flash((int)FlashType.PT, p, t, out int error, calculator.Messages)) { OutputValid = false; return; }
+            if (!Wrapper.Flash((int)FlashType.PT, p, t, out int nPhases, calculator.Messages)) { OutputValid = false; return; }
 
             // populate results
-            ThermodynamicFactorTable.Populate(error);
+            ThermodynamicFactorTable.Populate(nPhases);
             OutputValid = true;
         }
 
