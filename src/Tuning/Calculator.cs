@@ -646,13 +646,13 @@ namespace ThermoFAST.Tuning
             int numberOfPseudos = 0;
             int numberOfCustomComponents = 0;
             int[] feedWeightIndices = { 0, 0 };
-            double[] feedMolarMasses = { x1, x2 };
-            // Despite its name, feedMolarMasses holds the feed fractions. When the user works in
-            // mass units, they are converted to mole fractions before being passed to the DLL.
+            double[] feedFractions = { x1, x2 };
+            // When the user works in mass units, the feed fractions are converted to mole
+            // fractions before being passed to the DLL.
             if (calculator.UserUnits.CompositionUnit.Type == UnitType.MassComposition)
             {
-                feedMolarMasses = Unit.ConvertComposition(
-                    feedMolarMasses,
+                feedFractions = Unit.ConvertComposition(
+                    feedFractions,
                     GetSelectedMolarMasses(),
                     UnitType.MassComposition,
                     UnitType.MolarComposition);
@@ -745,14 +745,14 @@ namespace ThermoFAST.Tuning
                 }
 
                 // Names are passed as fixed 64-byte ASCII fields, one per pseudocomponent.
-                byte[,] pseudoAsciiProperties = Utility.AsciiStringArrayTo2DByteArray(pseudoNames, 64, numberOfPseudos);
-                byte[,] pseudoSolidFormationAsciiProperties = Utility.AsciiStringArrayTo2DByteArray(pseudoSolidFormationNames, 64, numberOfPseudos);
+                byte[,] pseudoAsciiNames = Utility.AsciiStringArrayTo2DByteArray(pseudoNames, 64, numberOfPseudos);
+                byte[,] pseudoSolidFormationAsciiNames = Utility.AsciiStringArrayTo2DByteArray(pseudoSolidFormationNames, 64, numberOfPseudos);
 
                 Subroutine.tf_set_feed_pseudo_comps_c(
                     ref numberOfPseudos,
                     pseudoProperties,
-                    pseudoAsciiProperties,
-                    pseudoSolidFormationAsciiProperties,
+                    pseudoAsciiNames,
+                    pseudoSolidFormationAsciiNames,
                     ref error);
                 if (!CheckDllFeedSetupStatus(error))
                 {
@@ -815,10 +815,10 @@ namespace ThermoFAST.Tuning
                     double[] heatCapacityCoefficients = customComponent.PolynomialHeatCapacityCoefficients;
                     if (heatCapacityCoefficients != null)
                     {
-                        int componentCount = 1;
+                        int polynomialCpVectorIndex = 1;
                         int coefficientCount = heatCapacityCoefficients.Length;
                         Subroutine.tf_set_component_property_vector_c(
-                            ref componentCount,
+                            ref polynomialCpVectorIndex,
                             ref coefficientCount,
                             ref customComponentNumber,
                             heatCapacityCoefficients,
@@ -840,10 +840,10 @@ namespace ThermoFAST.Tuning
             // pair still receives the right fractions.
             var dllPositions = GetDllUserPositions();
 
-            double[] massComposition = new double[numberOfFeedComponents];
-            massComposition[dllPositions.Component1] = feedMolarMasses[0];
-            massComposition[dllPositions.Component2] = feedMolarMasses[1];
-            Subroutine.tf_set_feed_weights_c(ref numberOfFeedComponents, massComposition, ref error);
+            double[] feedWeights = new double[numberOfFeedComponents];
+            feedWeights[dllPositions.Component1] = feedFractions[0];
+            feedWeights[dllPositions.Component2] = feedFractions[1];
+            Subroutine.tf_set_feed_weights_c(ref numberOfFeedComponents, feedWeights, ref error);
             if (!CheckDllFeedSetupStatus(error))
             {
                 return false;
@@ -902,13 +902,13 @@ namespace ThermoFAST.Tuning
             int binaryInteractionType = Utility.GetPropertyVectorIndex(this.BipType);
             double[] binaryInteractionParameter = { kij, 0.0, 0.0, 0.0 };
             int binaryInteractionCount = 4;
-            int binaryInteractionSetCount = 1;
-            int binaryInteractionComponent = 2;
+            int component1Number = 1;
+            int component2Number = 2;
             Subroutine.tf_set_binary_property_vector_c(
                 ref binaryInteractionType,
                 ref binaryInteractionCount,
-                ref binaryInteractionSetCount,
-                ref binaryInteractionComponent,
+                ref component1Number,
+                ref component2Number,
                 binaryInteractionParameter,
                 ref error);
 
@@ -936,13 +936,13 @@ namespace ThermoFAST.Tuning
 
             double pressureMPa = ThermoFAST.Physical.Unit.Convert(P, this.calculator.UserUnits.PressureUnit, ThermoFAST.Physical.Unit.Megapascals);
             int numberOfTransitions = 0;
-            // Room for up to 16 transition entries, matching the fixed buffers the DLL fills.
-            int[] transitionTypes = new int[16];
+            // Room for up to 16 alerts, matching the fixed buffer the DLL fills.
+            int[] alerts = new int[16];
             int error = 0;
 
             try
             {
-                Subroutine.tf_find_solid_transitions_c(ref pressureMPa, ref numberOfTransitions, transitionTypes, ref error);
+                Subroutine.tf_find_solid_transitions_c(ref pressureMPa, ref numberOfTransitions, alerts, ref error);
             }
             catch
             {
@@ -960,12 +960,12 @@ namespace ThermoFAST.Tuning
             {
                 int transitionIndex = i + 1;
                 double temperatureK = 0.0;
-                double[] hyd = new double[3];         
-                double[] hydType = new double[3];     
+                double[] molarFractions = new double[3];         
+                double[] massFractions = new double[3];     
                 byte[] transName = new byte[64];      
-                byte[] transEquation = new byte[256]; 
+                byte[] solidsFormed = new byte[256]; 
 
-                Subroutine.tf_get_solid_transition_info_c(ref transitionIndex, ref temperatureK, hyd, hydType, transName, transEquation, ref error);
+                Subroutine.tf_get_solid_transition_info_c(ref transitionIndex, ref temperatureK, molarFractions, massFractions, transName, solidsFormed, ref error);
 
                 if (error != 0)
                 {
@@ -979,12 +979,12 @@ namespace ThermoFAST.Tuning
                 string phase2 = splitString[1].Split()[0];
                 if (phase1 != phase2)
                 {
-                    double temperaturedUnit = ThermoFAST.Physical.Unit.Convert(temperatureK, ThermoFAST.Physical.Unit.Kelvin, calculator.UserUnits.TemperatureUnit);
-                    double absDiff = Math.Abs(temperaturedUnit - Texp);
+                    double temperatureInUserUnit = ThermoFAST.Physical.Unit.Convert(temperatureK, ThermoFAST.Physical.Unit.Kelvin, calculator.UserUnits.TemperatureUnit);
+                    double absDiff = Math.Abs(temperatureInUserUnit - Texp);
 
                     if (absDiff < minimumDiff)
                     {
-                        calculatedValue = temperaturedUnit;
+                        calculatedValue = temperatureInUserUnit;
                         minimumDiff = absDiff;
                     }
                 }
@@ -1015,12 +1015,12 @@ namespace ThermoFAST.Tuning
             double temperature = ThermoFAST.Physical.Unit.Convert(T, calculator.UserUnits.TemperatureUnit, ThermoFAST.Physical.Unit.Kelvin);
             double solubility = 0.0;
             double mass_fraction = 0.0;
-            int[] s_phases = new int[16];
+            int[] alerts = new int[16];
             int error = 0;
 
             try
             {
-                Subroutine.tf_solubility_c(ref fluidComponent, ref pressure, ref temperature, ref solubility, ref mass_fraction, s_phases, ref error);
+                Subroutine.tf_solubility_c(ref fluidComponent, ref pressure, ref temperature, ref solubility, ref mass_fraction, alerts, ref error);
             }
             catch
             {
