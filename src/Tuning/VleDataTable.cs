@@ -21,10 +21,10 @@ namespace ThermoFAST.Tuning
             {
                 var split = line.Split('\t');
 
-                // The third pasted column is stored in the pressure position of TuningData.
+                // The third pasted column is the pressure.
                 double weight;
                 double temperature;
-                double component1Fraction;
+                double pressure;
 
                 if (split.Length == 6)
                 {
@@ -40,7 +40,7 @@ namespace ThermoFAST.Tuning
                         calculator.TuningCalculator.VleTuningVariable == TuningVariable.VapourFractionComponent1)
                     {
                         if (!double.TryParse(split[0], out weight) || !double.TryParse(split[1], out temperature) ||
-                            !double.TryParse(split[2], out component1Fraction) || !double.TryParse(split[3], out liquidComponent1) ||
+                            !double.TryParse(split[2], out pressure) || !double.TryParse(split[3], out liquidComponent1) ||
                             !double.TryParse(split[4], out vapourComponent1) || !double.TryParse(split[5], out overallComponent1))
                             continue;
                         liquidComponent2 = 1 - liquidComponent1;
@@ -51,7 +51,7 @@ namespace ThermoFAST.Tuning
                              calculator.TuningCalculator.VleTuningVariable == TuningVariable.VapourFractionComponent2)
                     {
                         if (!double.TryParse(split[0], out weight) || !double.TryParse(split[1], out temperature) ||
-                            !double.TryParse(split[2], out component1Fraction) || !double.TryParse(split[3], out liquidComponent2) ||
+                            !double.TryParse(split[2], out pressure) || !double.TryParse(split[3], out liquidComponent2) ||
                             !double.TryParse(split[4], out vapourComponent2) || !double.TryParse(split[5], out overallComponent2))
                             continue;
                         liquidComponent1 = 1 - liquidComponent2;
@@ -61,20 +61,20 @@ namespace ThermoFAST.Tuning
                     else
                         continue;
 
-                    Items.Add(new TuningData(weight, temperature, component1Fraction, liquidComponent1, liquidComponent2,
+                    Items.Add(new TuningData(weight, temperature, pressure, liquidComponent1, liquidComponent2,
                                              vapourComponent1, vapourComponent2, overallComponent1, overallComponent2, null));
                     continue;
                 }
 
                 if (split.Length != 9 ||
                     !double.TryParse(split[0], out weight) || !double.TryParse(split[1], out temperature) ||
-                    !double.TryParse(split[2], out component1Fraction) || !double.TryParse(split[3], out double liquidComponent1Legacy) ||
+                    !double.TryParse(split[2], out pressure) || !double.TryParse(split[3], out double liquidComponent1Legacy) ||
                     !double.TryParse(split[4], out double liquidComponent2Legacy) || !double.TryParse(split[5], out double vapourComponent1Legacy) ||
                     !double.TryParse(split[6], out double vapourComponent2Legacy) || !double.TryParse(split[7], out double overallComponent1Legacy) ||
                     !double.TryParse(split[8], out double overallComponent2Legacy))
                     continue;
 
-                Items.Add(new TuningData(weight, temperature, component1Fraction,
+                Items.Add(new TuningData(weight, temperature, pressure,
                                          liquidComponent1Legacy, liquidComponent2Legacy, vapourComponent1Legacy, vapourComponent2Legacy,
                                          overallComponent1Legacy, overallComponent2Legacy, null));
             }
