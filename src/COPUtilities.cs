@@ -68,7 +68,7 @@ namespace ThermoFAST {
                 var uniqueName = calculator.ComponentSets.GetUniqueName(new DirectoryInfo(folder).Name);
                 var componentSet = new CustomComponentSet(calculator, uniqueName);
 
-                var realTriplePointIndices = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+                var componentsWithSolidData = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 
                 foreach (var item in eosProp.Values) {
                     FrostDbRecord db;
@@ -76,7 +76,7 @@ namespace ThermoFAST {
                     // the set records only those that have a row.
                     frostDb.TryGetValue(item.Name, out db);
                     if (db != null) {
-                        realTriplePointIndices.Add(item.Name);
+                        componentsWithSolidData.Add(item.Name);
                     }
 
                     var customComp = new CustomComponent(
@@ -335,8 +335,8 @@ namespace ThermoFAST {
                 double[] polyCoeffs = Array.ConvertAll(cpPolynomial, s => double.Parse(s, NumberStyles.Float, culture));
                 // Finds the highest-index non-zero coefficient; it stays -1 when every coefficient
                 // is zero or the line has no tokens.
-                int nonZeroCount = polyCoeffs.Length - 1;
-                while (nonZeroCount >= 0 && polyCoeffs[nonZeroCount] == 0.0) nonZeroCount--;
+                int lastNonZeroIndex = polyCoeffs.Length - 1;
+                while (lastNonZeroIndex >= 0 && polyCoeffs[lastNonZeroIndex] == 0.0) lastNonZeroIndex--;
 
                 // Coefficients are padded with zeros or truncated to exactly seven terms; extra
                 // terms beyond the seventh are dropped.
@@ -346,7 +346,7 @@ namespace ThermoFAST {
 
                 // An empty heat-capacity line leaves seven zeros; only a line that was present but
                 // all zeros gets the 2.5 constant term.
-                if (cpPolynomial.Length != 0 && nonZeroCount < 0) {
+                if (cpPolynomial.Length != 0 && lastNonZeroIndex < 0) {
                     // All zero case: default to 2.5 Ideal Cp
                     polyCoeffs[0] = 2.5;
                 }

@@ -466,9 +466,9 @@ namespace ThermoFAST
             // Rows already in the mixture are kept by component, so their amounts survive a change
             // of selection; newly selected components start at 0.
             var existingLines = new Dictionary<Component, MixtureComponent>();
-            foreach (var fluidComponent in UserMixture.Items)
+            foreach (var mixtureComponent in UserMixture.Items)
             {
-                existingLines[fluidComponent.FluidComponent] = fluidComponent;
+                existingLines[mixtureComponent.FluidComponent] = mixtureComponent;
             }
 
             // The mixture is rebuilt in SelectedComponents order; components that are no longer

@@ -34,7 +34,7 @@ namespace ThermoFAST.Pseudocomponents
         private string[] _componentNames = new string[50];
         private string[] _componentType = new string[50];
         private string[] _solidFormationName = new string[50];
-        private double[] _fluidAmounts = new double[50];
+        private double[] _moleFraction = new double[50];
         private double[] _molarMass = new double[50];
         private double[] _specificGravity = new double[50];
         private double[] _carbonNumber = new double[50];
@@ -221,10 +221,10 @@ namespace ThermoFAST.Pseudocomponents
         }
         public double[] MoleFraction
         {
-            get => _fluidAmounts;
+            get => _moleFraction;
             set
             {
-                _fluidAmounts = value;
+                _moleFraction = value;
                 OnPropertyChanged(nameof(MoleFraction));
             }
         }
@@ -1057,18 +1057,18 @@ namespace ThermoFAST.Pseudocomponents
             
             // Sized to the source component count. The engine fills these per lump, and unused
             // entries stay zero.
-            double[] xec = new double[NPC1];
-            double[] xnc = new double[NPC1];
+            double[] carbonNumberIntervals = new double[NPC1];
+            double[] molarMassIntervals = new double[NPC1];
             PSCARR = TransposeRowsAndColumns(PSCARR);
 
-            try { Subroutine.tf_pseudo_lump_c(pseudoArr, ref NPC1, ref NPC2, ref IPSP1, ref ICASOL, ref ICSOL, PSCARR, xec, xnc, ref InputCheck); }
+            try { Subroutine.tf_pseudo_lump_c(pseudoArr, ref NPC1, ref NPC2, ref IPSP1, ref ICASOL, ref ICSOL, PSCARR, carbonNumberIntervals, molarMassIntervals, ref InputCheck); }
             catch { calculator.Messages.Enqueue(new DllError()); LumpOutputValid = false; return; }
             LumpOutputValid = true;
             
-            // Nonzero entries of xec, sorted ascending, give one carbon number per lumped
-            // component. The count must be set before PopulateOutputProperties, which loops over
-            // it.
-            var carbonNumbers = (from x in xec where (x != 0.0) orderby x select x).ToArray();
+            // Nonzero entries of carbonNumberIntervals, sorted ascending, give one carbon number per
+            // lumped component. The count must be set before PopulateOutputProperties, which loops
+            // over it.
+            var carbonNumbers = (from x in carbonNumberIntervals where (x != 0.0) orderby x select x).ToArray();
             NumberPseudocomponents = carbonNumbers.Length;
 
             PSCARR = TransposeRowsAndColumns(PSCARR);

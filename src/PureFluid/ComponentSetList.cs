@@ -220,14 +220,14 @@ namespace ThermoFAST.PureFluid
                 return false;
             }
 
-            var loadedSetGroups = new List<CustomComponentSet>();
+            var loadedSets = new List<CustomComponentSet>();
             bool success = true;
             foreach (string fileName in fileNames)
             {
                 var componentSet = new CustomComponentSet(calculator, Path.GetFileNameWithoutExtension(fileName));
                 if (componentSet.TryLoad(fileName))
                 {
-                    loadedSetGroups.Add(componentSet);
+                    loadedSets.Add(componentSet);
                 }
                 else
                 {
@@ -243,14 +243,14 @@ namespace ThermoFAST.PureFluid
                 {
                     Remove(componentSet);
                 }
-                foreach (CustomComponentSet componentSet in loadedSetGroups)
+                foreach (CustomComponentSet componentSet in loadedSets)
                 {
                     Add(componentSet);
                 }
             }
             else
             {
-                foreach (CustomComponentSet componentSet in loadedSetGroups)
+                foreach (CustomComponentSet componentSet in loadedSets)
                 {
                     if (!nameLookup.ContainsKey(componentSet.Name))
                     {

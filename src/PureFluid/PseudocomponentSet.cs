@@ -86,10 +86,10 @@ namespace ThermoFAST.PureFluid
 
             // The invariant format is cloned so switching the decimal separator to a comma never
             // alters the shared invariant culture.
-            var cultureInfo = (NumberFormatInfo)CultureInfo.InvariantCulture.NumberFormat.Clone();
+            var numberFormat = (NumberFormatInfo)CultureInfo.InvariantCulture.NumberFormat.Clone();
             if (hasComma)
             {
-                cultureInfo.NumberDecimalSeparator = ",";
+                numberFormat.NumberDecimalSeparator = ",";
             }
 
             // Indices 0 and 1 are text and are left at zero in values; the array is sized twenty
@@ -97,7 +97,7 @@ namespace ThermoFAST.PureFluid
             for (int index = 2; index < row.Length; index++)
             {
                 if (index != SolidFormationTypeColumnIndex && 
-                    !double.TryParse(row[index], NumberStyles.Float, cultureInfo, out values[index]))
+                    !double.TryParse(row[index], NumberStyles.Float, numberFormat, out values[index]))
                 {
                     return false;
                 }

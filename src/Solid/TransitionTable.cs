@@ -85,14 +85,14 @@ namespace ThermoFAST.Solid
 
                 // The DLL returns kelvin. The value is converted into the user's temperature unit,
                 // whichever that is.
-                var celsiusTemp = Unit.Convert(temperature, Unit.Kelvin, calculator.UserUnits.TemperatureUnit);
+                var temperatureInUserUnit = Unit.Convert(temperature, Unit.Kelvin, calculator.UserUnits.TemperatureUnit);
                 // ASCII Byte Array to String, but also get rid of unwanted character spaces at the end of both strings
                 // The DLL uses one convention and the rest of the UI uses a different one
                 // Hence the replace
                 var transitionName = AsciiByteArrayToString(transitionType).Replace("SVLE", "SLVE");
                 var solidComponentName = AsciiByteArrayToString(solidComponent);
                 // If this transition wasn't able to be parsed into a known specified type then ignore it
-                var transition = new Transition(calculator, transitionName, solidComponentName, celsiusTemp, molarFractions, massFractions);
+                var transition = new Transition(calculator, transitionName, solidComponentName, temperatureInUserUnit, molarFractions, massFractions);
                 if (transition.Type != null) Items.Add(transition);
             }
         }
