@@ -328,7 +328,7 @@ namespace ThermoFAST {
                 var coreParts = lines[i++].Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
                 double tc = double.Parse(coreParts[0], NumberStyles.Float, culture);
                 // Example: 45.4 atm * 0.101325 = 4.6002 MPa.
-                double pc = double.Parse(coreParts[1], NumberStyles.Float, culture) * 0.101325; // Convert atm to MPa
+                double pc = double.Parse(coreParts[1], NumberStyles.Float, culture) * Dll.Constant.TF_CONST_P_ATM; // Convert atm to MPa
                 double af = double.Parse(coreParts[2], NumberStyles.Float, culture);
                 double mm = double.Parse(coreParts[3], NumberStyles.Float, culture);
                 var cpPolynomial = lines[i++].Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
@@ -340,8 +340,8 @@ namespace ThermoFAST {
 
                 // Coefficients are padded with zeros or truncated to exactly seven terms; extra
                 // terms beyond the seventh are dropped.
-                if (polyCoeffs.Length != 7) {
-                    Array.Resize(ref polyCoeffs, 7);
+                if (polyCoeffs.Length != Dll.Constant.TF_N_CP0_MAX) {
+                    Array.Resize(ref polyCoeffs, Dll.Constant.TF_N_CP0_MAX);
                 }
 
                 // An empty heat-capacity line leaves seven zeros; only a line that was present but

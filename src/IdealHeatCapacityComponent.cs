@@ -277,7 +277,7 @@ namespace ThermoFAST
             if (settings is null) return;
             if (settings.Polynomial is not null)
             {
-                if (settings.Polynomial.Length > 7) throw new ArgumentException("A polynomial heat capacity model allows up to seven coefficients.");
+                if (settings.Polynomial.Length > Constant.TF_N_CP0_MAX) throw new ArgumentException("A polynomial heat capacity model allows up to seven coefficients.");
                 SetVector(1, componentIndex, settings.Polynomial);
             }
             // Vectors are written before the model selector, so the selector is checked against

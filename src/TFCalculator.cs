@@ -739,7 +739,7 @@ namespace ThermoFAST
         {
             // Defaults are restored first so an absent or partial settings file cannot
             // preserve a value from a previous load.
-            Validation.DisplayPrecision = 5;
+            Validation.DisplayPrecision = Validation.DefaultDisplayPrecision;
             using (var sr = new StreamReader(fileName))
             {
                 while (sr.Peek() >= 0)
@@ -759,7 +759,7 @@ namespace ThermoFAST
                             {
                                 // Precision outside 3 to 17 is ignored and the default of 5 set
                                 // above stays in force.
-                                if (precision >= 3 && precision <= 17)
+                                if (precision >= Validation.MinimumDisplayPrecision && precision <= Validation.MaximumDisplayPrecision)
                                 {
                                     Validation.DisplayPrecision = precision;
                                 }

@@ -65,7 +65,7 @@ namespace ThermoFAST.Pseudocomponents
         /// Stored in the native column-per-component layout: 21 property rows by 50 component
         /// columns. RunCore assigns its result in this layout.
         /// </summary>
-        private double[,] _pscarr = new double[21, 50];
+        private double[,] _pscarr = new double[Constant.TF_N_PSEUDO_PROPS, 50];
 
         public bool BatchAdded
         {
@@ -929,7 +929,7 @@ namespace ThermoFAST.Pseudocomponents
             IsoParaffinMoleFraction = new double[50];
             NaphtheneMoleFraction = new double[50];
             AromaticMoleFraction = new double[50];
-            PSCARR = new double[21, 50];
+            PSCARR = new double[Constant.TF_N_PSEUDO_PROPS, 50];
             PSNAMS = new byte[50, 3072];
         }
 
@@ -947,7 +947,7 @@ namespace ThermoFAST.Pseudocomponents
         {
             get
             {
-                var LPINDX = new double[21, 50];
+                var LPINDX = new double[Constant.TF_N_PSEUDO_PROPS, 50];
                 if (NumberPseudocomponents > 0)
                 {
                     for (int i = 0; i < NumberPseudocomponents; i++)
@@ -999,7 +999,7 @@ namespace ThermoFAST.Pseudocomponents
             var ICASOL = calculator.UserModels.FluidModel.Id;
             // This local shadows the PSCARR property. It is 50 × 21 here, becomes 21 × 50 for the
             // call, and is transposed back before its rows are read.
-            var PSCARR = new double[50, 21];
+            var PSCARR = new double[50, Constant.TF_N_PSEUDO_PROPS];
             // InputCheck is passed by reference to the engine. Only an exception from the call
             // marks the output invalid here.
             var InputCheck = 0;
@@ -1053,7 +1053,7 @@ namespace ThermoFAST.Pseudocomponents
             var IPSP1 = indexPlus;
             var InputCheck = 0;
             var NPC2 = numberLumpedPseudocomponents;
-            double[,] PSCARR = new double[50, 21];
+            double[,] PSCARR = new double[50, Constant.TF_N_PSEUDO_PROPS];
             
             // Sized to the source component count. The engine fills these per lump, and unused
             // entries stay zero.

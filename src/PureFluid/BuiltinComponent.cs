@@ -31,7 +31,7 @@ namespace ThermoFAST.PureFluid
                 foreach (string name in Dll.ComponentSet.AllPureComponents.ComponentNames)
                 {
                     int id = 0, stat = 0, compType = (int)Enum.ComponentType.PureFluid;
-                    Subroutine.tf_get_builtin_comp_id_c(ref compType, Utility.StringToAsciiByteArray(name, 64), ref id, ref stat);
+                    Subroutine.tf_get_builtin_comp_id_c(ref compType, Utility.StringToAsciiByteArray(name, Constant.TF_LEN_NAME), ref id, ref stat);
                     var component = new BuiltinComponent(name, stat == 0 ? id : 0);
                     if (component.Id != 0)
                     {

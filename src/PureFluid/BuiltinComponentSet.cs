@@ -20,7 +20,7 @@ namespace ThermoFAST.PureFluid
             // The name goes to the native engine as a 64-byte ASCII buffer, and the engine writes
             // the id and error code back through the refs.
             using (DllOperation.Enter())
-                Subroutine.tf_get_builtin_comp_id_c(ref compType, Utility.StringToAsciiByteArray(name, 64), ref id, ref error);
+                Subroutine.tf_get_builtin_comp_id_c(ref compType, Utility.StringToAsciiByteArray(name, Constant.TF_LEN_NAME), ref id, ref error);
             // A lookup error is queued on the calculator's messages instead of being thrown, so
             // the caller still receives a component, but with Id 0.
             if (error != 0) 

@@ -186,7 +186,7 @@ namespace ThermoFAST.SolubilityCurve
             WasCancelled = false;
             rows = null;
             int count = PointCount;
-            if (!CurveLimits.ValidatePointCount(count, calculator.Messages, 1, "Number of points", 2000))
+            if (!CurveLimits.ValidatePointCount(count, calculator.Messages, 1, "Number of points", CurveLimits.MaximumPoints))
                 return;
             if (Solute == null || !calculator.UserMixture.Items.Contains(Solute))
             {
@@ -227,7 +227,7 @@ namespace ThermoFAST.SolubilityCurve
                             // "solubility search, flash n" of this point.
                             progress.Point = i + 1;
                             progress.Points = count;
-                            int[] alerts = new int[16];
+                            int[] alerts = new int[Constant.TF_N_ALERTS];
                             int status = 0;
                             Subroutine.tf_solubility_progress_c(ref soluteIndex, ref pressureModel, ref temperatureModel,
                                 ref molar, ref mass, alerts, progress.Callback, ref status);

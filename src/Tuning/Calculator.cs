@@ -707,7 +707,7 @@ namespace ThermoFAST.Tuning
             {
                 // The pseudocomponent table has 21 property rows per component, one column per
                 // pseudocomponent, in feed order.
-                double[,] pseudoProperties = new double[21, numberOfPseudos];
+                double[,] pseudoProperties = new double[Constant.TF_N_PSEUDO_PROPS, numberOfPseudos];
                 string[] pseudoNames = new string[numberOfPseudos];
                 string[] pseudoSolidFormationNames = new string[numberOfPseudos];
 
@@ -715,7 +715,7 @@ namespace ThermoFAST.Tuning
                 if (Component1 is Pseudocomponent pseudo1)
                 {
                     var pseudo1PropertyArray = pseudo1.DllPropertyArray(x1);
-                    for (int i = 0; i < 21; i++)
+                    for (int i = 0; i < Constant.TF_N_PSEUDO_PROPS; i++)
                     {
                         pseudoProperties[i, index] = pseudo1PropertyArray[i];
                     }
@@ -732,7 +732,7 @@ namespace ThermoFAST.Tuning
                 if (Component2 is Pseudocomponent pseudo2)
                 {
                     var pseudo2PropertyArray = pseudo2.DllPropertyArray(x2);
-                    for (int i = 0; i < 21; i++)
+                    for (int i = 0; i < Constant.TF_N_PSEUDO_PROPS; i++)
                     {
                         pseudoProperties[i, index] = pseudo2PropertyArray[i];
                     }
@@ -745,8 +745,8 @@ namespace ThermoFAST.Tuning
                 }
 
                 // Names are passed as fixed 64-byte ASCII fields, one per pseudocomponent.
-                byte[,] pseudoAsciiNames = Utility.AsciiStringArrayTo2DByteArray(pseudoNames, 64, numberOfPseudos);
-                byte[,] pseudoSolidFormationAsciiNames = Utility.AsciiStringArrayTo2DByteArray(pseudoSolidFormationNames, 64, numberOfPseudos);
+                byte[,] pseudoAsciiNames = Utility.AsciiStringArrayTo2DByteArray(pseudoNames, Constant.TF_LEN_NAME, numberOfPseudos);
+                byte[,] pseudoSolidFormationAsciiNames = Utility.AsciiStringArrayTo2DByteArray(pseudoSolidFormationNames, Constant.TF_LEN_NAME, numberOfPseudos);
 
                 Subroutine.tf_set_feed_pseudo_comps_c(
                     ref numberOfPseudos,
@@ -763,13 +763,13 @@ namespace ThermoFAST.Tuning
             if (numberOfCustomComponents > 0)
             {
                 string[] customNames = new string[numberOfCustomComponents];
-                double[,] customProperties = new double[17, numberOfCustomComponents];
+                double[,] customProperties = new double[Constant.TF_N_CUSTOM_PROPS, numberOfCustomComponents];
 
                 int index = 0;
                 if (Component1 is CustomComponent customComponent1)
                 {
                     var property = customComponent1.DllPropertyArray();
-                    for (int i = 0; i < 17; i++)
+                    for (int i = 0; i < Constant.TF_N_CUSTOM_PROPS; i++)
                     {
                         customProperties[i, index] = property[i];
                     }
@@ -779,7 +779,7 @@ namespace ThermoFAST.Tuning
                 if (Component2 is CustomComponent customComponent2)
                 {
                     var property = customComponent2.DllPropertyArray();
-                    for (int i = 0; i < 17; i++)
+                    for (int i = 0; i < Constant.TF_N_CUSTOM_PROPS; i++)
                     {
                         customProperties[i, index] = property[i];
                     }
@@ -937,7 +937,7 @@ namespace ThermoFAST.Tuning
             double pressureMPa = ThermoFAST.Physical.Unit.Convert(P, this.calculator.UserUnits.PressureUnit, ThermoFAST.Physical.Unit.Megapascals);
             int numberOfTransitions = 0;
             // Room for up to 16 alerts, matching the fixed buffer the DLL fills.
-            int[] alerts = new int[16];
+            int[] alerts = new int[Constant.TF_N_ALERTS];
             int error = 0;
 
             try
@@ -1015,7 +1015,7 @@ namespace ThermoFAST.Tuning
             double temperature = ThermoFAST.Physical.Unit.Convert(T, calculator.UserUnits.TemperatureUnit, ThermoFAST.Physical.Unit.Kelvin);
             double solubility = 0.0;
             double mass_fraction = 0.0;
-            int[] alerts = new int[16];
+            int[] alerts = new int[Constant.TF_N_ALERTS];
             int error = 0;
 
             try
@@ -1063,7 +1063,7 @@ namespace ThermoFAST.Tuning
 
             p = ThermoFAST.Physical.Unit.Convert(p, calculator.UserUnits.PressureUnit, ThermoFAST.Physical.Unit.Megapascals);
             T = ThermoFAST.Physical.Unit.Convert(T, calculator.UserUnits.TemperatureUnit, ThermoFAST.Physical.Unit.Kelvin);
-            if (!Wrapper.Flash(1, p, T, out int num_phases, calculator.Messages))
+            if (!Wrapper.Flash((int)ThermoFAST.Enum.FlashType.Pt, p, T, out int num_phases, calculator.Messages))
             {
                 return (double.NaN, double.NaN, double.NaN, double.NaN);
             }
