@@ -466,9 +466,9 @@ namespace ThermoFAST
             // Rows already in the mixture are kept by component, so their amounts survive a change
             // of selection; newly selected components start at 0.
             var existingLines = new Dictionary<Component, MixtureComponent>();
-            foreach (var fluidComponent in UserMixture.Items)
+            foreach (var mixtureComponent in UserMixture.Items)
             {
-                existingLines[fluidComponent.FluidComponent] = fluidComponent;
+                existingLines[mixtureComponent.FluidComponent] = mixtureComponent;
             }
 
             // The mixture is rebuilt in SelectedComponents order; components that are no longer
@@ -739,7 +739,7 @@ namespace ThermoFAST
         {
             // Defaults are restored first so an absent or partial settings file cannot
             // preserve a value from a previous load.
-            Validation.DisplayPrecision = 5;
+            Validation.DisplayPrecision = Validation.DefaultDisplayPrecision;
             using (var sr = new StreamReader(fileName))
             {
                 while (sr.Peek() >= 0)
@@ -759,7 +759,7 @@ namespace ThermoFAST
                             {
                                 // Precision outside 3 to 17 is ignored and the default of 5 set
                                 // above stays in force.
-                                if (precision >= 3 && precision <= 17)
+                                if (precision >= Validation.MinimumDisplayPrecision && precision <= Validation.MaximumDisplayPrecision)
                                 {
                                     Validation.DisplayPrecision = precision;
                                 }
