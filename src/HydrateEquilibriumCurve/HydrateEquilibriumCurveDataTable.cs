@@ -220,8 +220,8 @@ namespace ThermoFAST.HydrateEquilibriumCurve
 
                     // The solver takes megapascals, so both bounds are converted from the user's
                     // pressure unit.
-                    double PP1 = Unit.Convert(MinPressure, calculator.UserUnits.PressureUnit, Unit.Megapascals);
-                    double PP2 = Unit.Convert(MaxPressure, calculator.UserUnits.PressureUnit, Unit.Megapascals);
+                    double minPressureMpa = Unit.Convert(MinPressure, calculator.UserUnits.PressureUnit, Unit.Megapascals);
+                    double maxPressureMpa = Unit.Convert(MaxPressure, calculator.UserUnits.PressureUnit, Unit.Megapascals);
                     // Both arrays are sized to the point count. The solver fills them in place,
                     // with pVals[i] paired with TVals[i].
                     pVals = new double[nPoints];
@@ -230,11 +230,11 @@ namespace ThermoFAST.HydrateEquilibriumCurve
 
                     if (progressMonitor.Enabled)
                     {
-                        Dll.Subroutine.tf_hydrate_equilibrium_curve_progress_c(ref PP1, ref PP2, ref nPoints, pVals, TVals, progressMonitor.Callback, ref code);
+                        Dll.Subroutine.tf_hydrate_equilibrium_curve_progress_c(ref minPressureMpa, ref maxPressureMpa, ref nPoints, pVals, TVals, progressMonitor.Callback, ref code);
                     }
                     else
                     {
-                        Dll.Subroutine.tf_find_hydrate_equilibrium_curve_c(ref PP1, ref PP2, ref nPoints, pVals, TVals, ref code);
+                        Dll.Subroutine.tf_find_hydrate_equilibrium_curve_c(ref minPressureMpa, ref maxPressureMpa, ref nPoints, pVals, TVals, ref code);
                     }
                     // Keeps the monitor, and the callback delegate it holds, reachable until the
                     // native call returns. Otherwise the garbage collector could reclaim a

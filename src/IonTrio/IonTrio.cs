@@ -166,10 +166,10 @@ namespace ThermoFAST.IonTrio
             var result = new string[Items.Count * 2];
             for (int i = 0; i < count; i++)
             {
-                var register = i * perProperty;
+                var start = i * perProperty;
                 var item = Items[i];
-                result[register] = item.PropertyName;
-                result[register + 1] = item.PropertyValueString;
+                result[start] = item.PropertyName;
+                result[start + 1] = item.PropertyValueString;
             }
             return result;
         }

@@ -24,7 +24,7 @@ namespace ThermoFAST.ModelSources
             key = key.Trim();
             // The key is measured after trimming and must fit the 32-byte field passed to the
             // native lookup.
-            if (key.Length > 32)
+            if (key.Length > Dll.Constant.TF_LEN_KEY)
             {
                 return null;
             }
@@ -40,15 +40,14 @@ namespace ThermoFAST.ModelSources
             {
                 int referenceId = 0;
                 int returnCode = 0;
-                int keyLength = 32;
-                Dll.Subroutine.tf_lookup_src_id_c(Dll.Utility.StringToAsciiByteArray(key, keyLength), ref referenceId, ref returnCode);
+                Dll.Subroutine.tf_lookup_src_id_c(Dll.Utility.StringToAsciiByteArray(key, Dll.Constant.TF_LEN_KEY), ref referenceId, ref returnCode);
                 if (returnCode != 0)
                 {
                     return null;
                 }
 
-                var referenceKey = new byte[32];
-                var citation = new byte[1024];
+                var referenceKey = new byte[Dll.Constant.TF_LEN_KEY];
+                var citation = new byte[Dll.Constant.TF_LEN_CITATION];
                 var url = new byte[256];
                 var jessId = new byte[32];
                 Dll.Subroutine.tf_get_ref_info_c(ref referenceId, referenceKey, citation, url, jessId, ref returnCode);

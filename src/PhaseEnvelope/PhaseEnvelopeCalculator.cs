@@ -648,7 +648,7 @@ public class Calculator : INotifyPropertyChanged
                 double maxT = Unit.Convert(MaximumTemperature, temperatureUnit, Unit.Kelvin);
                 double minP = Unit.Convert(MinimumPressure, pressureUnit, Unit.Megapascals);
                 double maxP = Unit.Convert(MaximumPressure, pressureUnit, Unit.Megapascals);
-                bool wasCancelled; int status;
+                bool wasCancelled; int evaluations;
                 if (IsComposition)
                 {
                     // Names and DLL indices are captured at run time, so that later output
@@ -671,7 +671,7 @@ public class Calculator : INotifyPropertyChanged
                         IsTComposition ? minT : minP, IsTComposition ? maxT : maxP,
                         SamplingPoints, SamplingPoints, 1.0e-5, IsTComposition ? 0.01 : 1.0e-4,
                         MaximumPoints, 64, out boundaryCoordinates, out boundaryTypes,
-                        out boundaryCounts, out nBoundaries, out status, calculator.Messages,
+                        out boundaryCounts, out nBoundaries, out evaluations, calculator.Messages,
                         cancellationToken, reportProgress, out wasCancelled, calculator.Host == TFCalculator.HostApplication.Web);
                 }
                 else
@@ -679,7 +679,7 @@ public class Calculator : INotifyPropertyChanged
                     OutputValid = Dll.Wrapper.PhaseEnvelopeFull(minT, maxT, minP, maxP,
                         SamplingPoints, SamplingPoints, 0.01, 1.0e-4, MaximumPoints, 64,
                         out boundaryCoordinates, out boundaryTypes, out boundaryCounts,
-                        out nBoundaries, out status, calculator.Messages, cancellationToken,
+                        out nBoundaries, out evaluations, calculator.Messages, cancellationToken,
                         reportProgress, out wasCancelled, calculator.Host == TFCalculator.HostApplication.Web);
                 }
                 WasCancelled = wasCancelled;

@@ -786,7 +786,7 @@ namespace ThermoFAST.Physical
             // molarMass is taken in g/mol (the standard molar-mass unit here is GramsPerMole);
             // scaling by 1e-3 gives kg/mol to match the kg-based standard units. Example: water at
             // 18.015 g/mol gives 0.018015 kg/mol.
-            var mass = 1e-3 * molarMass;
+            var molarMassKgPerMol = 1e-3 * molarMass;
 
             if (unitIn.Type == unitOut.Type)
             {
@@ -796,51 +796,51 @@ namespace ThermoFAST.Physical
             {
                 // Both sides go through standard units first: mol/m³ times kg/mol gives kg/m³.
                 // Example: 1000 mol/m³ of water times 0.018015 gives 18.015 kg/m³.
-                return unitOut.FromStandard(unitIn.ToStandard(input) * mass);
+                return unitOut.FromStandard(unitIn.ToStandard(input) * molarMassKgPerMol);
             }
             else if (unitIn.Type == UnitType.MassDensity && unitOut.Type == UnitType.MolarDensity)
             {
-                // Dividing by mass is the inverse of the molar-to-mass step; a molarMass of zero
-                // gives an infinite or NaN result rather than an exception.
-                return unitOut.FromStandard(unitIn.ToStandard(input) / mass);
+                // Dividing by molarMassKgPerMol is the inverse of the molar-to-mass step; a
+                // molarMass of zero gives an infinite or NaN result rather than an exception.
+                return unitOut.FromStandard(unitIn.ToStandard(input) / molarMassKgPerMol);
             }
             else if (unitIn.Type == UnitType.MolarVolume && unitOut.Type == UnitType.SpecificVolume)
             {
                 // m³/mol divided by kg/mol gives m³/kg.
-                return unitOut.FromStandard(unitIn.ToStandard(input) / mass);
+                return unitOut.FromStandard(unitIn.ToStandard(input) / molarMassKgPerMol);
             }
             else if (unitIn.Type == UnitType.SpecificVolume && unitOut.Type == UnitType.MolarVolume)
             {
-                return unitOut.FromStandard(unitIn.ToStandard(input) * mass);
+                return unitOut.FromStandard(unitIn.ToStandard(input) * molarMassKgPerMol);
             }
             else if (unitIn.Type == UnitType.MolarFlowRate && unitOut.Type == UnitType.MassFlowRate)
             {
                 // mol/s times kg/mol gives kg/s. Example: 10 mol/s at 44.01 g/mol gives 0.4401
                 // kg/s.
-                return unitOut.FromStandard(unitIn.ToStandard(input) * mass);
+                return unitOut.FromStandard(unitIn.ToStandard(input) * molarMassKgPerMol);
             }
             else if (unitIn.Type == UnitType.MassFlowRate && unitOut.Type == UnitType.MolarFlowRate)
             {
-                return unitOut.FromStandard(unitIn.ToStandard(input) / mass);
+                return unitOut.FromStandard(unitIn.ToStandard(input) / molarMassKgPerMol);
             }
             else if (unitIn.Type == UnitType.MolarHeatCapacity && unitOut.Type == UnitType.SpecificHeatCapacity)
             {
                 // J/(mol·K) divided by kg/mol gives J/(kg·K).
-                return unitOut.FromStandard(unitIn.ToStandard(input) / mass);
+                return unitOut.FromStandard(unitIn.ToStandard(input) / molarMassKgPerMol);
             }
             else if (unitIn.Type == UnitType.SpecificHeatCapacity && unitOut.Type == UnitType.MolarHeatCapacity)
             {
-                return unitOut.FromStandard(unitIn.ToStandard(input) * mass);
+                return unitOut.FromStandard(unitIn.ToStandard(input) * molarMassKgPerMol);
             }
             else if (unitIn.Type == UnitType.MolarEnergy && unitOut.Type == UnitType.SpecificEnergy)
             {
                 // J/mol divided by kg/mol gives J/kg. Example: 1000 J/mol at 18.015 g/mol gives
                 // about 55,509 J/kg.
-                return unitOut.FromStandard(unitIn.ToStandard(input) / mass);
+                return unitOut.FromStandard(unitIn.ToStandard(input) / molarMassKgPerMol);
             }
             else if (unitIn.Type == UnitType.SpecificEnergy && unitOut.Type == UnitType.MolarEnergy)
             {
-                return unitOut.FromStandard(unitIn.ToStandard(input) * mass);
+                return unitOut.FromStandard(unitIn.ToStandard(input) * molarMassKgPerMol);
             }
             else
             {
