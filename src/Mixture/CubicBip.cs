@@ -106,9 +106,8 @@ namespace ThermoFAST.Mixture
             {
                 for (int i = j + 1; i < n; i++)
                 {
-                    double value;
-                    array[0, j, i] = array[0, i, j] = value = Items[index].Vle;
-                    array[1, j, i] = array[1, i, j] = value = Items[index].Sfe;
+                    array[0, j, i] = array[0, i, j] = Items[index].Vle;
+                    array[1, j, i] = array[1, i, j] = Items[index].Sfe;
                     index++;
                 }
             }
@@ -440,11 +439,11 @@ namespace ThermoFAST.Mixture
                     var lookup = ((PureFluid.CustomComponentSet)comp1.ComponentSet).CubicBipLookup;
                     if (lookup.ContainsBip(comp1, comp2))
                     {
-                        CubicBip tuple = lookup.GetBip(comp1, comp2);
+                        CubicBip bip = lookup.GetBip(comp1, comp2);
                         // Overrides go to [k, i, j] with i > j, the lower triangle that the
                         // creation loop below reads. Writing [k, j, i] would have no effect.
-                        dllBips[0, i, j] = tuple.Vle;
-                        dllBips[1, i, j] = tuple.Sfe;
+                        dllBips[0, i, j] = bip.Vle;
+                        dllBips[1, i, j] = bip.Sfe;
                     }
                 }
             }

@@ -124,11 +124,10 @@ namespace ThermoFAST.Mixture
             {
                 for (int i = j + 1; i < n; i++)
                 {
-                    double value;
-                    array[0, j, i] = array[0, i, j] = value = Items[index].BetaV;
-                    array[1, j, i] = array[1, i, j] = value = Items[index].GammaV;
-                    array[2, j, i] = array[2, i, j] = value = Items[index].BetaT;
-                    array[3, j, i] = array[3, i, j] = value = Items[index].GammaT;
+                    array[0, j, i] = array[0, i, j] = Items[index].BetaV;
+                    array[1, j, i] = array[1, i, j] = Items[index].GammaV;
+                    array[2, j, i] = array[2, i, j] = Items[index].BetaT;
+                    array[3, j, i] = array[3, i, j] = Items[index].GammaT;
                     index++;
                 }
             }
