@@ -200,7 +200,7 @@ namespace ThermoFAST.HydrateEquilibriumCurve
             int nPoints = MinPoints;
             // The point count is checked against the bounds 2 and 2000 before any array is
             // allocated.
-            if (!CurveLimits.ValidatePointCount(nPoints, calculator.Messages, 2, "Number of points", 2000))
+            if (!CurveLimits.ValidatePointCount(nPoints, calculator.Messages, 2, "Number of points", CurveLimits.MaximumPoints))
             {
                 return;
             }

@@ -88,7 +88,7 @@ namespace ThermoFAST.HydrateInhibitor
                 return;
             }
 
-            byte[] name = Utility.StringToAsciiByteArray(Inhibitor, 64);
+            byte[] name = Utility.StringToAsciiByteArray(Inhibitor, Dll.Constant.TF_LEN_NAME);
             // The value goes in the first slot, in the unit the bitmask selects; the second slot is
             // unused.
             double[] concentration = { Concentration, 0 };

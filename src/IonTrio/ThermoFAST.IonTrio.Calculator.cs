@@ -1164,7 +1164,7 @@ public class Calculator : INotifyPropertyChanged
         points = null;          // Clear any old values before the calculate is called
 
         // Validate the number of points
-        if (!CurveLimits.ValidatePointCount(pointCount, calculator.Messages, curveOutput ? 2 : 1, "Number of points", 2000))
+        if (!CurveLimits.ValidatePointCount(pointCount, calculator.Messages, curveOutput ? 2 : 1, "Number of points", CurveLimits.MaximumPoints))
         {
             return;
         }

@@ -474,14 +474,14 @@ namespace ThermoFAST.Mixture
 
             if (pseudos.Count > 0)
             {
-                var properties = new double[21, pseudos.Count];
+                var properties = new double[Dll.Constant.TF_N_PSEUDO_PROPS, pseudos.Count];
                 var names = new string[pseudos.Count];
                 var types = new string[pseudos.Count];
                 for (int c = 0; c < pseudos.Count; c++)
                 {
                     var pseudo = (Pseudocomponent)pseudos[c].FluidComponent;
                     var values = pseudo.DllPropertyArray(x[Items.IndexOf(pseudos[c])]);
-                    for (int r = 0; r < 21; r++)
+                    for (int r = 0; r < Dll.Constant.TF_N_PSEUDO_PROPS; r++)
                         properties[r, c] = values[r];
                     names[c] = pseudo.Name.ToLower() + (pseudos[c].CanFormSolid ? "#" : "");
                     types[c] = pseudo.SolidFormationName;
@@ -492,11 +492,11 @@ namespace ThermoFAST.Mixture
 
             if (customs.Count > 0)
             {
-                var properties = new double[17, customs.Count];
+                var properties = new double[Dll.Constant.TF_N_CUSTOM_PROPS, customs.Count];
                 for (int c = 0; c < customs.Count; c++)
                 {
                     var values = ((CustomComponent)customs[c].FluidComponent).DllPropertyArray();
-                    for (int r = 0; r < 17; r++)
+                    for (int r = 0; r < Dll.Constant.TF_N_CUSTOM_PROPS; r++)
                         properties[r, c] = values[r];
                 }
                 if (!Wrapper.SetFeedCustomComponents(customs.Count,

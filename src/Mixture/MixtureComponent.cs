@@ -97,7 +97,7 @@ namespace ThermoFAST.Mixture
         /// <summary>
         /// Index 5 goes through GetProperty, so an override of that index also changes MolarMass.
         /// </summary>
-        public double MolarMass => GetProperty(5);
+        public double MolarMass => GetProperty((int)ComponentProperty.MolarMass);
         public bool IsHydrateFormer => FluidComponent.IsHydrateFormer;
 
         /// <summary>

@@ -615,7 +615,7 @@ public class Calculator : INotifyPropertyChanged
         // Boundary maps check the point count, the 64 boundary limit and the sampling grid before
         // any DLL work.
         if (IsBoundaryMap && !CurveLimits.ValidateBoundaryMap(
-            MaximumPoints, 64, SamplingPoints, SamplingPoints,
+            MaximumPoints, CurveLimits.MaximumBoundaries, SamplingPoints, SamplingPoints,
             calculator.Messages))
         {
             return;
@@ -670,14 +670,14 @@ public class Calculator : INotifyPropertyChanged
                     OutputValid = Dll.Wrapper.PhaseEnvelopeComposition(Type, calculatedFixedValue,
                         IsTComposition ? minT : minP, IsTComposition ? maxT : maxP,
                         SamplingPoints, SamplingPoints, 1.0e-5, IsTComposition ? 0.01 : 1.0e-4,
-                        MaximumPoints, 64, out boundaryCoordinates, out boundaryTypes,
+                        MaximumPoints, CurveLimits.MaximumBoundaries, out boundaryCoordinates, out boundaryTypes,
                         out boundaryCounts, out nBoundaries, out evaluations, calculator.Messages,
                         cancellationToken, reportProgress, out wasCancelled, calculator.Host == TFCalculator.HostApplication.Web);
                 }
                 else
                 {
                     OutputValid = Dll.Wrapper.PhaseEnvelopeFull(minT, maxT, minP, maxP,
-                        SamplingPoints, SamplingPoints, 0.01, 1.0e-4, MaximumPoints, 64,
+                        SamplingPoints, SamplingPoints, 0.01, 1.0e-4, MaximumPoints, CurveLimits.MaximumBoundaries,
                         out boundaryCoordinates, out boundaryTypes, out boundaryCounts,
                         out nBoundaries, out evaluations, calculator.Messages, cancellationToken,
                         reportProgress, out wasCancelled, calculator.Host == TFCalculator.HostApplication.Web);

@@ -104,7 +104,7 @@ namespace ThermoFAST.PhaseProperties
         private IReadOnlyList<Property> CreateProperties()
         {
             // Index 1 comes first, so the Properties[0] fallbacks select the phase amount.
-            var result = new List<Property> { new Property(1, "Phase amount", Unit.MolesPerMole) };
+            var result = new List<Property> { new Property((int)Dll.PhaseProperty.PhaseMole, "Phase amount", Unit.MolesPerMole) };
             result.AddRange(controller.FlashCalculator.PhasePropertiesOutput.CreatePropertyRows(
                 0, UnitBasis.Molar).Select(row => new Property(row.PropertyIndex, row.PropertyName, row.Unit)));
             foreach (var property in result)

@@ -19,7 +19,7 @@ namespace ThermoFAST.PhaseProperties
         public Unit NativeUnit { get; }
 
         /// <summary>Whether this is the phase amount, shown as a fraction per phase.</summary>
-        public bool IsAmount => Index == 1;
+        public bool IsAmount => Index == (int)Dll.PhaseProperty.PhaseMole;
 
         /// <summary>Creates the property from its engine index, name and molar-basis unit.</summary>
         public Property(int index, string name, Unit nativeUnit)

@@ -857,7 +857,7 @@ namespace ThermoFAST.Physical
         public static Unit ToIntensive(Unit unit, UnitBasis basis)
         {
             // An id of 1 selects the molar basis; any other id is taken as mass.
-            bool molar = basis.Id == 1;
+            bool molar = basis.Id == UnitBasis.Molar.Id;
             if (unit == Joules)
                 return molar ? JoulesPerMole : JoulesPerKilogram;
             else if (unit == Kilojoules)

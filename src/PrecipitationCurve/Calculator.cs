@@ -84,7 +84,7 @@ namespace ThermoFAST.PrecipitationCurve
 
             int chartPoints = PointCount;
             // A point count outside 1 to 2000 stops the run here, with OutputValid still false.
-            if (!CurveLimits.ValidatePointCount(chartPoints, calculator.Messages, 1, "Number of points", 2000))
+            if (!CurveLimits.ValidatePointCount(chartPoints, calculator.Messages, 1, "Number of points", CurveLimits.MaximumPoints))
             {
                 return;
             }
