@@ -819,18 +819,18 @@ public class Calculator : INotifyPropertyChanged
 
             for (var i = 0; i < nPoints; i++)
             {
-                var strength = points[i, 0];
-                var molality1 = points[i, 1];
-                var molality2 = points[i, 2];
-                var molality3 = points[i, 3];
-                var lnSiac1 = points[i, 4];
-                var lnSiac2 = points[i, 5];
-                var lnSiac3 = points[i, 6];
-                var lnGamma1 = points[i, 7];
-                var lnGamma2 = points[i, 8];
-                var osmoticCoefficient = points[i, 9];
-                var waterActivity = points[i, 10];
-                var excessGibbs = points[i, 11];
+                var strength = points[i, (int)PropertyId.IonicStrength];
+                var molality1 = points[i, (int)PropertyId.Molality1];
+                var molality2 = points[i, (int)PropertyId.Molality2];
+                var molality3 = points[i, (int)PropertyId.Molality3];
+                var lnSiac1 = points[i, (int)PropertyId.LnSiac1];
+                var lnSiac2 = points[i, (int)PropertyId.LnSiac2];
+                var lnSiac3 = points[i, (int)PropertyId.LnSiac3];
+                var lnGamma1 = points[i, (int)PropertyId.LnGamma1];
+                var lnGamma2 = points[i, (int)PropertyId.LnGamma2];
+                var osmoticCoefficient = points[i, (int)PropertyId.OsmoticCoefficient];
+                var waterActivity = points[i, (int)PropertyId.WaterActivity];
+                var excessGibbs = points[i, (int)PropertyId.ExcessGibbsEnergy];
 
                 IonTrioCurveDataTable.Items.Add(new IonTrioCurveData(strength, molality1, molality2, molality3,
                     lnSiac1, lnSiac2, lnSiac3, lnGamma1, lnGamma2, osmoticCoefficient, waterActivity, excessGibbs));
@@ -841,46 +841,46 @@ public class Calculator : INotifyPropertyChanged
             IonTrioPropertyTable.Items.Clear();
 
             IonTrioPropertyTable.Items.Add(new IonTrioPropertyRow(PropertyId.IonicStrength, "Ionic Strength",
-                points[0, 0], Unit.MolesPerKilogramWater));
+                points[0, (int)PropertyId.IonicStrength], Unit.MolesPerKilogramWater));
             IonTrioPropertyTable.Items.Add(new IonTrioPropertyRow(PropertyId.Molality1, $"Molality ({Ion1Symbol})",
-                points[0, 1], Unit.MolesPerKilogramWater));
+                points[0, (int)PropertyId.Molality1], Unit.MolesPerKilogramWater));
             IonTrioPropertyTable.Items.Add(new IonTrioPropertyRow(PropertyId.Molality2, $"Molality ({Ion2Symbol})",
-                points[0, 2], Unit.MolesPerKilogramWater));
+                points[0, (int)PropertyId.Molality2], Unit.MolesPerKilogramWater));
 
             // Rows for the third molality, third ln SIAC and second ln gamma appear only for
             // ternary types. Binary results leave those columns at 0.
             if (CalculationType.IsTernary)
             {
                 IonTrioPropertyTable.Items.Add(new IonTrioPropertyRow(PropertyId.Molality3,
-                    $"Molality ({Ion3Symbol})", points[0, 3], Unit.MolesPerKilogramWater));
+                    $"Molality ({Ion3Symbol})", points[0, (int)PropertyId.Molality3], Unit.MolesPerKilogramWater));
             }
 
             IonTrioPropertyTable.Items.Add(new IonTrioPropertyRow(PropertyId.LnSiac1, $"Nat. Log. SIAC ({Ion1Symbol})",
-                points[0, 4], Unit.DimensionlessOne));
+                points[0, (int)PropertyId.LnSiac1], Unit.DimensionlessOne));
             IonTrioPropertyTable.Items.Add(new IonTrioPropertyRow(PropertyId.LnSiac2, $"Nat. Log. SIAC ({Ion2Symbol})",
-                points[0, 5], Unit.DimensionlessOne));
+                points[0, (int)PropertyId.LnSiac2], Unit.DimensionlessOne));
 
             if (CalculationType.IsTernary)
             {
                 IonTrioPropertyTable.Items.Add(new IonTrioPropertyRow(PropertyId.LnSiac3,
-                    $"Nat. Log. SIAC ({Ion3Symbol})", points[0, 6], Unit.DimensionlessOne));
+                    $"Nat. Log. SIAC ({Ion3Symbol})", points[0, (int)PropertyId.LnSiac3], Unit.DimensionlessOne));
             }
 
             IonTrioPropertyTable.Items.Add(new IonTrioPropertyRow(PropertyId.LnGamma1,
-                $"Nat. Log. Gamma ({Electrolyte1Symbol})", points[0, 7], Unit.DimensionlessOne));
+                $"Nat. Log. Gamma ({Electrolyte1Symbol})", points[0, (int)PropertyId.LnGamma1], Unit.DimensionlessOne));
 
             if (CalculationType.IsTernary)
             {
                 IonTrioPropertyTable.Items.Add(new IonTrioPropertyRow(PropertyId.LnGamma2,
-                    $"Nat. Log. Gamma ({Electrolyte2Symbol})", points[0, 8], Unit.DimensionlessOne));
+                    $"Nat. Log. Gamma ({Electrolyte2Symbol})", points[0, (int)PropertyId.LnGamma2], Unit.DimensionlessOne));
             }
 
             IonTrioPropertyTable.Items.Add(new IonTrioPropertyRow(PropertyId.OsmoticCoefficient, "Osmotic Coefficient",
-                points[0, 9], Unit.DimensionlessOne));
+                points[0, (int)PropertyId.OsmoticCoefficient], Unit.DimensionlessOne));
             IonTrioPropertyTable.Items.Add(new IonTrioPropertyRow(PropertyId.WaterActivity, "Water Activity",
-                points[0, 10], Unit.DimensionlessOne));
+                points[0, (int)PropertyId.WaterActivity], Unit.DimensionlessOne));
             IonTrioPropertyTable.Items.Add(new IonTrioPropertyRow(PropertyId.ExcessGibbsEnergy, "Excess Gibbs Energy",
-                points[0, 11], Unit.JoulesPerKilogramWater));
+                points[0, (int)PropertyId.ExcessGibbsEnergy], Unit.JoulesPerKilogramWater));
         }
     }
 
@@ -1309,18 +1309,18 @@ public class Calculator : INotifyPropertyChanged
 
         for (var i = 0; i < this.nPoints; i++)
         {
-            points[i, 0] = strength[i];
-            points[i, 1] = molality1[i];
-            points[i, 2] = molality2[i];
-            points[i, 3] = molality3[i];
-            points[i, 4] = lnSiac1[i];
-            points[i, 5] = lnSiac2[i];
-            points[i, 6] = lnSiac3[i];
-            points[i, 7] = lnGamma1[i];
-            points[i, 8] = lnGamma2[i];
-            points[i, 9] = osmoticCoefficient[i];
-            points[i, 10] = waterActivity[i];
-            points[i, 11] = excessGibbs[i];
+            points[i, (int)PropertyId.IonicStrength] = strength[i];
+            points[i, (int)PropertyId.Molality1] = molality1[i];
+            points[i, (int)PropertyId.Molality2] = molality2[i];
+            points[i, (int)PropertyId.Molality3] = molality3[i];
+            points[i, (int)PropertyId.LnSiac1] = lnSiac1[i];
+            points[i, (int)PropertyId.LnSiac2] = lnSiac2[i];
+            points[i, (int)PropertyId.LnSiac3] = lnSiac3[i];
+            points[i, (int)PropertyId.LnGamma1] = lnGamma1[i];
+            points[i, (int)PropertyId.LnGamma2] = lnGamma2[i];
+            points[i, (int)PropertyId.OsmoticCoefficient] = osmoticCoefficient[i];
+            points[i, (int)PropertyId.WaterActivity] = waterActivity[i];
+            points[i, (int)PropertyId.ExcessGibbsEnergy] = excessGibbs[i];
         }
     }
 
