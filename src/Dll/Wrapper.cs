@@ -849,7 +849,7 @@ namespace ThermoFAST.Dll
 
 			// Stops before allocating so that an out-of-range count never reaches the native
 			// arrays. The out values then stay as empty arrays.
-			if (!CurveLimits.ValidatePointCount(nMax, messages, 1, "Maximum points per curve", 2000))
+			if (!CurveLimits.ValidatePointCount(nMax, messages, 1, "Maximum points per curve", CurveLimits.MaximumPoints))
 				return false;
 
 			// Sized to nMax, which the native routine receives as its capacity. nBubble and nDew
@@ -904,7 +904,7 @@ namespace ThermoFAST.Dll
 			nMelting = 0;
 			nSublimation = 0;
 
-			if (!CurveLimits.ValidatePointCount(nMax, messages, 1, "Maximum points per curve", 2000))
+			if (!CurveLimits.ValidatePointCount(nMax, messages, 1, "Maximum points per curve", CurveLimits.MaximumPoints))
 				return false;
 
 			meltingCurve = new double[3, nMax];
@@ -1189,7 +1189,7 @@ namespace ThermoFAST.Dll
 			// Four rows per point. Only n columns are allocated after the count is checked.
 			points = new double[4, 0];
 
-			if (!CurveLimits.ValidatePointCount(n, messages, 1, "Number of points", 2000))
+			if (!CurveLimits.ValidatePointCount(n, messages, 1, "Number of points", CurveLimits.MaximumPoints))
 				return false;
 
 			points = new double[4, n];

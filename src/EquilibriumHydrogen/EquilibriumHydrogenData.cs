@@ -138,7 +138,7 @@ namespace ThermoFAST.EquilibriumHydrogen
             EquilibriumHydrogenDataTable.Clear();
 
             int n = NumberOfPoints;
-            if (!CurveLimits.ValidatePointCount(n, calculator.Messages, 2, "Number of points", 2000)) return;
+            if (!CurveLimits.ValidatePointCount(n, calculator.Messages, 2, "Number of points", CurveLimits.MaximumPoints)) return;
 
             // The native routine works in kelvin. The limits are converted here and each result is
             // converted back below.
