@@ -68,16 +68,10 @@ namespace ThermoFAST {
                 var uniqueName = calculator.ComponentSets.GetUniqueName(new DirectoryInfo(folder).Name);
                 var componentSet = new CustomComponentSet(calculator, uniqueName);
 
-                var componentsWithSolidData = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
-
                 foreach (var item in eosProp.Values) {
                     FrostDbRecord db;
-                    // Components without a FrostDB row still get added, with NaN solid-phase data;
-                    // the set records only those that have a row.
+                    // Components without a FrostDB row still get added, with NaN solid-phase data.
                     frostDb.TryGetValue(item.Name, out db);
-                    if (db != null) {
-                        componentsWithSolidData.Add(item.Name);
-                    }
 
                     var customComp = new CustomComponent(
                         componentSet,
