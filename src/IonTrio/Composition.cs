@@ -52,7 +52,7 @@ namespace ThermoFAST.IonTrio
         /// A ternary type counts as complete only once its second salt, or its second cation or
         /// anion, is set.
         /// </summary>
-        public bool IsComplete => CanEdit && (!CalculationType.IsTernary || (SelectElectrolytes ? calculator.Electrolyte2 != null : (CationLimit == 2 ? calculator.Cation2 : calculator.Anion2) != null));
+        public bool IsComplete => calculator.ComponentsSelected();
 
         public string SelectionHint => SelectElectrolytes
             ? "Select one electrolyte, or two electrolytes with a common ion."

@@ -1182,7 +1182,11 @@ public class Calculator : INotifyPropertyChanged
         }
     }
 
-    private bool ComponentsSelected()
+    /// <summary>
+    /// Whether every ion or electrolyte that the calculation type needs is chosen. The
+    /// composition editor reports the same as <see cref="Composition.IsComplete"/>.
+    /// </summary>
+    internal bool ComponentsSelected()
     {
         if (CalculationType == CalculationType.BinaryCationAnion)
         {
