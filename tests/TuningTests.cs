@@ -75,6 +75,10 @@ namespace ThermoFAST.Tests
             Assert.Empty(tf.Messages);
             Assert.Equal(21, tuning.GridSearchBipErrorTable.Items.Count);
             Assert.Equal(-0.2, tuning.OptimalBip, 9);
+
+            // Six pasted columns give component 1's fractions under the combined variable too.
+            tuning.VleDataTable.PopulateFromString("1\t350\t6\t0.25\t0.9\t0.5");
+            Assert.Equal(0.75, tuning.VleDataTable.Items.Single().LiquidComposition2, 9);
         }
 
         [Fact]

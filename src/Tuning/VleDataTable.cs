@@ -37,7 +37,8 @@ namespace ThermoFAST.Tuning
                     // The missing component is filled as one minus the given fraction; e.g. liquid
                     // 0.25 for component 1 gives 0.75 for component 2.
                     if (calculator.TuningCalculator.VleTuningVariable == TuningVariable.LiquidFractionComponent1 ||
-                        calculator.TuningCalculator.VleTuningVariable == TuningVariable.VapourFractionComponent1)
+                        calculator.TuningCalculator.VleTuningVariable == TuningVariable.VapourFractionComponent1 ||
+                        calculator.TuningCalculator.VleTuningVariable == TuningVariable.LiquidAndVapourFractionsComponent1)
                     {
                         if (!double.TryParse(split[0], out weight) || !double.TryParse(split[1], out temperature) ||
                             !double.TryParse(split[2], out pressure) || !double.TryParse(split[3], out liquidComponent1) ||
@@ -48,7 +49,8 @@ namespace ThermoFAST.Tuning
                         overallComponent2 = 1 - overallComponent1;
                     }
                     else if (calculator.TuningCalculator.VleTuningVariable == TuningVariable.LiquidFractionComponent2 ||
-                             calculator.TuningCalculator.VleTuningVariable == TuningVariable.VapourFractionComponent2)
+                             calculator.TuningCalculator.VleTuningVariable == TuningVariable.VapourFractionComponent2 ||
+                             calculator.TuningCalculator.VleTuningVariable == TuningVariable.LiquidAndVapourFractionsComponent2)
                     {
                         if (!double.TryParse(split[0], out weight) || !double.TryParse(split[1], out temperature) ||
                             !double.TryParse(split[2], out pressure) || !double.TryParse(split[3], out liquidComponent2) ||
